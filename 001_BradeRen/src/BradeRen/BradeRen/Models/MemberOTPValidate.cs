@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+
+namespace BradeRen.Models
+{
+    public class MemberOTPValidate
+    {
+        public int StatusCode { get; set; }
+        public string ErrorMessage { get; set; }
+        public List<MemberOTPValidateReturnObject> ReturnObject { get; set; }
+
+        public bool IsNextPageExists { get; set; }
+        public string NextPageLink { get; set; }
+    }
+}

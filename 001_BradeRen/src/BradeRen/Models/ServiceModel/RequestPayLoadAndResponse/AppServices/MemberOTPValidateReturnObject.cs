@@ -1,0 +1,7 @@
+namespace BradeRen.Models
+{
+    public class MemberOTPValidateReturnObject
+    {
+        public string MobileNumberID { get; set; }
+    }
+}

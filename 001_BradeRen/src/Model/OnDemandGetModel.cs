@@ -1,0 +1,7 @@
+namespace BradeRen.Model
+{
+    public class OnDemandGetModel
+    {
+        public OnDemandsModel[] OnDemand { get; set; }
+    }
+}
