@@ -10,12 +10,12 @@ using Xamarin.Forms.Xaml;
 namespace BradeRen
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class TabLoginUI : ContentPage
+    public partial class LoginPage : ContentPage
     {
         ApiService apiSerivce = new ApiService();
         MemberLoginMasterReturnObject loginMasterReturnObject = new MemberLoginMasterReturnObject();
 
-        public TabLoginUI()
+        public LoginPage()
         {
             InitializeComponent();
 
