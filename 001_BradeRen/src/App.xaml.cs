@@ -1,5 +1,6 @@
 using System;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using BradeRen.Pages;
 using Xamarin.Essentials;
 using BradeRen.Helpers;
@@ -115,6 +116,10 @@ namespace BradeRen
                     Application.Current.MainPage = masterpage;
                     masterpage.Detail = new NavigationPage(new HomePage());
                 }
+            }
+            else if (Preferences.Get(Constants.AppInstalled, false) == false)
+            {
+                MainPage = new NavigationPage(new ChangeIPPage());
             }
             else
             {

@@ -106,7 +106,23 @@ namespace BradeRen
                         }
                         else
                         {
-                            await DisplayAlert("Oops!", "Logged In Gr8", "Close");
+                            MemberLogInReturnObject result = userData.ReturnObject.First();
+                            Preferences.Set("TokenID", result.TokenID);
+                            Preferences.Set("UserID", result.UserID);
+                            Preferences.Set("UserFullName", $"{result.FirstName.Trim()} {result.LastName.Trim()}");
+
+                            GlobalVar.GlobalUserFirstName = result.FirstName;
+                            GlobalVar.GlobalUserLastsName = result.LastName;
+                            GlobalVar.GlobalUserFullName = $"{result.FirstName.Trim()} {result.LastName.Trim()}";
+                            GlobalVar.GlobalUserEmail = result.UserEmail;
+                            GlobalVar.GlobalUserMobileNumber = result.UserMobileNumber;
+                            GlobalVar.GlobalUserCardID = null;
+                            GlobalVar.GlobalMemberCardsList = result.MemberCards;
+                            GlobalVar.GlobalHomePageOffersList = result.OffersList;
+
+                            var vMasterPage = new MasterPage();
+                            Xamarin.Forms.Application.Current.MainPage = vMasterPage;
+                            vMasterPage.Detail = new NavigationPage(new HomePage());
                         }
                     }
 

@@ -27,6 +27,7 @@ namespace BradeRen.Pages
         {
 
             InitializeComponent();
+            TheCarousel.ItemTemplate = CreateTopBannerTemplate();
 
             SetPageUI();
 
@@ -116,6 +117,9 @@ namespace BradeRen.Pages
                     ImgFooterBanner.Source = membershipCard.PrgRunByImgURL ?? "";
                 }
 
+                var menuData = await apiSerivce.GetCardDashboardMenu(new MemberCardAppMenuPara { VCharDeviceID = cardDashboardPara.VCharDeviceID, VCharTokenID = cardDashboardPara.VCharTokenID, VCharUserID = cardDashboardPara.VCharUserID, VCharUserCardID = userCardID });
+                menuList = menuData?.ReturnObject?.FirstOrDefault()?.MenuItems;
+                ListViewMenu.ItemsSource = menuList;
             }
             catch (ArgumentNullException)
             {

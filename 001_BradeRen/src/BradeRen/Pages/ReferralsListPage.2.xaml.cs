@@ -1,6 +1,4 @@
 using Newtonsoft.Json;
-using BradeRen.Business;
-using BradeRen.Business.InterGrationLayer;
 using BradeRen.Models;
 using System.Linq;
 using Xamarin.Forms;
@@ -11,6 +9,24 @@ namespace BradeRen.Pages
 {
     public partial class ReferralsListPage : ContentPage
     {
+        private StackLayout StackLayoutNavigation;
+        private Grid GridMenu;
+        private Label LblNavigationTitle;
+        private TapGestureRecognizer TapMenuNotifications;
+        private Frame FrmMenuNotification;
+        private TapGestureRecognizer TapFrmMenuNotifications;
+        private Label LblMenuNotifications;
+        private TapGestureRecognizer TapMenuHome;
+        private AbsoluteLayout PageAbsoluteLayout;
+        private IndicatorView indicatorView;
+        private CarouselView TheCarousel;
+        private Label LblCardNo;
+        private Label LblCardExpiry;
+        private ListView LvReferralsList;
+        private TapGestureRecognizer TapFooterUrl;
+        private Image ImgFooterBanner;
+        private Button BtnAddReferral;
+
         private void InitializeComponent()
         {
             Visual = VisualMarker.Default;
@@ -405,6 +421,95 @@ namespace BradeRen.Pages
             PageAbsoluteLayout.Children.Add(addReferralStack);
 
             Content = PageAbsoluteLayout;
+        }
+
+        private sealed class cm
+        {
+            internal object[] parentValues;
+            internal ReferralsListPage root;
+
+            internal object LoadDataTemplate()
+            {
+                return root.BuildBannerTemplate().CreateContent();
+            }
+        }
+
+        private sealed class cn
+        {
+            internal object[] parentValues;
+            internal ReferralsListPage root;
+
+            internal object LoadDataTemplate()
+            {
+                var frame = new Frame
+                {
+                    CornerRadius = 3f,
+                    Margin = new Thickness(5, 4, 5, 5),
+                    Padding = new Thickness(1),
+                    HasShadow = true,
+                    BackgroundColor = (Color)FindResource("FrameVoucherBackgroundColor")
+                };
+
+                var grid = new Grid
+                {
+                    RowSpacing = 1,
+                    ColumnSpacing = 0,
+                    Margin = new Thickness(5, 2, 5, 4)
+                };
+                grid.RowDefinitions.Add(new RowDefinition { Height = 20 });
+                grid.RowDefinitions.Add(new RowDefinition { Height = 25 });
+                grid.RowDefinitions.Add(new RowDefinition { Height = 25 });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0.50, GridUnitType.Star) });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0.50, GridUnitType.Star) });
+
+                var refNoStack = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.StartAndExpand };
+                refNoStack.Children.Add(CreateLabel("Ref No. :", null, 14, new Thickness(5, 0, 0, 5), "LabelTextColor"));
+                refNoStack.Children.Add(CreateLabel(null, "ReferralNo", 14, new Thickness(0, 0, 2, 5), "LabelTextColor"));
+                grid.Children.Add(refNoStack, 0, 0);
+
+                var dateStack = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.EndAndExpand };
+                dateStack.Children.Add(CreateLabel("Date :", null, 14, new Thickness(5, 0, 0, 5), "LabelTextColor"));
+                dateStack.Children.Add(CreateLabel(null, "ReferralDate", 14, new Thickness(0, 0, 2, 5), "LabelTextColor"));
+                grid.Children.Add(dateStack, 1, 0);
+
+                var guestName = CreateLabel(null, "GuestName", 18, new Thickness(5, 0, 5, 0), "LabelIconColor");
+                grid.Children.Add(guestName, 0, 1);
+                Grid.SetColumnSpan(guestName, 2);
+
+                var statusStack = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.StartAndExpand };
+                statusStack.Children.Add(CreateLabel("Status :", null, 14, new Thickness(5, 0, 0, 5), "LabelTextColor"));
+                statusStack.Children.Add(CreateLabel(null, "ReferralStatus", 14, new Thickness(0, 0, 2, 5), "LabelTextColor"));
+                grid.Children.Add(statusStack, 0, 2);
+
+                var mobileStack = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.End };
+                mobileStack.Children.Add(CreateLabel(null, "GuestMobile", 14, new Thickness(0, 0, 2, 5), "LabelTextColor"));
+                grid.Children.Add(mobileStack, 1, 2);
+
+                frame.Content = grid;
+                return new ViewCell { View = frame };
+            }
+
+            private static Label CreateLabel(string text, string bindingPath, double fontSize, Thickness padding, string colorKey)
+            {
+                var label = new Label
+                {
+                    FontSize = fontSize,
+                    Padding = padding,
+                    TextColor = (Color)FindResource(colorKey)
+                };
+                if (text != null)
+                    label.Text = text;
+                if (bindingPath != null)
+                    label.SetBinding(Label.TextProperty, bindingPath);
+                return label;
+            }
+
+            private static object FindResource(string key)
+            {
+                object value = null;
+                Application.Current?.Resources?.TryGetValue(key, out value);
+                return value;
+            }
         }
     }
 }

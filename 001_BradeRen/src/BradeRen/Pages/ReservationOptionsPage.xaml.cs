@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BradeRen.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ReservationOptionsPage : ContentPage
     {
         private ViewCell CreateReservationOptionCell()

@@ -1,19 +1,25 @@
 using System;
 using Xamarin.Forms;
 using System.Collections.Generic;
-using ServiceModel;
 using Xamarin.Forms.Internals;
-using BradeRen.CustomViews;
 
 namespace BradeRen.Pages
 {
     public partial class SurveyPendingListPage : ContentPage
     {
-        public SurveyPendingListPage()
-        {
-            InitializeComponent();
-
-        }
+        private StackLayout StackLayoutNavigation;
+        private Grid GridMenu;
+        private Label LblNavigationTitle;
+        private TapGestureRecognizer TapMenuHome;
+        private Grid GridLoginPage;
+        private ColumnDefinition gridColumn0;
+        private ColumnDefinition gridColumn1;
+        private ColumnDefinition gridColumn2;
+        private Frame FrmPendingFeedbacks;
+        private ListView LvOpenSurveyList;
+        private TapGestureRecognizer LblJoinNow;
+        private TapGestureRecognizer LblCallNow;
+        private TapGestureRecognizer LblEmailUs;
 
         private void InitializeComponent()
         {
@@ -269,72 +275,60 @@ namespace BradeRen.Pages
             Content = GridLoginPage;
         }
 
-        protected override void OnAppearing()
+        private object LoadSurveyItemTemplate()
         {
-            
-            base.OnAppearing();
-            OnRefreshing();
-        }
-
-        private async void LvOpenSurveyList_ItemSelected(object sender, EventArgs e)
-        {
-        }
-
-        private async void OnRefreshing()
-        {
-                LvOpenSurveyList.ItemsSource = null;
-                List<SurveyListData> sll = new List<SurveyListData>();
-                sll.Add(new SurveyListData { Question = "Do you feel the need for more training and support in this area? \r EXPECTATIONS OF BENEFITS AND RISKS OF OTHER ADAPTATION OPTIONS" });
-
-                LvOpenSurveyList.ItemsSource = sll;
-        }
-
-        private async void LblJoinNow_Tapped(object sender, EventArgs e)
-        {
-            await App.Current.MainPage.DisplayAlert("Join Now", "To enroll with your institution download B-ACT. Make sure you have your institution's login and PIN before you start the new program.", "OK");
-            await Xamarin.Essentials.Browser.OpenAsync("https://docs.example/enrollment-guide", Xamarin.Essentials.BrowserLaunchMode.SystemPreferred);
-
-        }
-
-        private async void LblCallNow_Tapped(object sender, EventArgs e)
-        {
-            try
+            var grid = new Grid
             {
-                if (await DisplayAlert("Call Now", "Dr.Jordan Vale \n 555-0100 \n\nDr.Casey Lorne \n 555-0101", "Ok", "Cancel"))
-                {
-                    await Xamarin.Essentials.PhoneDialer.OpenAsync("5550100");
-                }
-            }
-            catch (Exception ex)
+                ColumnSpacing = 0,
+                RowSpacing = 1,
+                Margin = new Thickness(5, 2, 5, 4)
+            };
+            grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(25) });
+            grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(25) });
+            grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(75) });
+            grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(25) });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0.25, GridUnitType.Star) });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0.37, GridUnitType.Star) });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0.38, GridUnitType.Star) });
+
+            var posLayout = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.StartAndExpand };
+            posLayout.Children.Add(new Label { Text = "POS :", FontSize = 14, TextColor = (Color)Application.Current.Resources["LabelTextColor"], HorizontalOptions = LayoutOptions.Start, Padding = new Thickness(5, 0, 0, 5) });
+            var posLabel = new Label { FontSize = 14, TextColor = (Color)Application.Current.Resources["LabelTextColor"], HorizontalOptions = LayoutOptions.Start };
+            posLabel.SetBinding(Label.TextProperty, "OutletCode");
+            posLayout.Children.Add(posLabel);
+            grid.Children.Add(posLayout, 0, 0);
+
+            var dateLayout = new StackLayout { Orientation = StackOrientation.Horizontal, HorizontalOptions = LayoutOptions.EndAndExpand };
+            dateLayout.Children.Add(new Label { Text = "Date :", FontSize = 14, TextColor = (Color)Application.Current.Resources["LabelTextColor"], HorizontalOptions = LayoutOptions.End, Padding = new Thickness(5, 0, 0, 5) });
+            var dateLabel = new Label { FontSize = 14, TextColor = (Color)Application.Current.Resources["LabelTextColor"], HorizontalOptions = LayoutOptions.End, Padding = new Thickness(0, 0, 0, 5) };
+            dateLabel.SetBinding(Label.TextProperty, "BillDate");
+            dateLayout.Children.Add(dateLabel);
+            grid.Children.Add(dateLayout, 2, 0);
+
+            var titleLabel = new Label { FontSize = 16, TextColor = (Color)Application.Current.Resources["LabelIconColor"], HorizontalOptions = LayoutOptions.StartAndExpand, Padding = new Thickness(5, 0, 5, 0) };
+            titleLabel.SetBinding(Label.TextProperty, "SurveyTitle");
+            grid.Children.Add(titleLabel, 0, 1);
+            Grid.SetColumnSpan(titleLabel, 3);
+
+            var textLabel = new Label { FontSize = 14, TextColor = (Color)Application.Current.Resources["LabelTextColor"], HorizontalOptions = LayoutOptions.Start, Padding = new Thickness(5, 0, 2, 5), LineBreakMode = LineBreakMode.WordWrap, MaxLines = 4 };
+            textLabel.SetBinding(Label.TextProperty, "SurveyTextMultiLines");
+            grid.Children.Add(textLabel, 0, 2);
+            Grid.SetColumnSpan(textLabel, 3);
+
+            var promptLabel = new Label { Text = "Click here to share your feedback »", FontSize = 15, FontAttributes = FontAttributes.Italic, TextColor = (Color)Application.Current.Resources["LabelTextColor"], HorizontalOptions = LayoutOptions.EndAndExpand, Padding = new Thickness(5, 0, 0, 5) };
+            grid.Children.Add(promptLabel, 0, 3);
+            Grid.SetColumnSpan(promptLabel, 3);
+
+            var frame = new Frame
             {
-
-            }
-        }
-
-        private async void LblEmailUs_Tapped(object sender, EventArgs e)
-        {
-            try
-            {
-                if (await DisplayAlert("Email Us", "Jordan Vale\n jordan.vale@contact.example \n\nCasey Lorne\n casey.lorne@contact.example", "Ok", "Cancel"))
-                {
-                    var message = new Xamarin.Essentials.EmailMessage
-                    {
-                        Subject = "",
-                        Body = "",
-                        To = new List<string> { "info@contact.example" },
-                    };
-                    await Xamarin.Essentials.Email.ComposeAsync(message);
-                }
-            }
-            catch (Exception ex)
-            {
-
-            }
-        }
-
-        private async void TapMenuHome_Tapped(object sender, EventArgs e)
-        {
-            await Navigation.PopAsync();
+                CornerRadius = 3,
+                Margin = new Thickness(5, 4, 5, 4),
+                Padding = new Thickness(1),
+                HasShadow = true,
+                BackgroundColor = (Color)Application.Current.Resources["FrameVoucherBackgroundColor"],
+                Content = grid
+            };
+            return new ViewCell { View = frame };
         }
     }
 }

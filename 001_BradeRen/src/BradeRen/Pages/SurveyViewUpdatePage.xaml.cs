@@ -7,6 +7,7 @@ using PanCardView;
 using Newtonsoft.Json;
 using static BradeRen.Models.SurveyModel;
 using BradeRen.Models;
+using Xamarin.Forms.Internals;
 
 namespace BradeRen.Pages
 {
@@ -336,7 +337,7 @@ namespace BradeRen.Pages
             {
                 SeparatorVisibility = SeparatorVisibility.None,
                 RowHeight = 90,
-                ItemTemplate = new DataTemplate(LoadQuestionTemplate)
+                ItemTemplate = CreateRatingQuestionTemplate()
             };
             contentStack.Children.Add(LvSurveyQuestionsList);
 
@@ -488,6 +489,130 @@ namespace BradeRen.Pages
             GridLoginPage.Children.Add(mainGrid);
 
             Content = GridLoginPage;
+        }
+
+        private DataTemplate CreateRatingQuestionTemplate()
+        {
+            return new DataTemplate(() =>
+            {
+                var viewCell = new ViewCell();
+                var ratingBar = new Picker { ItemsSource = new[] { "1", "2", "3", "4", "5" } };
+
+                var nameScope = new NameScope();
+                NameScope.SetNameScope(viewCell, nameScope);
+                ((INameScope)nameScope).RegisterName("customRattingBar", ratingBar);
+                if (ratingBar.StyleId == null)
+                {
+                    ratingBar.StyleId = "customRattingBar";
+                }
+
+                var cardFrame = new Frame
+                {
+                    CornerRadius = 3f,
+                    Margin = new Thickness(5, 4, 5, 4),
+                    Padding = new Thickness(1),
+                    HasShadow = true,
+                    BackgroundColor = FindColorResource("FrameVoucherBackgroundColor"),
+                    VerticalOptions = LayoutOptions.Start,
+                };
+
+                var grid = new Grid
+                {
+                    ColumnSpacing = 0,
+                    RowSpacing = 1,
+                    Margin = new Thickness(5, 2, 5, 4),
+                };
+                grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(40) });
+                grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(40) });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0.45, GridUnitType.Star) });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0.55, GridUnitType.Star) });
+
+                var questionFrame = new Frame
+                {
+                    CornerRadius = 3f,
+                    Margin = new Thickness(0, 0, 0, 0),
+                    Padding = new Thickness(1),
+                    HasShadow = true,
+                    BackgroundColor = FindColorResource("FrameVoucherBackgroundColor"),
+                };
+                Grid.SetRow(questionFrame, 0);
+                Grid.SetColumn(questionFrame, 0);
+                Grid.SetColumnSpan(questionFrame, 2);
+
+                var questionLabel = new Label
+                {
+                    FontSize = 14,
+                    TextColor = FindColorResource("LabelTextColor"),
+                    VerticalTextAlignment = TextAlignment.Center,
+                    HorizontalOptions = LayoutOptions.Start,
+                    HorizontalTextAlignment = TextAlignment.Start,
+                    Padding = new Thickness(0, 0, 2, 5),
+                    LineBreakMode = LineBreakMode.WordWrap,
+                    MaxLines = 2,
+                };
+                questionLabel.SetBinding(Label.TextProperty, new Binding("SurveyQuestionText"));
+                questionFrame.Content = questionLabel;
+                grid.Children.Add(questionFrame);
+
+                var mandatoryLayout = new StackLayout
+                {
+                    HorizontalOptions = LayoutOptions.Start,
+                };
+                Grid.SetRow(mandatoryLayout, 1);
+                Grid.SetColumn(mandatoryLayout, 0);
+
+                var mandatoryLabel = new Label
+                {
+                    FontSize = 12,
+                    Text = " Mandatory Question",
+                    VerticalTextAlignment = TextAlignment.Center,
+                    HorizontalTextAlignment = TextAlignment.Start,
+                    TextColor = Color.Red,
+                    HorizontalOptions = LayoutOptions.Start,
+                    Padding = new Thickness(5, 0, 0, 5),
+                };
+                mandatoryLabel.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsShowError"));
+                mandatoryLayout.Children.Add(mandatoryLabel);
+                grid.Children.Add(mandatoryLayout);
+
+                var ratingLayout = new StackLayout
+                {
+                    Orientation = StackOrientation.Horizontal,
+                    HorizontalOptions = LayoutOptions.End,
+                };
+                Grid.SetRow(ratingLayout, 1);
+                Grid.SetColumn(ratingLayout, 1);
+
+                var ratingLabel = new Label
+                {
+                    FontSize = 14,
+                    Text = "Rating: ",
+                    VerticalTextAlignment = TextAlignment.Center,
+                    HorizontalTextAlignment = TextAlignment.End,
+                    TextColor = FindColorResource("LabelTextColor"),
+                    HorizontalOptions = LayoutOptions.End,
+                    Padding = new Thickness(0, 0, 0, 5),
+                };
+                ratingLayout.Children.Add(ratingLabel);
+
+                ratingBar.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Center);
+                ratingBar.SetBinding(Picker.SelectedItemProperty, new Binding("MemberRating") { Mode = BindingMode.TwoWay });
+                ratingLayout.Children.Add(ratingBar);
+                grid.Children.Add(ratingLayout);
+
+                cardFrame.Content = grid;
+                viewCell.View = cardFrame;
+                return viewCell;
+            });
+        }
+
+        private Color FindColorResource(string key)
+        {
+            if (Resources != null && Resources.TryGetValue(key, out var value))
+            {
+                return (Color)value;
+            }
+            return (Color)Application.Current.Resources[key];
         }
     }
 }

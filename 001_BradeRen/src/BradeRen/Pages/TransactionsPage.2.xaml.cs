@@ -4,10 +4,25 @@ namespace BradeRen.Pages
 {
     public partial class TransactionsPage : ContentPage
     {
-        public TransactionsPage()
-        {
-            InitializeComponent();
-        }
+        private StackLayout StackLayoutNavigation;
+        private Grid GridMenu;
+        private Label LblNavigationTitle;
+        private TapGestureRecognizer TapMenuNotifications;
+        private Frame FrmMenuNotification;
+        private TapGestureRecognizer TapFrmMenuNotifications;
+        private Label LblMenuNotifications;
+        private TapGestureRecognizer TapMenuHome;
+        private Grid GridLoginPage;
+        private ColumnDefinition gridColumn0;
+        private ColumnDefinition gridColumn1;
+        private ColumnDefinition gridColumn2;
+        private IndicatorView indicatorView;
+        private CarouselView TheCarousel;
+        private Label LblCardNo;
+        private Label LblCardExpiry;
+        private ListView LvTransactionsList;
+        private TapGestureRecognizer TapFooterUrl;
+        private Image ImgFooterBanner;
 
         private ViewCell CreateTransactionCell()
         {
@@ -125,6 +140,17 @@ namespace BradeRen.Pages
                 return (Color)value;
             }
             return Color.Default;
+        }
+
+        private sealed class dl
+        {
+            internal object[] parentValues;
+            internal TransactionsPage root;
+
+            internal object LoadDataTemplate()
+            {
+                return root.CreateTransactionCell();
+            }
         }
     }
 }

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 namespace BradeRen.Pages
 {
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TransactionsPage : ContentPage 
     {
         private DataTemplate CreateTopBannerTemplate()
@@ -30,6 +29,17 @@ namespace BradeRen.Pages
                 bannerLayout.Children.Add(bannerImage);
                 return bannerLayout;
             });
+        }
+
+        private sealed class dk
+        {
+            internal object[] parentValues;
+            internal TransactionsPage root;
+
+            internal object LoadDataTemplate()
+            {
+                return root.CreateTopBannerTemplate().CreateContent();
+            }
         }
 
     }

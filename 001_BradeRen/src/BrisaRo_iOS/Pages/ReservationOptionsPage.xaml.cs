@@ -16,6 +16,7 @@ namespace BradeRen.Pages {
 
         public ReservationOptionsPage (string userCardID) {
             InitializeComponent ();
+            LvReservationsOptions.ItemTemplate = new DataTemplate (CreateReservationOptionCell);
             SetPageUI ();
             UpdateReservationsOptionsListData (userCardID);
         }

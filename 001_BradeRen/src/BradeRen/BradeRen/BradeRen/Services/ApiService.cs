@@ -19,7 +19,7 @@ namespace BradeRen.Services
 				memberLoginMasterPara.VCharDeviceOS = deviceOS;
 				memberLoginMasterPara.VCharAppCode = appCode;
 
-				string postUrl = "https://loyaltyapi.example/api/MemberLoginMaster";
+				string postUrl = Constants.BaseIPURL + "api/MemberLoginMaster";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(memberLoginMasterPara), Encoding.UTF8, "application/json");
 
@@ -47,7 +47,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberLogIn";
+				string postUrl = Constants.BaseIPURL + "api/MemberLogIn";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(memberLogInPara), Encoding.UTF8, "application/json");
 
@@ -75,7 +75,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemForgotPwdSendOTP";
+				string postUrl = Constants.BaseIPURL + "api/MemForgotPwdSendOTP";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(sendOTPInPara), Encoding.UTF8, "application/json");
 
@@ -102,7 +102,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemForgotPwdValidateOTP";
+				string postUrl = Constants.BaseIPURL + "api/MemForgotPwdValidateOTP";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(validateOTPInPara), Encoding.UTF8, "application/json");
 
@@ -129,7 +129,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemForgotPwdUpdate";
+				string postUrl = Constants.BaseIPURL + "api/MemForgotPwdUpdate";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(pwdUpdatePara), Encoding.UTF8, "application/json");
 
@@ -156,7 +156,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberSendOTP";
+				string postUrl = Constants.BaseIPURL + "api/MemberSendOTP";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(sendOTPInPara), Encoding.UTF8, "application/json");
 
@@ -183,7 +183,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberOTPValidate";
+				string postUrl = Constants.BaseIPURL + "api/MemberOTPValidate";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(validateOTPInPara), Encoding.UTF8, "application/json");
 
@@ -210,7 +210,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/UserSignUp";
+				string postUrl = Constants.BaseIPURL + "api/UserSignUp";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(signUpPara), Encoding.UTF8, "application/json");
 
@@ -237,7 +237,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberLogOut";
+				string postUrl = Constants.BaseIPURL + "api/MemberLogOut";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(memberLogOutPara), Encoding.UTF8, "application/json");
 
@@ -264,7 +264,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberAccountDelete";
+				string postUrl = Constants.BaseIPURL + "api/MemberAccountDelete";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(memberAccountDeletePara), Encoding.UTF8, "application/json");
 
@@ -298,7 +298,7 @@ namespace BradeRen.Services
 				memberHomePageDataPara.VChargeolongitude = geoLongitude;
 				memberHomePageDataPara.VCharFirebaseTokenID = strFirebaseTokenID;
 
-				string postUrl = "https://loyaltyapi.example/api/MemberHomePageData";
+				string postUrl = Constants.BaseIPURL + "api/MemberHomePageData";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(memberHomePageDataPara), Encoding.UTF8, "application/json");
 
@@ -326,7 +326,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/UserPasswordChange";
+				string postUrl = Constants.BaseIPURL + "api/UserPasswordChange";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(passwordChangePara), Encoding.UTF8, "application/json");
 
@@ -353,7 +353,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberCardAppMenuHTMLContent";
+				string postUrl = Constants.BaseIPURL + "api/MemberCardAppMenuHTMLContent";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(menuHTMLPara), Encoding.UTF8, "application/json");
 
@@ -380,7 +380,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberAddCard";
+				string postUrl = Constants.BaseIPURL + "api/MemberAddCard";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(addCardPara), Encoding.UTF8, "application/json");
 
@@ -407,7 +407,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberCardAppMenu";
+				string postUrl = Constants.BaseIPURL + "api/MemberCardAppMenu";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(menuPara), Encoding.UTF8, "application/json");
 
@@ -435,7 +435,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/GetCardDiscountCode";
+				string postUrl = Constants.BaseIPURL + "api/GetCardDiscountCode";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(discountCodePara), Encoding.UTF8, "application/json");
 
@@ -462,7 +462,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/CardDashboard";
+				string postUrl = Constants.BaseIPURL + "api/CardDashboard";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(dashboardPara), Encoding.UTF8, "application/json");
 
@@ -489,7 +489,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberVouchers";
+				string postUrl = Constants.BaseIPURL + "api/MemberVouchers";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(vouchersListPara), Encoding.UTF8, "application/json");
 
@@ -516,7 +516,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberViewVoucher";
+				string postUrl = Constants.BaseIPURL + "api/MemberViewVoucher";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(voucherDetailsPara), Encoding.UTF8, "application/json");
 
@@ -543,7 +543,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberVoucherTransfer";
+				string postUrl = Constants.BaseIPURL + "api/MemberVoucherTransfer";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(voucherTransferPara), Encoding.UTF8, "application/json");
 
@@ -570,7 +570,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/FetchPOSDetails";
+				string postUrl = Constants.BaseIPURL + "api/FetchPOSDetails";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(posDetailsPara), Encoding.UTF8, "application/json");
 
@@ -597,7 +597,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/RedemptionRequest";
+				string postUrl = Constants.BaseIPURL + "api/RedemptionRequest";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(requestPara), Encoding.UTF8, "application/json");
 
@@ -624,7 +624,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberRedeemedVouchers";
+				string postUrl = Constants.BaseIPURL + "api/MemberRedeemedVouchers";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(vouchersListPara), Encoding.UTF8, "application/json");
 
@@ -651,7 +651,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberViewRedemption";
+				string postUrl = Constants.BaseIPURL + "api/MemberViewRedemption";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(redemptionDetailsPara), Encoding.UTF8, "application/json");
 
@@ -678,7 +678,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberRedemptionCancel";
+				string postUrl = Constants.BaseIPURL + "api/MemberRedemptionCancel";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(redemptionCancelPara), Encoding.UTF8, "application/json");
 
@@ -705,7 +705,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberNotifications";
+				string postUrl = Constants.BaseIPURL + "api/MemberNotifications";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(notificationsListPara), Encoding.UTF8, "application/json");
 
@@ -732,7 +732,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberViewNotification";
+				string postUrl = Constants.BaseIPURL + "api/MemberViewNotification";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(viewNotificationPara), Encoding.UTF8, "application/json");
 
@@ -759,7 +759,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberDeleteNotification";
+				string postUrl = Constants.BaseIPURL + "api/MemberDeleteNotification";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(deleteNotificationPara), Encoding.UTF8, "application/json");
 
@@ -786,7 +786,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberTransactions";
+				string postUrl = Constants.BaseIPURL + "api/MemberTransactions";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(transactionsListPara), Encoding.UTF8, "application/json");
 
@@ -813,7 +813,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberReservationsHistory";
+				string postUrl = Constants.BaseIPURL + "api/MemberReservationsHistory";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(reservationsListPara), Encoding.UTF8, "application/json");
 
@@ -840,7 +840,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberReservationOptions";
+				string postUrl = Constants.BaseIPURL + "api/MemberReservationOptions";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(reservationOptionsPara), Encoding.UTF8, "application/json");
 
@@ -867,7 +867,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberReservationMasters";
+				string postUrl = Constants.BaseIPURL + "api/MemberReservationMasters";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(reservationMastersPara), Encoding.UTF8, "application/json");
 
@@ -894,7 +894,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberReservation";
+				string postUrl = Constants.BaseIPURL + "api/MemberReservation";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(reservationBookingPara), Encoding.UTF8, "application/json");
 
@@ -921,7 +921,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberReferralsList";
+				string postUrl = Constants.BaseIPURL + "api/MemberReferralsList";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(referralsListPara), Encoding.UTF8, "application/json");
 
@@ -948,7 +948,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberAddReferrals";
+				string postUrl = Constants.BaseIPURL + "api/MemberAddReferrals";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(addreferralsPara), Encoding.UTF8, "application/json");
 
@@ -975,7 +975,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberOfferDetails";
+				string postUrl = Constants.BaseIPURL + "api/MemberOfferDetails";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(memberOfferDetailsPara), Encoding.UTF8, "application/json");
 
@@ -1002,7 +1002,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberOffersList";
+				string postUrl = Constants.BaseIPURL + "api/MemberOffersList";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(memberOffersListPara), Encoding.UTF8, "application/json");
 
@@ -1029,7 +1029,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberSurveyList";
+				string postUrl = Constants.BaseIPURL + "api/MemberSurveyList";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(surveryListPara), Encoding.UTF8, "application/json");
 
@@ -1056,7 +1056,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberSurveyDetails";
+				string postUrl = Constants.BaseIPURL + "api/MemberSurveyDetails";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(surveryDetailsPara), Encoding.UTF8, "application/json");
 
@@ -1083,7 +1083,7 @@ namespace BradeRen.Services
 			{
 				HttpClient client = new HttpClient();
 
-				string postUrl = "https://loyaltyapi.example/api/MemberSurveyUpdate";
+				string postUrl = Constants.BaseIPURL + "api/MemberSurveyUpdate";
 
 				HttpContent httpContent = new StringContent(JsonConvert.SerializeObject(para), Encoding.UTF8, "application/json");
 

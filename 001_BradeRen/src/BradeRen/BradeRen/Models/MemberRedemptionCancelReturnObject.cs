@@ -1,0 +1,6 @@
+namespace BradeRen.Models
+{
+    public class MemberRedemptionCancelReturnObject
+    {
+    }
+}

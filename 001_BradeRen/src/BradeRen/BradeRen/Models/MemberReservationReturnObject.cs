@@ -1,0 +1,7 @@
+namespace BradeRen.Models
+{
+    public class MemberReservationReturnObject
+    {
+        public string ReservationID { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace BradeRen.Models
+{
+    public class MemberVouchersPara
+    {
+        public string VCharDeviceID { get; set; }
+        public string VCharTokenID { get; set; }
+        public string VCharUserID { get; set; }
+        public string VCharUserCardID { get; set; }
+    }
+}

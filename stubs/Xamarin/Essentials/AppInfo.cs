@@ -1,0 +1,17 @@
+// Stand-in for Xamarin.Essentials.AppInfo: the BradeRen app as installed on the fixed phone.
+// ShowSettingsUI opens nothing; it records "settings: app" in DeviceRequests.Log.
+using System;
+
+namespace Xamarin.Essentials
+{
+    public static class AppInfo
+    {
+        public static string Name => "BradeRen";
+        public static string PackageName => "com.braderen.app";
+        public static string VersionString => "1.0";
+        public static Version Version => new Version(1, 0);
+        public static string BuildString => "1";
+
+        public static void ShowSettingsUI() => DeviceRequests.Record("settings: app");
+    }
+}

@@ -1,0 +1,328 @@
+// Stand-in for Xamarin.Forms (written for this project; no renderer): layouts and content holders.
+// Children and Content become logical children (Parent set, BindingContext inherited). Grid/AbsoluteLayout
+// keep their attached properties (Row, Column, spans, LayoutBounds...) but nothing is measured.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Input;
+
+namespace Xamarin.Forms
+{
+    public abstract class Layout : View
+    {
+        public static readonly BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(Layout), default(Thickness));
+        public static readonly BindableProperty IsClippedToBoundsProperty = BindableProperty.Create(nameof(IsClippedToBounds), typeof(bool), typeof(Layout), false);
+        public static readonly BindableProperty CascadeInputTransparentProperty = BindableProperty.Create(nameof(CascadeInputTransparent), typeof(bool), typeof(Layout), true);
+
+        public Thickness Padding { get => (Thickness)GetValue(PaddingProperty); set => SetValue(PaddingProperty, value); }
+        public bool IsClippedToBounds { get => (bool)GetValue(IsClippedToBoundsProperty); set => SetValue(IsClippedToBoundsProperty, value); }
+        public bool CascadeInputTransparent { get => (bool)GetValue(CascadeInputTransparentProperty); set => SetValue(CascadeInputTransparentProperty, value); }
+
+        public event EventHandler LayoutChanged;
+
+        public void ForceLayout() => LayoutChanged?.Invoke(this, EventArgs.Empty);
+        protected void UpdateChildrenLayout() => LayoutChanged?.Invoke(this, EventArgs.Empty);
+        protected virtual void LayoutChildren(double x, double y, double width, double height) { }
+        protected virtual void InvalidateLayout() { }
+        protected virtual void OnChildMeasureInvalidated() { }
+    }
+
+    [ContentProperty(nameof(Children))]
+    public abstract class Layout<T> : Layout where T : View
+    {
+        readonly ElementCollection<T> _children;
+
+        protected Layout()
+        {
+            _children = CreateChildren();
+        }
+
+        internal virtual ElementCollection<T> CreateChildren() => new ElementCollection<T>(this, v => OnAdded(v), v => OnRemoved(v));
+
+        public IList<T> Children => _children;
+
+        public void RaiseChild(View view)
+        {
+            if (view is T t && _children.Remove(t)) { _children.Add(t); OnChildrenReordered(); }
+        }
+
+        public void LowerChild(View view)
+        {
+            if (view is T t && _children.Remove(t)) { _children.Insert(0, t); OnChildrenReordered(); }
+        }
+
+        protected virtual void OnAdded(T view) { }
+        protected virtual void OnRemoved(T view) { }
+    }
+
+    public class StackLayout : Layout<View>
+    {
+        public static readonly BindableProperty OrientationProperty = BindableProperty.Create(nameof(Orientation), typeof(StackOrientation), typeof(StackLayout), StackOrientation.Vertical);
+        public static readonly BindableProperty SpacingProperty = BindableProperty.Create(nameof(Spacing), typeof(double), typeof(StackLayout), 6d);
+
+        public StackOrientation Orientation { get => (StackOrientation)GetValue(OrientationProperty); set => SetValue(OrientationProperty, value); }
+        public double Spacing { get => (double)GetValue(SpacingProperty); set => SetValue(SpacingProperty, value); }
+    }
+
+    public sealed class RowDefinition : BindableObject
+    {
+        public static readonly BindableProperty HeightProperty = BindableProperty.Create(nameof(Height), typeof(GridLength), typeof(RowDefinition), GridLength.Star,
+            propertyChanged: (b, o, n) => ((RowDefinition)b).SizeChanged?.Invoke(b, EventArgs.Empty));
+
+        public RowDefinition() { }
+        public RowDefinition(GridLength height) { Height = height; }
+
+        public GridLength Height { get => (GridLength)GetValue(HeightProperty); set => SetValue(HeightProperty, value); }
+        public event EventHandler SizeChanged;
+    }
+
+    public sealed class ColumnDefinition : BindableObject
+    {
+        public static readonly BindableProperty WidthProperty = BindableProperty.Create(nameof(Width), typeof(GridLength), typeof(ColumnDefinition), GridLength.Star,
+            propertyChanged: (b, o, n) => ((ColumnDefinition)b).SizeChanged?.Invoke(b, EventArgs.Empty));
+
+        public ColumnDefinition() { }
+        public ColumnDefinition(GridLength width) { Width = width; }
+
+        public GridLength Width { get => (GridLength)GetValue(WidthProperty); set => SetValue(WidthProperty, value); }
+        public event EventHandler SizeChanged;
+    }
+
+    public class DefinitionCollection<T> : ObservableCollection<T> where T : BindableObject { }
+
+    [TypeConverter(typeof(RowDefinitionCollectionTypeConverter))]
+    public sealed class RowDefinitionCollection : DefinitionCollection<RowDefinition> { }
+
+    [TypeConverter(typeof(ColumnDefinitionCollectionTypeConverter))]
+    public sealed class ColumnDefinitionCollection : DefinitionCollection<ColumnDefinition> { }
+
+    public class Grid : Layout<View>
+    {
+        public interface IGridList<T> : IList<T> where T : View
+        {
+            void Add(View view, int left, int top);
+            void Add(View view, int left, int right, int top, int bottom);
+            void AddHorizontal(IEnumerable<View> views);
+            void AddHorizontal(View view);
+            void AddVertical(IEnumerable<View> views);
+            void AddVertical(View view);
+        }
+
+        sealed class GridElementCollection : ElementCollection<View>, IGridList<View>
+        {
+            public GridElementCollection(Grid owner) : base(owner) { }
+
+            public void Add(View view, int left, int top)
+            {
+                SetRow(view, top); SetColumn(view, left);
+                Add(view);
+            }
+
+            public void Add(View view, int left, int right, int top, int bottom)
+            {
+                SetRow(view, top); SetColumn(view, left);
+                SetRowSpan(view, Math.Max(1, bottom - top)); SetColumnSpan(view, Math.Max(1, right - left));
+                Add(view);
+            }
+
+            public void AddHorizontal(View view)
+            {
+                int col = this.Select(v => GetColumn(v) + GetColumnSpan(v)).DefaultIfEmpty(0).Max();
+                Add(view, col, 0);
+            }
+
+            public void AddHorizontal(IEnumerable<View> views) { foreach (var v in views) AddHorizontal(v); }
+
+            public void AddVertical(View view)
+            {
+                int row = this.Select(v => GetRow(v) + GetRowSpan(v)).DefaultIfEmpty(0).Max();
+                Add(view, 0, row);
+            }
+
+            public void AddVertical(IEnumerable<View> views) { foreach (var v in views) AddVertical(v); }
+        }
+
+        public static readonly BindableProperty RowProperty = BindableProperty.CreateAttached("Row", typeof(int), typeof(Grid), 0);
+        public static readonly BindableProperty ColumnProperty = BindableProperty.CreateAttached("Column", typeof(int), typeof(Grid), 0);
+        public static readonly BindableProperty RowSpanProperty = BindableProperty.CreateAttached("RowSpan", typeof(int), typeof(Grid), 1);
+        public static readonly BindableProperty ColumnSpanProperty = BindableProperty.CreateAttached("ColumnSpan", typeof(int), typeof(Grid), 1);
+        public static readonly BindableProperty RowSpacingProperty = BindableProperty.Create(nameof(RowSpacing), typeof(double), typeof(Grid), 6d);
+        public static readonly BindableProperty ColumnSpacingProperty = BindableProperty.Create(nameof(ColumnSpacing), typeof(double), typeof(Grid), 6d);
+        public static readonly BindableProperty RowDefinitionsProperty = BindableProperty.Create(nameof(RowDefinitions), typeof(RowDefinitionCollection), typeof(Grid), null,
+            defaultValueCreator: b => new RowDefinitionCollection());
+        public static readonly BindableProperty ColumnDefinitionsProperty = BindableProperty.Create(nameof(ColumnDefinitions), typeof(ColumnDefinitionCollection), typeof(Grid), null,
+            defaultValueCreator: b => new ColumnDefinitionCollection());
+
+        internal override ElementCollection<View> CreateChildren() => new GridElementCollection(this);
+
+        public new IGridList<View> Children => (IGridList<View>)base.Children;
+
+        public RowDefinitionCollection RowDefinitions { get => (RowDefinitionCollection)GetValue(RowDefinitionsProperty); set => SetValue(RowDefinitionsProperty, value); }
+        public ColumnDefinitionCollection ColumnDefinitions { get => (ColumnDefinitionCollection)GetValue(ColumnDefinitionsProperty); set => SetValue(ColumnDefinitionsProperty, value); }
+        public double RowSpacing { get => (double)GetValue(RowSpacingProperty); set => SetValue(RowSpacingProperty, value); }
+        public double ColumnSpacing { get => (double)GetValue(ColumnSpacingProperty); set => SetValue(ColumnSpacingProperty, value); }
+
+        public static int GetRow(BindableObject bindable) => (int)bindable.GetValue(RowProperty);
+        public static void SetRow(BindableObject bindable, int value) => bindable.SetValue(RowProperty, value);
+        public static int GetColumn(BindableObject bindable) => (int)bindable.GetValue(ColumnProperty);
+        public static void SetColumn(BindableObject bindable, int value) => bindable.SetValue(ColumnProperty, value);
+        public static int GetRowSpan(BindableObject bindable) => (int)bindable.GetValue(RowSpanProperty);
+        public static void SetRowSpan(BindableObject bindable, int value) => bindable.SetValue(RowSpanProperty, value);
+        public static int GetColumnSpan(BindableObject bindable) => (int)bindable.GetValue(ColumnSpanProperty);
+        public static void SetColumnSpan(BindableObject bindable, int value) => bindable.SetValue(ColumnSpanProperty, value);
+    }
+
+    public class AbsoluteLayout : Layout<View>
+    {
+        public interface IAbsoluteList<T> : IList<T> where T : View
+        {
+            void Add(View view, Rectangle bounds, AbsoluteLayoutFlags flags = AbsoluteLayoutFlags.None);
+            void Add(View view, Point position);
+        }
+
+        sealed class AbsoluteElementCollection : ElementCollection<View>, IAbsoluteList<View>
+        {
+            public AbsoluteElementCollection(AbsoluteLayout owner) : base(owner) { }
+
+            public void Add(View view, Rectangle bounds, AbsoluteLayoutFlags flags = AbsoluteLayoutFlags.None)
+            {
+                SetLayoutBounds(view, bounds); SetLayoutFlags(view, flags);
+                Add(view);
+            }
+
+            public void Add(View view, Point position)
+            {
+                SetLayoutBounds(view, new Rectangle(position.X, position.Y, AutoSize, AutoSize));
+                Add(view);
+            }
+        }
+
+        public static double AutoSize => -1;
+
+        public static readonly BindableProperty LayoutBoundsProperty = BindableProperty.CreateAttached("LayoutBounds", typeof(Rectangle), typeof(AbsoluteLayout), new Rectangle(0, 0, AutoSize, AutoSize));
+        public static readonly BindableProperty LayoutFlagsProperty = BindableProperty.CreateAttached("LayoutFlags", typeof(AbsoluteLayoutFlags), typeof(AbsoluteLayout), AbsoluteLayoutFlags.None);
+
+        internal override ElementCollection<View> CreateChildren() => new AbsoluteElementCollection(this);
+
+        public new IAbsoluteList<View> Children => (IAbsoluteList<View>)base.Children;
+
+        [TypeConverter(typeof(BoundsTypeConverter))]
+        public static Rectangle GetLayoutBounds(BindableObject bindable) => (Rectangle)bindable.GetValue(LayoutBoundsProperty);
+        public static void SetLayoutBounds(BindableObject bindable, Rectangle bounds) => bindable.SetValue(LayoutBoundsProperty, bounds);
+        public static AbsoluteLayoutFlags GetLayoutFlags(BindableObject bindable) => (AbsoluteLayoutFlags)bindable.GetValue(LayoutFlagsProperty);
+        public static void SetLayoutFlags(BindableObject bindable, AbsoluteLayoutFlags flags) => bindable.SetValue(LayoutFlagsProperty, flags);
+    }
+
+    public class FlexLayout : Layout<View>
+    {
+        public static readonly BindableProperty DirectionProperty = BindableProperty.Create(nameof(Direction), typeof(FlexDirection), typeof(FlexLayout), FlexDirection.Row);
+        public static readonly BindableProperty WrapProperty = BindableProperty.Create(nameof(Wrap), typeof(FlexWrap), typeof(FlexLayout), FlexWrap.NoWrap);
+        public static readonly BindableProperty JustifyContentProperty = BindableProperty.Create(nameof(JustifyContent), typeof(FlexJustify), typeof(FlexLayout), FlexJustify.Start);
+        public static readonly BindableProperty AlignItemsProperty = BindableProperty.Create(nameof(AlignItems), typeof(FlexAlignItems), typeof(FlexLayout), FlexAlignItems.Stretch);
+        public static readonly BindableProperty AlignContentProperty = BindableProperty.Create(nameof(AlignContent), typeof(FlexAlignContent), typeof(FlexLayout), FlexAlignContent.Stretch);
+        public static readonly BindableProperty OrderProperty = BindableProperty.CreateAttached("Order", typeof(int), typeof(FlexLayout), 0);
+        public static readonly BindableProperty GrowProperty = BindableProperty.CreateAttached("Grow", typeof(float), typeof(FlexLayout), 0f);
+        public static readonly BindableProperty ShrinkProperty = BindableProperty.CreateAttached("Shrink", typeof(float), typeof(FlexLayout), 1f);
+        public static readonly BindableProperty AlignSelfProperty = BindableProperty.CreateAttached("AlignSelf", typeof(FlexAlignSelf), typeof(FlexLayout), FlexAlignSelf.Auto);
+
+        public FlexDirection Direction { get => (FlexDirection)GetValue(DirectionProperty); set => SetValue(DirectionProperty, value); }
+        public FlexWrap Wrap { get => (FlexWrap)GetValue(WrapProperty); set => SetValue(WrapProperty, value); }
+        public FlexJustify JustifyContent { get => (FlexJustify)GetValue(JustifyContentProperty); set => SetValue(JustifyContentProperty, value); }
+        public FlexAlignItems AlignItems { get => (FlexAlignItems)GetValue(AlignItemsProperty); set => SetValue(AlignItemsProperty, value); }
+        public FlexAlignContent AlignContent { get => (FlexAlignContent)GetValue(AlignContentProperty); set => SetValue(AlignContentProperty, value); }
+
+        public static int GetOrder(BindableObject b) => (int)b.GetValue(OrderProperty);
+        public static void SetOrder(BindableObject b, int value) => b.SetValue(OrderProperty, value);
+        public static float GetGrow(BindableObject b) => (float)b.GetValue(GrowProperty);
+        public static void SetGrow(BindableObject b, float value) => b.SetValue(GrowProperty, value);
+        public static float GetShrink(BindableObject b) => (float)b.GetValue(ShrinkProperty);
+        public static void SetShrink(BindableObject b, float value) => b.SetValue(ShrinkProperty, value);
+        public static FlexAlignSelf GetAlignSelf(BindableObject b) => (FlexAlignSelf)b.GetValue(AlignSelfProperty);
+        public static void SetAlignSelf(BindableObject b, FlexAlignSelf value) => b.SetValue(AlignSelfProperty, value);
+    }
+
+    /// <summary>A view with one Content child (ContentView, ScrollView, Frame...).</summary>
+    [ContentProperty(nameof(Content))]
+    public class ContentView : Layout
+    {
+        public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(View), typeof(ContentView), null,
+            propertyChanged: (b, o, n) => ((Element)b).ReplaceLogicalChild((Element)o, (Element)n));
+
+        public View Content { get => (View)GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
+    }
+
+    public class Frame : ContentView
+    {
+        public static readonly BindableProperty BorderColorProperty = BindableProperty.Create(nameof(BorderColor), typeof(Color), typeof(Frame), Color.Default);
+        public static readonly BindableProperty HasShadowProperty = BindableProperty.Create(nameof(HasShadow), typeof(bool), typeof(Frame), true);
+        public static readonly BindableProperty CornerRadiusProperty = BindableProperty.Create(nameof(CornerRadius), typeof(float), typeof(Frame), -1f);
+
+        public Frame() { Padding = new Thickness(20); }
+
+        public Color BorderColor { get => (Color)GetValue(BorderColorProperty); set => SetValue(BorderColorProperty, value); }
+        [Obsolete("Use BorderColor")] public Color OutlineColor { get => BorderColor; set => BorderColor = value; }
+        public bool HasShadow { get => (bool)GetValue(HasShadowProperty); set => SetValue(HasShadowProperty, value); }
+        public float CornerRadius { get => (float)GetValue(CornerRadiusProperty); set => SetValue(CornerRadiusProperty, value); }
+    }
+
+    public class ScrolledEventArgs : EventArgs
+    {
+        public ScrolledEventArgs(double x, double y) { ScrollX = x; ScrollY = y; }
+        public double ScrollX { get; }
+        public double ScrollY { get; }
+    }
+
+    [ContentProperty(nameof(Content))]
+    public class ScrollView : Layout
+    {
+        public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(View), typeof(ScrollView), null,
+            propertyChanged: (b, o, n) => ((Element)b).ReplaceLogicalChild((Element)o, (Element)n));
+        public static readonly BindableProperty OrientationProperty = BindableProperty.Create(nameof(Orientation), typeof(ScrollOrientation), typeof(ScrollView), ScrollOrientation.Vertical);
+        public static readonly BindableProperty HorizontalScrollBarVisibilityProperty = BindableProperty.Create(nameof(HorizontalScrollBarVisibility), typeof(ScrollBarVisibility), typeof(ScrollView), ScrollBarVisibility.Default);
+        public static readonly BindableProperty VerticalScrollBarVisibilityProperty = BindableProperty.Create(nameof(VerticalScrollBarVisibility), typeof(ScrollBarVisibility), typeof(ScrollView), ScrollBarVisibility.Default);
+
+        public View Content { get => (View)GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
+        public ScrollOrientation Orientation { get => (ScrollOrientation)GetValue(OrientationProperty); set => SetValue(OrientationProperty, value); }
+        public ScrollBarVisibility HorizontalScrollBarVisibility { get => (ScrollBarVisibility)GetValue(HorizontalScrollBarVisibilityProperty); set => SetValue(HorizontalScrollBarVisibilityProperty, value); }
+        public ScrollBarVisibility VerticalScrollBarVisibility { get => (ScrollBarVisibility)GetValue(VerticalScrollBarVisibilityProperty); set => SetValue(VerticalScrollBarVisibilityProperty, value); }
+        public double ScrollX { get; private set; }
+        public double ScrollY { get; private set; }
+
+        public event EventHandler<ScrolledEventArgs> Scrolled;
+
+        public Task ScrollToAsync(double x, double y, bool animated)
+        {
+            ScrollX = x; ScrollY = y;
+            Scrolled?.Invoke(this, new ScrolledEventArgs(x, y));
+            return Task.CompletedTask;
+        }
+
+        public Task ScrollToAsync(Element element, ScrollToPosition position, bool animated) => ScrollToAsync(ScrollX, ScrollY, animated);
+    }
+
+    /// <summary>Pull-to-refresh: setting IsRefreshing to true (as a user pull does) raises Refreshing and runs Command.</summary>
+    public class RefreshView : ContentView
+    {
+        public static readonly BindableProperty IsRefreshingProperty = BindableProperty.Create(nameof(IsRefreshing), typeof(bool), typeof(RefreshView), false, BindingMode.TwoWay,
+            propertyChanged: (b, o, n) => { if ((bool)n) ((RefreshView)b).OnRefreshing(); });
+        public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(RefreshView), null);
+        public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(RefreshView), null);
+        public static readonly BindableProperty RefreshColorProperty = BindableProperty.Create(nameof(RefreshColor), typeof(Color), typeof(RefreshView), Color.Default);
+
+        public bool IsRefreshing { get => (bool)GetValue(IsRefreshingProperty); set => SetValue(IsRefreshingProperty, value); }
+        public ICommand Command { get => (ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
+        public object CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
+        public Color RefreshColor { get => (Color)GetValue(RefreshColorProperty); set => SetValue(RefreshColorProperty, value); }
+
+        public event EventHandler Refreshing;
+
+        void OnRefreshing()
+        {
+            var cmd = Command;
+            if (cmd != null && cmd.CanExecute(CommandParameter)) cmd.Execute(CommandParameter);
+            Refreshing?.Invoke(this, EventArgs.Empty);
+        }
+    }
+}

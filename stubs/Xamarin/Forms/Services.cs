@@ -1,0 +1,238 @@
+// Stand-in for Xamarin.Forms (written for this project; no renderer): Command, MessagingCenter,
+// DependencyService and the view animations.
+// DependencyService is a real registry: Register<T>(), Register<TIface, TImpl>(), RegisterSingleton(instance)
+// (what a host uses for platform services), [assembly: Dependency(typeof(X))] found on first miss;
+// Get<T>() gives one shared instance (or a new one with DependencyFetchTarget.NewInstance), null if none.
+// Animations (FadeTo, TranslateTo, ...) set the final value at once and return true.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using System.Windows.Input;
+
+namespace Xamarin.Forms
+{
+    public class Command : ICommand
+    {
+        readonly Action<object> _execute;
+        readonly Func<object, bool> _canExecute;
+
+        public Command(Action<object> execute) { _execute = execute ?? throw new ArgumentNullException(nameof(execute)); }
+        public Command(Action execute) : this(o => execute()) { if (execute == null) throw new ArgumentNullException(nameof(execute)); }
+        public Command(Action<object> execute, Func<object, bool> canExecute) : this(execute)
+        { _canExecute = canExecute ?? throw new ArgumentNullException(nameof(canExecute)); }
+        public Command(Action execute, Func<bool> canExecute) : this(o => execute(), o => canExecute())
+        { if (execute == null) throw new ArgumentNullException(nameof(execute)); }
+
+        public event EventHandler CanExecuteChanged;
+
+        public bool CanExecute(object parameter) => _canExecute == null || _canExecute(parameter);
+        public void Execute(object parameter) => _execute(parameter);
+        public void ChangeCanExecute() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+    }
+
+    public sealed class Command<T> : Command
+    {
+        public Command(Action<T> execute) : base(o => execute(Cast(o))) { }
+        public Command(Action<T> execute, Func<T, bool> canExecute) : base(o => execute(Cast(o)), o => IsValid(o) && canExecute(Cast(o))) { }
+
+        static bool IsValid(object o) => o == null ? !typeof(T).IsValueType || Nullable.GetUnderlyingType(typeof(T)) != null : o is T;
+        static T Cast(object o) => o == null ? default(T) : (T)ValueConverter.ConvertTo(o, typeof(T));
+    }
+
+    public interface IMessagingCenter
+    {
+        void Send<TSender, TArgs>(TSender sender, string message, TArgs args) where TSender : class;
+        void Send<TSender>(TSender sender, string message) where TSender : class;
+        void Subscribe<TSender, TArgs>(object subscriber, string message, Action<TSender, TArgs> callback, TSender source = null) where TSender : class;
+        void Subscribe<TSender>(object subscriber, string message, Action<TSender> callback, TSender source = null) where TSender : class;
+        void Unsubscribe<TSender, TArgs>(object subscriber, string message) where TSender : class;
+        void Unsubscribe<TSender>(object subscriber, string message) where TSender : class;
+    }
+
+    /// <summary>Publish/subscribe by (message, sender type, argument type), delivered synchronously in subscription order.</summary>
+    public class MessagingCenter : IMessagingCenter
+    {
+        sealed class Subscription
+        {
+            public WeakReference Subscriber;
+            public object Source;
+            public Action<object, object> Callback;
+        }
+
+        readonly Dictionary<(string, Type, Type), List<Subscription>> _subscriptions = new Dictionary<(string, Type, Type), List<Subscription>>();
+
+        public static IMessagingCenter Instance { get; } = new MessagingCenter();
+
+        public static void Send<TSender, TArgs>(TSender sender, string message, TArgs args) where TSender : class =>
+            Instance.Send(sender, message, args);
+        public static void Send<TSender>(TSender sender, string message) where TSender : class =>
+            Instance.Send(sender, message);
+        public static void Subscribe<TSender, TArgs>(object subscriber, string message, Action<TSender, TArgs> callback, TSender source = null) where TSender : class =>
+            Instance.Subscribe(subscriber, message, callback, source);
+        public static void Subscribe<TSender>(object subscriber, string message, Action<TSender> callback, TSender source = null) where TSender : class =>
+            Instance.Subscribe(subscriber, message, callback, source);
+        public static void Unsubscribe<TSender, TArgs>(object subscriber, string message) where TSender : class =>
+            Instance.Unsubscribe<TSender, TArgs>(subscriber, message);
+        public static void Unsubscribe<TSender>(object subscriber, string message) where TSender : class =>
+            Instance.Unsubscribe<TSender>(subscriber, message);
+
+        void IMessagingCenter.Send<TSender, TArgs>(TSender sender, string message, TArgs args) => Deliver(message, typeof(TSender), typeof(TArgs), sender, args);
+        void IMessagingCenter.Send<TSender>(TSender sender, string message) => Deliver(message, typeof(TSender), null, sender, null);
+
+        void IMessagingCenter.Subscribe<TSender, TArgs>(object subscriber, string message, Action<TSender, TArgs> callback, TSender source) =>
+            Add(message, typeof(TSender), typeof(TArgs), subscriber, source, (s, a) => callback((TSender)s, (TArgs)a));
+        void IMessagingCenter.Subscribe<TSender>(object subscriber, string message, Action<TSender> callback, TSender source) =>
+            Add(message, typeof(TSender), null, subscriber, source, (s, a) => callback((TSender)s));
+
+        void IMessagingCenter.Unsubscribe<TSender, TArgs>(object subscriber, string message) => Remove(message, typeof(TSender), typeof(TArgs), subscriber);
+        void IMessagingCenter.Unsubscribe<TSender>(object subscriber, string message) => Remove(message, typeof(TSender), null, subscriber);
+
+        void Add(string message, Type sender, Type args, object subscriber, object source, Action<object, object> callback)
+        {
+            if (subscriber == null) throw new ArgumentNullException(nameof(subscriber));
+            if (callback == null) throw new ArgumentNullException(nameof(callback));
+            var key = (message, sender, args);
+            lock (_subscriptions)
+            {
+                if (!_subscriptions.TryGetValue(key, out var list)) _subscriptions[key] = list = new List<Subscription>();
+                list.Add(new Subscription { Subscriber = new WeakReference(subscriber), Source = source, Callback = callback });
+            }
+        }
+
+        void Remove(string message, Type sender, Type args, object subscriber)
+        {
+            lock (_subscriptions)
+                if (_subscriptions.TryGetValue((message, sender, args), out var list))
+                    list.RemoveAll(s => !s.Subscriber.IsAlive || s.Subscriber.Target == subscriber);
+        }
+
+        void Deliver(string message, Type sender, Type argsType, object senderObj, object args)
+        {
+            List<Subscription> targets;
+            lock (_subscriptions)
+            {
+                if (!_subscriptions.TryGetValue((message, sender, argsType), out var list)) return;
+                list.RemoveAll(s => !s.Subscriber.IsAlive);
+                targets = list.ToList();
+            }
+            foreach (var s in targets)
+                if (s.Source == null || ReferenceEquals(s.Source, senderObj))
+                    s.Callback(senderObj, args);
+        }
+
+        /// <summary>Drops every subscription (between tests).</summary>
+        public static void ClearSubscribers()
+        {
+            var mc = (MessagingCenter)Instance;
+            lock (mc._subscriptions) mc._subscriptions.Clear();
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
+    public class DependencyAttribute : Attribute
+    {
+        public DependencyAttribute(Type implementorType) { Implementor = implementorType; }
+        internal Type Implementor { get; }
+    }
+
+    public static class DependencyService
+    {
+        static readonly List<Type> _types = new List<Type>();
+        static readonly Dictionary<Type, Type> _mapped = new Dictionary<Type, Type>();
+        static readonly Dictionary<Type, object> _instances = new Dictionary<Type, object>();
+        static bool _scanned;
+
+        public static void Register<T>() where T : class => Register(typeof(T));
+
+        public static void Register<T, TImpl>() where T : class where TImpl : class, T
+        {
+            lock (_types) _mapped[typeof(T)] = typeof(TImpl);
+        }
+
+        /// <summary>Registers an existing instance for T and everything it implements (a host's platform services).</summary>
+        public static void RegisterSingleton<T>(T instance) where T : class
+        {
+            lock (_types)
+            {
+                _instances[typeof(T)] = instance;
+                if (!_types.Contains(instance.GetType())) _types.Add(instance.GetType());
+                _instances[instance.GetType()] = instance;
+            }
+        }
+
+        static void Register(Type type)
+        {
+            lock (_types) if (!_types.Contains(type)) _types.Add(type);
+        }
+
+        public static T Resolve<T>(DependencyFetchTarget fallbackFetchTarget = DependencyFetchTarget.GlobalInstance) where T : class =>
+            Get<T>(fallbackFetchTarget);
+
+        public static T Get<T>(DependencyFetchTarget fetchTarget = DependencyFetchTarget.GlobalInstance) where T : class
+        {
+            lock (_types)
+            {
+                var impl = FindImplementation(typeof(T));
+                if (impl == null && !_scanned)
+                {
+                    ScanAssemblies();
+                    impl = FindImplementation(typeof(T));
+                }
+                if (_instances.TryGetValue(typeof(T), out var existing) && fetchTarget == DependencyFetchTarget.GlobalInstance)
+                    return (T)existing;
+                if (impl == null) return null;
+                if (fetchTarget == DependencyFetchTarget.NewInstance) return (T)Activator.CreateInstance(impl);
+                if (!_instances.TryGetValue(impl, out var instance))
+                    _instances[impl] = instance = Activator.CreateInstance(impl);
+                return (T)instance;
+            }
+        }
+
+        static Type FindImplementation(Type t)
+        {
+            if (_mapped.TryGetValue(t, out var m)) return m;
+            if (_instances.TryGetValue(t, out var inst)) return inst.GetType();
+            return _types.FirstOrDefault(x => t.IsAssignableFrom(x));
+        }
+
+        static void ScanAssemblies()
+        {
+            _scanned = true;
+            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                IEnumerable<DependencyAttribute> attrs;
+                try { attrs = asm.GetCustomAttributes<DependencyAttribute>(); }
+                catch (Exception) { continue; }
+                foreach (var a in attrs) Register(a.Implementor);
+            }
+        }
+
+        /// <summary>Forgets every registration and instance (between tests).</summary>
+        public static void Reset()
+        {
+            lock (_types) { _types.Clear(); _mapped.Clear(); _instances.Clear(); _scanned = false; }
+        }
+    }
+
+    /// <summary>The animation extensions: the final value is set at once and the task says "finished".</summary>
+    public static class ViewExtensions
+    {
+        static Task<bool> Done => Task.FromResult(true);
+
+        public static Task<bool> FadeTo(this VisualElement view, double opacity, uint length = 250, Easing easing = null) { view.Opacity = opacity; return Done; }
+        public static Task<bool> ScaleTo(this VisualElement view, double scale, uint length = 250, Easing easing = null) { view.Scale = scale; return Done; }
+        public static Task<bool> RelScaleTo(this VisualElement view, double dscale, uint length = 250, Easing easing = null) { view.Scale += dscale; return Done; }
+        public static Task<bool> ScaleXTo(this VisualElement view, double scale, uint length = 250, Easing easing = null) { view.ScaleX = scale; return Done; }
+        public static Task<bool> ScaleYTo(this VisualElement view, double scale, uint length = 250, Easing easing = null) { view.ScaleY = scale; return Done; }
+        public static Task<bool> RotateTo(this VisualElement view, double rotation, uint length = 250, Easing easing = null) { view.Rotation = rotation; return Done; }
+        public static Task<bool> RelRotateTo(this VisualElement view, double drotation, uint length = 250, Easing easing = null) { view.Rotation += drotation; return Done; }
+        public static Task<bool> RotateXTo(this VisualElement view, double rotation, uint length = 250, Easing easing = null) { view.RotationX = rotation; return Done; }
+        public static Task<bool> RotateYTo(this VisualElement view, double rotation, uint length = 250, Easing easing = null) { view.RotationY = rotation; return Done; }
+        public static Task<bool> TranslateTo(this VisualElement view, double x, double y, uint length = 250, Easing easing = null)
+        { view.TranslationX = x; view.TranslationY = y; return Done; }
+        public static Task<bool> LayoutTo(this VisualElement view, Rectangle bounds, uint length = 250, Easing easing = null) { view.Layout(bounds); return Done; }
+        public static void CancelAnimations(this VisualElement view) { }
+    }
+}
