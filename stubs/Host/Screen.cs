@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
@@ -135,19 +136,22 @@ namespace BradeRen.Host
                     yield return d;
         }
 
+        // The fields of the page and of the pages around it (MasterPage holds its menu's fields).
         static Dictionary<object, string> Names(Page page)
         {
             var names = new Dictionary<object, string>(ReferenceEqualityComparer.Instance);
-            for (var t = page.GetType(); t != null && t.Assembly != typeof(Page).Assembly; t = t.BaseType)
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
-                    if (f.GetValue(page) is BindableObject value && !names.ContainsKey(value))
-                        names[value] = f.Name;
+            for (Element owner = page; owner != null; owner = owner.Parent)
+                for (var t = owner.GetType(); t != null && t.Assembly != typeof(Page).Assembly; t = t.BaseType)
+                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                        if (f.GetValue(owner) is BindableObject value && !names.ContainsKey(value))
+                            names[value] = f.Name;
             return names;
         }
 
+        // Icon-font glyphs (private use area) show nothing as text.
         public static string TextOf(object e) => e switch
         {
-            Label l => l.FormattedText?.ToString() ?? l.Text,
+            Label l => Regex.Replace(l.FormattedText?.ToString() ?? l.Text ?? "", "[\uE000-\uF8FF]", "").Trim(),
             Button b => b.Text,
             InputView i => i.Text,
             _ => null
