@@ -1,7 +1,7 @@
 // Stand-in for the Android/iOS head, which cannot be built here: registers the platform services the app
 // asks DependencyService for, creates App, then loops: print the screen, read one command, apply it, pump
 // the UI thread. Commands (from a person or a piped script):
-//   tap <name|text>   type <name> <text>   pick <list|picker> <row|yyyy-mm-dd>   answer <button|text>
+//   tap <name|text|list/row/k>   type <name> <text>   pick <list|picker> <row|yyyy-mm-dd>   answer <button|text>
 //   back   menu   push <cardId> <messageId> <title>   quit
 using System;
 using Xamarin.Forms;

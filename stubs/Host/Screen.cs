@@ -114,9 +114,15 @@ namespace BradeRen.Host
                 Application.Current.SendBackButtonPressed();
         }
 
-        // A field of the page (x:Name or code-built), else a visible view showing that text.
+        // A field of the page (x:Name or code-built), else a visible view showing that text;
+        // <list>/<row>/<k> is the k-th tappable view of a row (e.g. a star of a rating bar).
         public object Find(string nameOrText)
         {
+            var path = nameOrText.Split('/');
+            if (path.Length == 3 && Find(path[0]) is IItemsHost rows)
+                return Walk(rows.ItemElements[int.Parse(path[1]) - 1])
+                    .Where(e => e is Button || e is View v && v.GestureRecognizers.Count > 0)
+                    .ElementAt(int.Parse(path[2]) - 1);
             var named = Names(Page).FirstOrDefault(kv => kv.Value == nameOrText).Key;
             if (named != null)
                 return named;

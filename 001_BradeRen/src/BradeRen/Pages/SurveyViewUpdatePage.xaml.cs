@@ -8,6 +8,7 @@ using Newtonsoft.Json;
 using static BradeRen.Models.SurveyModel;
 using BradeRen.Models;
 using Xamarin.Forms.Internals;
+using BradeRen.Control;
 
 namespace BradeRen.Pages
 {
@@ -496,7 +497,7 @@ namespace BradeRen.Pages
             return new DataTemplate(() =>
             {
                 var viewCell = new ViewCell();
-                var ratingBar = new Picker { ItemsSource = new[] { "1", "2", "3", "4", "5" } };
+                var ratingBar = new RattingBar();
 
                 var nameScope = new NameScope();
                 NameScope.SetNameScope(viewCell, nameScope);
@@ -596,7 +597,12 @@ namespace BradeRen.Pages
                 ratingLayout.Children.Add(ratingLabel);
 
                 ratingBar.SetValue(View.HorizontalOptionsProperty, LayoutOptions.Center);
-                ratingBar.SetBinding(Picker.SelectedItemProperty, new Binding("MemberRating") { Mode = BindingMode.TwoWay });
+                ratingBar.SetValue(RattingBar.ImageWidthProperty, 20d);
+                ratingBar.SetValue(RattingBar.ImageHeightProperty, 20d);
+                ratingBar.SetBinding(RattingBar.CommandProperty, new Binding("rattingBarCommand"));
+                ratingBar.SetBinding(RattingBar.SelectedStarValueProperty, new Binding("MemberRating") { Mode = BindingMode.TwoWay });
+                ratingBar.SetValue(RattingBar.FillStarImageProperty, "fillstar");
+                ratingBar.SetValue(RattingBar.EmptyStarImageProperty, "emptystar");
                 ratingLayout.Children.Add(ratingBar);
                 grid.Children.Add(ratingLayout);
 
