@@ -9,7 +9,12 @@ namespace BradeRen.Styles
 
         public static MobileUIStyle SharedInstance { get; } = new MobileUIStyle();
 
-        public MobileUIStyle()
+        public MobileUIStyle() : this(1)
+        {
+        }
+
+        //scale: font sizes and heights (TabletUIStyle uses larger ones)
+        protected MobileUIStyle(double scale)
         {
             //Colours
             Add("BorderTextColor", Color.FromHex("#3F3C3D"));
@@ -21,7 +26,7 @@ namespace BradeRen.Styles
                 Setters =
                 {
                     new Setter { Property = Label.TextColorProperty, Value = Color.FromHex("#0003FF") },
-                    new Setter { Property = Label.FontSizeProperty, Value = 12d }
+                    new Setter { Property = Label.FontSizeProperty, Value = 12 * scale }
                 }
             });
 
@@ -41,7 +46,7 @@ namespace BradeRen.Styles
                 Setters =
                 {
                     new Setter { Property = Label.FontFamilyProperty, Value = IcoFont },
-                    new Setter { Property = Label.FontSizeProperty, Value = 22d },
+                    new Setter { Property = Label.FontSizeProperty, Value = 22 * scale },
                     new Setter { Property = Label.TextColorProperty, Value = Color.FromHex("#3F3C3D") },
                     new Setter { Property = Label.VerticalOptionsProperty, Value = LayoutOptions.Center }
                 }
@@ -53,7 +58,7 @@ namespace BradeRen.Styles
                 Setters =
                 {
                     new Setter { Property = Label.FontFamilyProperty, Value = IcoFont },
-                    new Setter { Property = Label.FontSizeProperty, Value = 22d },
+                    new Setter { Property = Label.FontSizeProperty, Value = 22 * scale },
                     new Setter { Property = Label.TextColorProperty, Value = Color.FromHex("#EDAD50") },
                     new Setter { Property = Label.HorizontalOptionsProperty, Value = LayoutOptions.Center }
                 }
@@ -64,7 +69,7 @@ namespace BradeRen.Styles
             {
                 Setters =
                 {
-                    new Setter { Property = Label.FontSizeProperty, Value = 12d },
+                    new Setter { Property = Label.FontSizeProperty, Value = 12 * scale },
                     new Setter { Property = Label.TextColorProperty, Value = Color.FromHex("#EDAD50") },
                     new Setter { Property = Label.HorizontalOptionsProperty, Value = LayoutOptions.Center }
                 }
@@ -75,7 +80,7 @@ namespace BradeRen.Styles
             {
                 Setters =
                 {
-                    new Setter { Property = Label.FontSizeProperty, Value = 14d },
+                    new Setter { Property = Label.FontSizeProperty, Value = 14 * scale },
                     new Setter { Property = Label.TextColorProperty, Value = Color.FromHex("#181818") }
                 }
             });
@@ -86,7 +91,7 @@ namespace BradeRen.Styles
                 Setters =
                 {
                     new Setter { Property = Button.FontFamilyProperty, Value = IcoFont },
-                    new Setter { Property = Button.FontSizeProperty, Value = 14d },
+                    new Setter { Property = Button.FontSizeProperty, Value = 14 * scale },
                     new Setter { Property = Button.BackgroundColorProperty, Value = Color.FromHex("#EDAD50") }
                 }
             });
@@ -97,7 +102,7 @@ namespace BradeRen.Styles
                 Setters =
                 {
                     new Setter { Property = Image.AspectProperty, Value = Aspect.AspectFill },
-                    new Setter { Property = Image.HeightRequestProperty, Value = 60d },
+                    new Setter { Property = Image.HeightRequestProperty, Value = 60 * scale },
                     new Setter { Property = Image.HorizontalOptionsProperty, Value = LayoutOptions.FillAndExpand }
                 }
             });
