@@ -31,7 +31,7 @@ namespace BradeRen.Tests
             Assert.Equal(("5003", "Club"), (card.UserCardID, card.CardShortName));
             Assert.Equal("1002", Store.Cards.Single(c => c.UserCardID == "5003").UserID);
             Do("menu");
-            Assert.Contains("Club", Screen.Render());
+            Assert.Contains("Club", Get<IItemsHost>("ListViewMenu").SourceItems.Cast<Models.MenuItemsList>().Select(m => m.MenuName));
         }
 
         [Fact]
