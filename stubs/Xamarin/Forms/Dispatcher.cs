@@ -11,8 +11,8 @@
 //                                            the app come back to the queue). Create the App and do every
 //                                            tap/type/pick inside Run.
 //   UiThread.PumpUntilIdle(TimeSpan timeout) run queued callbacks and due timers until the queue is empty
-//                                            AND no async-void operation is outstanding (or a dialog is
-//                                            pending: see Dialogs), and that has held for QuietPeriod
+//                                            AND no async-void operation is outstanding but those that
+//                                            await an open dialog (see Dialogs), held for QuietPeriod
 //                                            (50 ms, so HTTP continuations coming back from the thread pool
 //                                            get posted). Returns false when the timeout passes first.
 //                                            Timers due later are not waited for.
@@ -113,7 +113,8 @@ namespace Xamarin.Forms
                     quietSince = null;
                     continue;
                 }
-                bool idle = OutstandingOperations <= 0 || Dialogs.Pending.Count > 0;
+                // each open dialog holds the async handler that awaits it
+                bool idle = OutstandingOperations <= Dialogs.Pending.Count;
                 if (idle)
                 {
                     if (quietSince == null) quietSince = _clock.Elapsed;
