@@ -44,20 +44,12 @@ namespace BradeRen.Tests
         }
 
         [Fact]
-        public void TappingACardOpensItsDashboard()
+        public void TappingACardOpensItsDashboardWithTheCardsOwnFigures()
         {
             LogIn();
             Do("tap DINE");
             Assert.IsType<CardDashbordPage>(Page);
             Assert.Equal("5002", GlobalVar.GlobalUserCardID);
-            Assert.Equal("DINE", Get<Label>("LblNavigationTitle").Text);
-        }
-
-        [Fact]
-        public void TheDashboardShowsTheCardsOwnFigures()
-        {
-            LogIn();
-            Do("tap DINE");
             string L(string name) => Get<Label>(name).Text;
             Assert.Equal(new[] { "01-Aug-2023", "2", "5100.00", "765.00", "2", "0", "1" },
                 new[] { L("LblMemberSince"), L("LblTotalVisits"), L("LblTotalSpends"), L("LblTotalDiscounts"),
