@@ -63,7 +63,6 @@ namespace BradeRen.Host
             switch (target)
             {
                 case Button b: b.SendClicked(); break;
-                case ImageButton ib: ib.SendClicked(); break;
                 case TapGestureRecognizer g: g.SendTapped(Visible().OfType<View>().First(v => v.GestureRecognizers.Contains(g))); break;
                 case Element e:
                     var owner = e;
@@ -93,7 +92,6 @@ namespace BradeRen.Host
                     case IItemsHost list: list.SendItemTapped(int.Parse(row) - 1); break;
                     case Picker picker: picker.SelectedIndex = int.Parse(row) - 1; break;
                     case DatePicker date: date.Date = DateTime.ParseExact(row, "yyyy-MM-dd", CultureInfo.InvariantCulture); break;
-                    case Switch s: s.IsToggled = !s.IsToggled; break;
                     case CheckBox c: c.IsChecked = !c.IsChecked; break;
                     default: throw new ArgumentException(name + " has no rows");
                 }
@@ -200,12 +198,10 @@ namespace BradeRen.Host
                     sb.AppendLine($"{indent}{name}{{{d.Date:yyyy-MM-dd}}}"); break;
                 case WebView w:
                     sb.AppendLine($"{indent}{name}web: {(w.Source is HtmlWebViewSource h ? h.Html : (w.Source as UrlWebViewSource)?.Url)}"); break;
-                case Switch s:
-                    sb.AppendLine($"{indent}{name}switch {(s.IsToggled ? "on" : "off")}"); break;
                 case CheckBox c:
                     sb.AppendLine($"{indent}{name}[{(c.IsChecked ? "x" : " ")}]"); break;
                 default:
-                    if (tag.Length > 0 || e is ImageButton)
+                    if (tag.Length > 0)
                         sb.AppendLine($"{indent}{name}({e.GetType().Name}){tag}");
                     break;
             }

@@ -1,10 +1,10 @@
 // Stand-in for Xamarin.Forms (written for this project; no renderer): the controls.
 // Every control keeps its bindable properties and raises its events the way the platform would when a
 // person uses it. User-input helpers for hosts and tests:
-//   Button.SendClicked() / ImageButton.SendClicked()  a tap on the button (ignored when disabled)
+//   Button.SendClicked()                           a tap on the button (ignored when disabled)
 //   InputView.SendTextInput(text)                     focus the Entry/Editor and type text (MaxLength kept)
 //   Entry.SendCompleted()                             the Return key
-//   Picker.SelectedIndex = n, DatePicker.Date = d, CheckBox.IsChecked = b, Switch.IsToggled = b ... as a pick
+//   Picker.SelectedIndex = n, DatePicker.Date = d, CheckBox.IsChecked = b ... as a pick
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -30,19 +30,6 @@ namespace Xamarin.Forms
     {
         public CheckedChangedEventArgs(bool value) { Value = value; }
         public bool Value { get; }
-    }
-
-    public class ToggledEventArgs : EventArgs
-    {
-        public ToggledEventArgs(bool value) { Value = value; }
-        public bool Value { get; }
-    }
-
-    public class ValueChangedEventArgs : EventArgs
-    {
-        public ValueChangedEventArgs(double oldValue, double newValue) { OldValue = oldValue; NewValue = newValue; }
-        public double OldValue { get; }
-        public double NewValue { get; }
     }
 
     public class DateChangedEventArgs : EventArgs
@@ -241,29 +228,6 @@ namespace Xamarin.Forms
         public void SendCompleted() => UiThread.Run(() => Completed?.Invoke(this, EventArgs.Empty));
     }
 
-    public class SearchBar : InputView
-    {
-        public static readonly BindableProperty SearchCommandProperty = BindableProperty.Create(nameof(SearchCommand), typeof(ICommand), typeof(SearchBar), null);
-        public static readonly BindableProperty SearchCommandParameterProperty = BindableProperty.Create(nameof(SearchCommandParameter), typeof(object), typeof(SearchBar), null);
-        public static readonly BindableProperty CancelButtonColorProperty = BindableProperty.Create(nameof(CancelButtonColor), typeof(Color), typeof(SearchBar), Color.Default);
-        public static readonly BindableProperty HorizontalTextAlignmentProperty = BindableProperty.Create(nameof(HorizontalTextAlignment), typeof(TextAlignment), typeof(SearchBar), TextAlignment.Start);
-
-        public ICommand SearchCommand { get => (ICommand)GetValue(SearchCommandProperty); set => SetValue(SearchCommandProperty, value); }
-        public object SearchCommandParameter { get => GetValue(SearchCommandParameterProperty); set => SetValue(SearchCommandParameterProperty, value); }
-        public Color CancelButtonColor { get => (Color)GetValue(CancelButtonColorProperty); set => SetValue(CancelButtonColorProperty, value); }
-        public TextAlignment HorizontalTextAlignment { get => (TextAlignment)GetValue(HorizontalTextAlignmentProperty); set => SetValue(HorizontalTextAlignmentProperty, value); }
-
-        public event EventHandler SearchButtonPressed;
-
-        /// <summary>The search key: runs SearchCommand and raises SearchButtonPressed.</summary>
-        public void OnSearchButtonPressed() => UiThread.Run(() =>
-        {
-            var cmd = SearchCommand;
-            if (cmd != null && cmd.CanExecute(SearchCommandParameter)) cmd.Execute(SearchCommandParameter);
-            SearchButtonPressed?.Invoke(this, EventArgs.Empty);
-        });
-    }
-
     // ---------------------------------------------------------------- buttons
 
     public class Button : View
@@ -301,8 +265,6 @@ namespace Xamarin.Forms
         public double CharacterSpacing { get => (double)GetValue(CharacterSpacingProperty); set => SetValue(CharacterSpacingProperty, value); }
 
         public event EventHandler Clicked;
-        public event EventHandler Pressed;
-        public event EventHandler Released;
 
         /// <summary>A tap on the button: Command (if it can execute), then Clicked. False when disabled.</summary>
         public bool SendClicked() => UiThread.Run(() =>
@@ -314,46 +276,6 @@ namespace Xamarin.Forms
             return true;
         });
 
-        public void SendPressed() { if (IsEnabled) Pressed?.Invoke(this, EventArgs.Empty); }
-        public void SendReleased() { if (IsEnabled) Released?.Invoke(this, EventArgs.Empty); }
-    }
-
-    public class ImageButton : View
-    {
-        public static readonly BindableProperty SourceProperty = BindableProperty.Create(nameof(Source), typeof(ImageSource), typeof(ImageButton), null);
-        public static readonly BindableProperty AspectProperty = BindableProperty.Create(nameof(Aspect), typeof(Aspect), typeof(ImageButton), Aspect.AspectFit);
-        public static readonly BindableProperty BorderColorProperty = BindableProperty.Create(nameof(BorderColor), typeof(Color), typeof(ImageButton), Color.Default);
-        public static readonly BindableProperty BorderWidthProperty = BindableProperty.Create(nameof(BorderWidth), typeof(double), typeof(ImageButton), -1d);
-        public static readonly BindableProperty CornerRadiusProperty = BindableProperty.Create(nameof(CornerRadius), typeof(int), typeof(ImageButton), 0);
-        public static readonly BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(ImageButton), default(Thickness));
-        public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(ImageButton), null);
-        public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(ImageButton), null);
-
-        [TypeConverter(typeof(ImageSourceConverter))]
-        public ImageSource Source { get => (ImageSource)GetValue(SourceProperty); set => SetValue(SourceProperty, value); }
-        public Aspect Aspect { get => (Aspect)GetValue(AspectProperty); set => SetValue(AspectProperty, value); }
-        public Color BorderColor { get => (Color)GetValue(BorderColorProperty); set => SetValue(BorderColorProperty, value); }
-        public double BorderWidth { get => (double)GetValue(BorderWidthProperty); set => SetValue(BorderWidthProperty, value); }
-        public int CornerRadius { get => (int)GetValue(CornerRadiusProperty); set => SetValue(CornerRadiusProperty, value); }
-        public Thickness Padding { get => (Thickness)GetValue(PaddingProperty); set => SetValue(PaddingProperty, value); }
-        public ICommand Command { get => (ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
-        public object CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
-
-        public event EventHandler Clicked;
-        public event EventHandler Pressed;
-        public event EventHandler Released;
-
-        public bool SendClicked() => UiThread.Run(() =>
-        {
-            if (!IsEnabled) return false;
-            var cmd = Command;
-            if (cmd != null && cmd.CanExecute(CommandParameter)) cmd.Execute(CommandParameter);
-            Clicked?.Invoke(this, EventArgs.Empty);
-            return true;
-        });
-
-        public void SendPressed() { if (IsEnabled) Pressed?.Invoke(this, EventArgs.Empty); }
-        public void SendReleased() { if (IsEnabled) Released?.Invoke(this, EventArgs.Empty); }
     }
 
     // ---------------------------------------------------------------- images
@@ -577,20 +499,6 @@ namespace Xamarin.Forms
         }
     }
 
-    public class TimePicker : View
-    {
-        public static readonly BindableProperty FormatProperty = BindableProperty.Create(nameof(Format), typeof(string), typeof(TimePicker), "t");
-        public static readonly BindableProperty TimeProperty = BindableProperty.Create(nameof(Time), typeof(TimeSpan), typeof(TimePicker), TimeSpan.Zero, BindingMode.TwoWay);
-        public static readonly BindableProperty TextColorProperty = BindableProperty.Create(nameof(TextColor), typeof(Color), typeof(TimePicker), Color.Default);
-        public static readonly BindableProperty FontSizeProperty = BindableProperty.Create(nameof(FontSize), typeof(double), typeof(TimePicker), 14d);
-
-        public string Format { get => (string)GetValue(FormatProperty); set => SetValue(FormatProperty, value); }
-        public TimeSpan Time { get => (TimeSpan)GetValue(TimeProperty); set => SetValue(TimeProperty, value); }
-        public Color TextColor { get => (Color)GetValue(TextColorProperty); set => SetValue(TextColorProperty, value); }
-        [TypeConverter(typeof(FontSizeConverter))]
-        public double FontSize { get => (double)GetValue(FontSizeProperty); set => SetValue(FontSizeProperty, value); }
-    }
-
     public class CheckBox : View
     {
         public static readonly BindableProperty IsCheckedProperty = BindableProperty.Create(nameof(IsChecked), typeof(bool), typeof(CheckBox), false, BindingMode.TwoWay,
@@ -601,110 +509,6 @@ namespace Xamarin.Forms
         public Color Color { get => (Color)GetValue(ColorProperty); set => SetValue(ColorProperty, value); }
 
         public event EventHandler<CheckedChangedEventArgs> CheckedChanged;
-    }
-
-    public class Switch : View
-    {
-        public static readonly BindableProperty IsToggledProperty = BindableProperty.Create(nameof(IsToggled), typeof(bool), typeof(Switch), false, BindingMode.TwoWay,
-            propertyChanged: (b, o, n) => ((Switch)b).Toggled?.Invoke(b, new ToggledEventArgs((bool)n)));
-        public static readonly BindableProperty OnColorProperty = BindableProperty.Create(nameof(OnColor), typeof(Color), typeof(Switch), Color.Default);
-        public static readonly BindableProperty ThumbColorProperty = BindableProperty.Create(nameof(ThumbColor), typeof(Color), typeof(Switch), Color.Default);
-
-        public bool IsToggled { get => (bool)GetValue(IsToggledProperty); set => SetValue(IsToggledProperty, value); }
-        public Color OnColor { get => (Color)GetValue(OnColorProperty); set => SetValue(OnColorProperty, value); }
-        public Color ThumbColor { get => (Color)GetValue(ThumbColorProperty); set => SetValue(ThumbColorProperty, value); }
-
-        public event EventHandler<ToggledEventArgs> Toggled;
-    }
-
-    public class Slider : View
-    {
-        public static readonly BindableProperty MinimumProperty = BindableProperty.Create(nameof(Minimum), typeof(double), typeof(Slider), 0d);
-        public static readonly BindableProperty MaximumProperty = BindableProperty.Create(nameof(Maximum), typeof(double), typeof(Slider), 1d);
-        public static readonly BindableProperty ValueProperty = BindableProperty.Create(nameof(Value), typeof(double), typeof(Slider), 0d, BindingMode.TwoWay,
-            coerceValue: (b, v) => Math.Min(((Slider)b).Maximum, Math.Max(((Slider)b).Minimum, (double)v)),
-            propertyChanged: (b, o, n) => ((Slider)b).ValueChanged?.Invoke(b, new ValueChangedEventArgs((double)o, (double)n)));
-        public static readonly BindableProperty MinimumTrackColorProperty = BindableProperty.Create(nameof(MinimumTrackColor), typeof(Color), typeof(Slider), Color.Default);
-        public static readonly BindableProperty MaximumTrackColorProperty = BindableProperty.Create(nameof(MaximumTrackColor), typeof(Color), typeof(Slider), Color.Default);
-        public static readonly BindableProperty ThumbColorProperty = BindableProperty.Create(nameof(ThumbColor), typeof(Color), typeof(Slider), Color.Default);
-
-        public Slider() { }
-        public Slider(double min, double max, double val) { Maximum = max; Minimum = min; Value = val; }
-
-        public double Minimum { get => (double)GetValue(MinimumProperty); set => SetValue(MinimumProperty, value); }
-        public double Maximum { get => (double)GetValue(MaximumProperty); set => SetValue(MaximumProperty, value); }
-        public double Value { get => (double)GetValue(ValueProperty); set => SetValue(ValueProperty, value); }
-        public Color MinimumTrackColor { get => (Color)GetValue(MinimumTrackColorProperty); set => SetValue(MinimumTrackColorProperty, value); }
-        public Color MaximumTrackColor { get => (Color)GetValue(MaximumTrackColorProperty); set => SetValue(MaximumTrackColorProperty, value); }
-        public Color ThumbColor { get => (Color)GetValue(ThumbColorProperty); set => SetValue(ThumbColorProperty, value); }
-
-        public event EventHandler<ValueChangedEventArgs> ValueChanged;
-    }
-
-    public class Stepper : View
-    {
-        public static readonly BindableProperty MinimumProperty = BindableProperty.Create(nameof(Minimum), typeof(double), typeof(Stepper), 0d);
-        public static readonly BindableProperty MaximumProperty = BindableProperty.Create(nameof(Maximum), typeof(double), typeof(Stepper), 100d);
-        public static readonly BindableProperty IncrementProperty = BindableProperty.Create(nameof(Increment), typeof(double), typeof(Stepper), 1d);
-        public static readonly BindableProperty ValueProperty = BindableProperty.Create(nameof(Value), typeof(double), typeof(Stepper), 0d, BindingMode.TwoWay,
-            coerceValue: (b, v) => Math.Min(((Stepper)b).Maximum, Math.Max(((Stepper)b).Minimum, (double)v)),
-            propertyChanged: (b, o, n) => ((Stepper)b).ValueChanged?.Invoke(b, new ValueChangedEventArgs((double)o, (double)n)));
-
-        public double Minimum { get => (double)GetValue(MinimumProperty); set => SetValue(MinimumProperty, value); }
-        public double Maximum { get => (double)GetValue(MaximumProperty); set => SetValue(MaximumProperty, value); }
-        public double Increment { get => (double)GetValue(IncrementProperty); set => SetValue(IncrementProperty, value); }
-        public double Value { get => (double)GetValue(ValueProperty); set => SetValue(ValueProperty, value); }
-
-        public event EventHandler<ValueChangedEventArgs> ValueChanged;
-    }
-
-    /// <summary>Checking one RadioButton unchecks the others of its group (same GroupName on the page, or same parent).</summary>
-    public class RadioButton : View
-    {
-        public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(object), typeof(RadioButton), null);
-        public static readonly BindableProperty ValueProperty = BindableProperty.Create(nameof(Value), typeof(object), typeof(RadioButton), null);
-        public static readonly BindableProperty GroupNameProperty = BindableProperty.Create(nameof(GroupName), typeof(string), typeof(RadioButton), null);
-        public static readonly BindableProperty TextColorProperty = BindableProperty.Create(nameof(TextColor), typeof(Color), typeof(RadioButton), Color.Default);
-        public static readonly BindableProperty IsCheckedProperty = BindableProperty.Create(nameof(IsChecked), typeof(bool), typeof(RadioButton), false, BindingMode.TwoWay,
-            propertyChanged: (b, o, n) => ((RadioButton)b).OnIsCheckedChanged((bool)n));
-
-        public object Content { get => GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
-        [Obsolete("Use Content")] public string Text { get => Content?.ToString(); set => Content = value; }
-        public object Value { get => GetValue(ValueProperty); set => SetValue(ValueProperty, value); }
-        public string GroupName { get => (string)GetValue(GroupNameProperty); set => SetValue(GroupNameProperty, value); }
-        public Color TextColor { get => (Color)GetValue(TextColorProperty); set => SetValue(TextColorProperty, value); }
-        public bool IsChecked { get => (bool)GetValue(IsCheckedProperty); set => SetValue(IsCheckedProperty, value); }
-
-        public event EventHandler<CheckedChangedEventArgs> CheckedChanged;
-
-        void OnIsCheckedChanged(bool isChecked)
-        {
-            if (isChecked)
-            {
-                Element scope = GroupName == null ? Parent : (Element)FindRoot();
-                foreach (var other in Descendants(scope).OfType<RadioButton>())
-                    if (other != this && other.GroupName == GroupName && (GroupName != null || other.Parent == Parent))
-                        other.IsChecked = false;
-            }
-            CheckedChanged?.Invoke(this, new CheckedChangedEventArgs(isChecked));
-        }
-
-        Element FindRoot()
-        {
-            Element e = this;
-            while (e.Parent != null && !(e is Page)) e = e.Parent;
-            return e;
-        }
-
-        static IEnumerable<Element> Descendants(Element root)
-        {
-            if (root == null) yield break;
-            foreach (var c in root.LogicalChildren)
-            {
-                yield return c;
-                foreach (var d in Descendants(c)) yield return d;
-            }
-        }
     }
 
     public class ActivityIndicator : View

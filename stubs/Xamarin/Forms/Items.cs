@@ -145,13 +145,6 @@ namespace Xamarin.Forms
         }
     }
 
-    public class ImageCell : TextCell
-    {
-        public static readonly BindableProperty ImageSourceProperty = BindableProperty.Create(nameof(ImageSource), typeof(ImageSource), typeof(ImageCell), null);
-        [TypeConverter(typeof(ImageSourceConverter))]
-        public ImageSource ImageSource { get => (ImageSource)GetValue(ImageSourceProperty); set => SetValue(ImageSourceProperty, value); }
-    }
-
     // ---------------------------------------------------------------- event args
 
     public class SelectedItemChangedEventArgs : EventArgs

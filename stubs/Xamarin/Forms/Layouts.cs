@@ -215,34 +215,6 @@ namespace Xamarin.Forms
         public static void SetLayoutFlags(BindableObject bindable, AbsoluteLayoutFlags flags) => bindable.SetValue(LayoutFlagsProperty, flags);
     }
 
-    public class FlexLayout : Layout<View>
-    {
-        public static readonly BindableProperty DirectionProperty = BindableProperty.Create(nameof(Direction), typeof(FlexDirection), typeof(FlexLayout), FlexDirection.Row);
-        public static readonly BindableProperty WrapProperty = BindableProperty.Create(nameof(Wrap), typeof(FlexWrap), typeof(FlexLayout), FlexWrap.NoWrap);
-        public static readonly BindableProperty JustifyContentProperty = BindableProperty.Create(nameof(JustifyContent), typeof(FlexJustify), typeof(FlexLayout), FlexJustify.Start);
-        public static readonly BindableProperty AlignItemsProperty = BindableProperty.Create(nameof(AlignItems), typeof(FlexAlignItems), typeof(FlexLayout), FlexAlignItems.Stretch);
-        public static readonly BindableProperty AlignContentProperty = BindableProperty.Create(nameof(AlignContent), typeof(FlexAlignContent), typeof(FlexLayout), FlexAlignContent.Stretch);
-        public static readonly BindableProperty OrderProperty = BindableProperty.CreateAttached("Order", typeof(int), typeof(FlexLayout), 0);
-        public static readonly BindableProperty GrowProperty = BindableProperty.CreateAttached("Grow", typeof(float), typeof(FlexLayout), 0f);
-        public static readonly BindableProperty ShrinkProperty = BindableProperty.CreateAttached("Shrink", typeof(float), typeof(FlexLayout), 1f);
-        public static readonly BindableProperty AlignSelfProperty = BindableProperty.CreateAttached("AlignSelf", typeof(FlexAlignSelf), typeof(FlexLayout), FlexAlignSelf.Auto);
-
-        public FlexDirection Direction { get => (FlexDirection)GetValue(DirectionProperty); set => SetValue(DirectionProperty, value); }
-        public FlexWrap Wrap { get => (FlexWrap)GetValue(WrapProperty); set => SetValue(WrapProperty, value); }
-        public FlexJustify JustifyContent { get => (FlexJustify)GetValue(JustifyContentProperty); set => SetValue(JustifyContentProperty, value); }
-        public FlexAlignItems AlignItems { get => (FlexAlignItems)GetValue(AlignItemsProperty); set => SetValue(AlignItemsProperty, value); }
-        public FlexAlignContent AlignContent { get => (FlexAlignContent)GetValue(AlignContentProperty); set => SetValue(AlignContentProperty, value); }
-
-        public static int GetOrder(BindableObject b) => (int)b.GetValue(OrderProperty);
-        public static void SetOrder(BindableObject b, int value) => b.SetValue(OrderProperty, value);
-        public static float GetGrow(BindableObject b) => (float)b.GetValue(GrowProperty);
-        public static void SetGrow(BindableObject b, float value) => b.SetValue(GrowProperty, value);
-        public static float GetShrink(BindableObject b) => (float)b.GetValue(ShrinkProperty);
-        public static void SetShrink(BindableObject b, float value) => b.SetValue(ShrinkProperty, value);
-        public static FlexAlignSelf GetAlignSelf(BindableObject b) => (FlexAlignSelf)b.GetValue(AlignSelfProperty);
-        public static void SetAlignSelf(BindableObject b, FlexAlignSelf value) => b.SetValue(AlignSelfProperty, value);
-    }
-
     /// <summary>A view with one Content child (ContentView, ScrollView, Frame...).</summary>
     [ContentProperty(nameof(Content))]
     public class ContentView : Layout
@@ -302,27 +274,4 @@ namespace Xamarin.Forms
         public Task ScrollToAsync(Element element, ScrollToPosition position, bool animated) => ScrollToAsync(ScrollX, ScrollY, animated);
     }
 
-    /// <summary>Pull-to-refresh: setting IsRefreshing to true (as a user pull does) raises Refreshing and runs Command.</summary>
-    public class RefreshView : ContentView
-    {
-        public static readonly BindableProperty IsRefreshingProperty = BindableProperty.Create(nameof(IsRefreshing), typeof(bool), typeof(RefreshView), false, BindingMode.TwoWay,
-            propertyChanged: (b, o, n) => { if ((bool)n) ((RefreshView)b).OnRefreshing(); });
-        public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(RefreshView), null);
-        public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(RefreshView), null);
-        public static readonly BindableProperty RefreshColorProperty = BindableProperty.Create(nameof(RefreshColor), typeof(Color), typeof(RefreshView), Color.Default);
-
-        public bool IsRefreshing { get => (bool)GetValue(IsRefreshingProperty); set => SetValue(IsRefreshingProperty, value); }
-        public ICommand Command { get => (ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
-        public object CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
-        public Color RefreshColor { get => (Color)GetValue(RefreshColorProperty); set => SetValue(RefreshColorProperty, value); }
-
-        public event EventHandler Refreshing;
-
-        void OnRefreshing()
-        {
-            var cmd = Command;
-            if (cmd != null && cmd.CanExecute(CommandParameter)) cmd.Execute(CommandParameter);
-            Refreshing?.Invoke(this, EventArgs.Empty);
-        }
-    }
 }

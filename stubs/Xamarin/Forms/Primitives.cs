@@ -405,12 +405,6 @@ namespace Xamarin.Forms
     public enum TargetIdiom { Unsupported, Phone, Tablet, Desktop, TV, Watch }
     public enum TargetPlatform { Other, iOS, Android, WinPhone, UWP }
     public enum AbsoluteLayoutFlags { None = 0, XProportional = 1, YProportional = 2, WidthProportional = 4, HeightProportional = 8, PositionProportional = 3, SizeProportional = 12, All = -1 }
-    public enum FlexDirection { Row, RowReverse, Column, ColumnReverse }
-    public enum FlexWrap { NoWrap, Wrap, Reverse }
-    public enum FlexJustify { Start = 1, Center = 2, End = 3, SpaceBetween = 4, SpaceAround = 5, SpaceEvenly = 6 }
-    public enum FlexAlignItems { Stretch = 1, Center = 2, Start = 3, End = 4 }
-    public enum FlexAlignContent { Stretch = 1, Center = 2, Start = 3, End = 4, SpaceBetween = 5, SpaceAround = 6, SpaceEvenly = 7 }
-    public enum FlexAlignSelf { Auto = 0, Stretch = 1, Center = 2, Start = 3, End = 4 }
     public enum WebNavigationEvent { Back = 1, Forward = 2, NewPage = 3, Refresh = 4 }
     public enum WebNavigationResult { Success = 1, Cancel = 2, Timeout = 3, Failure = 4 }
     public enum DependencyFetchTarget { GlobalInstance, NewInstance }
