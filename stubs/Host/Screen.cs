@@ -202,7 +202,7 @@ namespace BradeRen.Host
                     sb.AppendLine($"{indent}{name}[{(c.IsChecked ? "x" : " ")}]"); break;
                 default:
                     if (tag.Length > 0)
-                        sb.AppendLine($"{indent}{name}({e.GetType().Name}){tag}");
+                        sb.AppendLine($"{indent}{name}({e.GetType().Name}{(e is Image { Source: FileImageSource f } ? " " + f.File : "")}){tag}");
                     break;
             }
             if (e is IItemsHost list)
