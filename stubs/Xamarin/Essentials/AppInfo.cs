@@ -9,9 +9,6 @@ namespace Xamarin.Essentials
         public static string Name => "BradeRen";
         public static string PackageName => "com.braderen.app";
         public static string VersionString => "1.0";
-        public static Version Version => new Version(1, 0);
         public static string BuildString => "1";
-
-        public static void ShowSettingsUI() => DeviceRequests.Record("settings: app");
     }
 }

@@ -7,7 +7,6 @@ namespace Xamarin.Essentials
     public enum BrowserLaunchMode
     {
         SystemPreferred = 0,
-        External = 1,
     }
 
     public static class Browser
@@ -19,8 +18,6 @@ namespace Xamarin.Essentials
             if (string.IsNullOrWhiteSpace(uri)) throw new ArgumentNullException(nameof(uri));
             return OpenAsync(new Uri(uri, UriKind.Absolute), launchMode);
         }
-
-        public static Task OpenAsync(Uri uri) => OpenAsync(uri, BrowserLaunchMode.SystemPreferred);
 
         public static Task<bool> OpenAsync(Uri uri, BrowserLaunchMode launchMode)
         {

@@ -8,23 +8,16 @@ namespace Xamarin.Essentials
     {
         Unknown = 0,
         Portrait = 1,
-        Landscape = 2,
     }
 
     public enum DisplayRotation
     {
         Unknown = 0,
         Rotation0 = 1,
-        Rotation90 = 2,
-        Rotation180 = 3,
-        Rotation270 = 4,
     }
 
     public readonly struct DisplayInfo : IEquatable<DisplayInfo>
     {
-        public DisplayInfo(double width, double height, double density, DisplayOrientation orientation, DisplayRotation rotation)
-            : this(width, height, density, orientation, rotation, 0) { }
-
         public DisplayInfo(double width, double height, double density, DisplayOrientation orientation, DisplayRotation rotation, float rate)
         {
             Width = width;
@@ -51,9 +44,6 @@ namespace Xamarin.Essentials
 
         public override string ToString() =>
             $"Height: {Height}, Width: {Width}, Density: {Density}, Orientation: {Orientation}, Rotation: {Rotation}, RefreshRate: {RefreshRate}";
-
-        public static bool operator ==(DisplayInfo left, DisplayInfo right) => left.Equals(right);
-        public static bool operator !=(DisplayInfo left, DisplayInfo right) => !left.Equals(right);
     }
 
     public static class DeviceDisplay

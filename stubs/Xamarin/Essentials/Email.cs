@@ -7,26 +7,12 @@ using System.Threading.Tasks;
 
 namespace Xamarin.Essentials
 {
-    public enum EmailBodyFormat
-    {
-        PlainText = 0,
-        Html = 1,
-    }
-
     public class EmailMessage
     {
         public EmailMessage() { }
 
-        public EmailMessage(string subject, string body, params string[] to)
-        {
-            Subject = subject;
-            Body = body;
-            To = to?.ToList() ?? new List<string>();
-        }
-
         public string Subject { get; set; }
         public string Body { get; set; }
-        public EmailBodyFormat BodyFormat { get; set; }
         public List<string> To { get; set; } = new List<string>();
         public List<string> Cc { get; set; } = new List<string>();
         public List<string> Bcc { get; set; } = new List<string>();
@@ -34,11 +20,6 @@ namespace Xamarin.Essentials
 
     public static class Email
     {
-        public static Task ComposeAsync() => ComposeAsync(new EmailMessage());
-
-        public static Task ComposeAsync(string subject, string body, params string[] to)
-            => ComposeAsync(new EmailMessage(subject, body, to));
-
         public static Task ComposeAsync(EmailMessage message)
         {
             message = message ?? new EmailMessage();

@@ -6,14 +6,6 @@ namespace Xamarin.Essentials
 {
     public static class Launcher
     {
-        public static Task<bool> CanOpenAsync(string uri) => CanOpenAsync(ToUri(uri));
-
-        public static Task<bool> CanOpenAsync(Uri uri)
-        {
-            if (uri == null) throw new ArgumentNullException(nameof(uri));
-            return Task.FromResult(true);
-        }
-
         public static Task OpenAsync(string uri) => OpenAsync(ToUri(uri));
 
         public static Task OpenAsync(Uri uri)

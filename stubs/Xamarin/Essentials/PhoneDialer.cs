@@ -12,12 +12,5 @@ namespace Xamarin.Essentials
             if (string.IsNullOrWhiteSpace(number)) throw new ArgumentNullException(nameof(number));
             DeviceRequests.Record("dialer: " + number);
         }
-
-        // The app awaits PhoneDialer.OpenAsync in places; Essentials itself only has Open.
-        public static Task OpenAsync(string number)
-        {
-            Open(number);
-            return Task.CompletedTask;
-        }
     }
 }

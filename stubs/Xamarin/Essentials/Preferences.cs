@@ -30,12 +30,6 @@ namespace Xamarin.Essentials
             }
         }
 
-        public static bool ContainsKey(string key)
-        {
-            lock (gate)
-                return Load().ContainsKey(key);
-        }
-
         public static void Remove(string key)
         {
             lock (gate)
@@ -46,25 +40,8 @@ namespace Xamarin.Essentials
             }
         }
 
-        public static void Clear()
-        {
-            lock (gate)
-                Save(new JObject());
-        }
-
         public static string Get(string key, string defaultValue) => Read(key, defaultValue);
         public static bool Get(string key, bool defaultValue) => Read(key, defaultValue);
-        public static int Get(string key, int defaultValue) => Read(key, defaultValue);
-        public static double Get(string key, double defaultValue) => Read(key, defaultValue);
-        public static float Get(string key, float defaultValue) => Read(key, defaultValue);
-        public static long Get(string key, long defaultValue) => Read(key, defaultValue);
-
-        public static DateTime Get(string key, DateTime defaultValue)
-        {
-            // Stored the way Essentials does it: DateTime.ToBinary().
-            var binary = Read(key, defaultValue.ToBinary());
-            return DateTime.FromBinary(binary);
-        }
 
         public static void Set(string key, string value)
         {
@@ -76,11 +53,6 @@ namespace Xamarin.Essentials
         }
 
         public static void Set(string key, bool value) => Write(key, new JValue(value));
-        public static void Set(string key, int value) => Write(key, new JValue(value));
-        public static void Set(string key, double value) => Write(key, new JValue(value));
-        public static void Set(string key, float value) => Write(key, new JValue(value));
-        public static void Set(string key, long value) => Write(key, new JValue(value));
-        public static void Set(string key, DateTime value) => Write(key, new JValue(value.ToBinary()));
 
         static T Read<T>(string key, T defaultValue)
         {

@@ -14,9 +14,6 @@ namespace FFImageLoading.Forms
         public static readonly BindableProperty LoadingPlaceholderProperty =
             BindableProperty.Create(nameof(LoadingPlaceholder), typeof(ImageSource), typeof(CachedImage), null);
 
-        public static readonly BindableProperty ErrorPlaceholderProperty =
-            BindableProperty.Create(nameof(ErrorPlaceholder), typeof(ImageSource), typeof(CachedImage), null);
-
         public static readonly BindableProperty AspectProperty =
             BindableProperty.Create(nameof(Aspect), typeof(Aspect), typeof(CachedImage), Aspect.AspectFit);
 
@@ -35,13 +32,6 @@ namespace FFImageLoading.Forms
         {
             get => (ImageSource)GetValue(LoadingPlaceholderProperty);
             set => SetValue(LoadingPlaceholderProperty, value);
-        }
-
-        [TypeConverter(typeof(ImageSourceConverter))]
-        public ImageSource ErrorPlaceholder
-        {
-            get => (ImageSource)GetValue(ErrorPlaceholderProperty);
-            set => SetValue(ErrorPlaceholderProperty, value);
         }
 
         public Aspect Aspect

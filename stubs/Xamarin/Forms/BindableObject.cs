@@ -80,13 +80,6 @@ namespace Xamarin.Forms
             new BindablePropertyKey(new BindableProperty(propertyName, returnType, declaringType, defaultValue, defaultBindingMode,
                 validateValue, propertyChanged, propertyChanging, coerceValue, defaultValueCreator, true, false));
 
-        public static BindablePropertyKey CreateAttachedReadOnly(string propertyName, Type returnType, Type declaringType, object defaultValue,
-            BindingMode defaultBindingMode = BindingMode.OneWayToSource, ValidateValueDelegate validateValue = null,
-            BindingPropertyChangedDelegate propertyChanged = null, BindingPropertyChangingDelegate propertyChanging = null,
-            CoerceValueDelegate coerceValue = null, CreateDefaultValueDelegate defaultValueCreator = null) =>
-            new BindablePropertyKey(new BindableProperty(propertyName, returnType, declaringType, defaultValue, defaultBindingMode,
-                validateValue, propertyChanged, propertyChanging, coerceValue, defaultValueCreator, true, true));
-
         public override string ToString() => (DeclaringType?.Name ?? "?") + "." + PropertyName;
     }
 
@@ -163,11 +156,6 @@ namespace Xamarin.Forms
             if (!Equals(old, now)) RaiseChanged(property, old, now);
         }
 
-        public void ClearValue(BindablePropertyKey propertyKey) => ClearValue(propertyKey.BindableProperty);
-
-        public bool IsSet(BindableProperty property) =>
-            _slots.TryGetValue(property, out var slot) && slot.Source != ValueSource.Default;
-
         public void SetBinding(BindableProperty targetProperty, BindingBase binding)
         {
             if (targetProperty == null) throw new ArgumentNullException(nameof(targetProperty));
@@ -187,10 +175,6 @@ namespace Xamarin.Forms
                 slot.Binding = null;
             }
         }
-
-        /// <summary>The binding attached to a property, or null (stand-in helper for hosts and tests).</summary>
-        public BindingBase GetBinding(BindableProperty property) =>
-            _slots.TryGetValue(property, out var slot) ? slot.Binding?.Binding : null;
 
         public static void SetInheritedBindingContext(BindableObject bindable, object value)
         {
@@ -298,11 +282,6 @@ namespace Xamarin.Forms
             slot.Binding?.Detach();
             slot.Binding = null;
             slot.DynamicResourceKey = key;
-        }
-
-        internal void RemoveDynamicResourceKey(BindableProperty property)
-        {
-            if (_slots.TryGetValue(property, out var slot)) slot.DynamicResourceKey = null;
         }
     }
 }

@@ -25,12 +25,7 @@ namespace Xamarin.Forms
         public string StringFormat { get; set; }
         public object TargetNullValue { get; set; }
         public object FallbackValue { get; set; }
-
-        public static void EnableCollectionSynchronization(IEnumerable collection, object context, CollectionSynchronizationCallback callback) { }
-        public static void DisableCollectionSynchronization(IEnumerable collection) { }
     }
-
-    public delegate void CollectionSynchronizationCallback(IEnumerable collection, object context, Action accessMethod, bool writeAccess);
 
     public sealed class Binding : BindingBase
     {
@@ -54,16 +49,6 @@ namespace Xamarin.Forms
         public object ConverterParameter { get; set; }
         public object Source { get; set; }
         public string UpdateSourceEventName { get; set; }
-
-        public static Binding Create<TSource>(System.Linq.Expressions.Expression<Func<TSource, object>> propertyGetter,
-            BindingMode mode = BindingMode.Default, IValueConverter converter = null, object converterParameter = null, string stringFormat = null)
-        {
-            var body = propertyGetter.Body;
-            if (body is System.Linq.Expressions.UnaryExpression u) body = u.Operand;
-            var parts = new List<string>();
-            while (body is System.Linq.Expressions.MemberExpression m) { parts.Insert(0, m.Member.Name); body = m.Expression; }
-            return new Binding(string.Join(".", parts), mode, converter, converterParameter, stringFormat);
-        }
     }
 
     public static class BindableObjectExtensions

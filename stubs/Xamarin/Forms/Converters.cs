@@ -13,14 +13,12 @@ namespace Xamarin.Forms
     public sealed class TypeConverterAttribute : Attribute
     {
         public TypeConverterAttribute(Type type) { ConverterTypeName = type.AssemblyQualifiedName; ConverterType = type; }
-        public TypeConverterAttribute(string typeName) { ConverterTypeName = typeName; ConverterType = Type.GetType(typeName); }
         public string ConverterTypeName { get; }
         internal Type ConverterType { get; }
     }
 
     public abstract class TypeConverter
     {
-        public virtual bool CanConvertFrom(Type sourceType) => sourceType == typeof(string);
         public virtual object ConvertFromInvariantString(string value) => value;
     }
 
@@ -61,17 +59,6 @@ namespace Xamarin.Forms
         internal static double[] Numbers(string value) =>
             value.Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries)
                  .Select(s => double.Parse(s, NumberStyles.Number, CultureInfo.InvariantCulture)).ToArray();
-    }
-
-    public class CornerRadiusTypeConverter : TypeConverter
-    {
-        public override object ConvertFromInvariantString(string value)
-        {
-            var n = ThicknessTypeConverter.Numbers(value);
-            if (n.Length == 1) return new CornerRadius(n[0]);
-            if (n.Length == 4) return new CornerRadius(n[0], n[1], n[2], n[3]);
-            throw new InvalidOperationException($"Cannot convert \"{value}\" into {typeof(CornerRadius)}");
-        }
     }
 
     public class GridLengthTypeConverter : TypeConverter
@@ -173,15 +160,6 @@ namespace Xamarin.Forms
             if (parts.Length == 2) return new Rectangle(P(parts[0]), P(parts[1]), AbsoluteLayout.AutoSize, AbsoluteLayout.AutoSize);
             if (parts.Length == 4) return new Rectangle(P(parts[0]), P(parts[1]), P(parts[2]), P(parts[3]));
             throw new InvalidOperationException($"Cannot convert \"{value}\" into {typeof(Rectangle)}");
-        }
-    }
-
-    public class PointTypeConverter : TypeConverter
-    {
-        public override object ConvertFromInvariantString(string value)
-        {
-            var n = ThicknessTypeConverter.Numbers(value);
-            return new Point(n[0], n[1]);
         }
     }
 

@@ -38,7 +38,6 @@ namespace Xamarin.Forms
         public string Accept { get; internal set; }
         public string Cancel { get; internal set; }
         public string Destruction { get; internal set; }
-        public bool TakesText => Kind == DialogKind.Prompt;
         public string Placeholder { get; internal set; }
         public string InitialValue { get; internal set; }
         public int MaxLength { get; internal set; } = -1;

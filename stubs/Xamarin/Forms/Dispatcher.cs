@@ -68,18 +68,14 @@ namespace Xamarin.Forms
         static readonly AutoResetEvent _posted = new AutoResetEvent(false);
         static readonly List<Timer> _timers = new List<Timer>();
         static readonly Stopwatch _clock = Stopwatch.StartNew();
-        static TimeSpan _timeOffset;
         static int _operations;
 
         public static TimeSpan QuietPeriod { get; set; } = TimeSpan.FromMilliseconds(50);
 
-        public static SynchronizationContext Context => _context;
         public static bool IsCurrent => SynchronizationContext.Current == _context;
-        public static int PendingCount => _queue.Count;
         public static int OutstandingOperations => Volatile.Read(ref _operations);
-        public static int TimerCount { get { lock (_timers) return _timers.Count; } }
 
-        static TimeSpan Now => _clock.Elapsed + _timeOffset;
+        static TimeSpan Now => _clock.Elapsed;
 
         static void Enqueue(Action action)
         {
@@ -98,8 +94,6 @@ namespace Xamarin.Forms
             try { return func(); }
             finally { SynchronizationContext.SetSynchronizationContext(previous); }
         }
-
-        public static bool PumpUntilIdle() => PumpUntilIdle(TimeSpan.FromSeconds(30));
 
         public static bool PumpUntilIdle(TimeSpan timeout)
         {
@@ -154,26 +148,6 @@ namespace Xamarin.Forms
         {
             lock (_timers) _timers.Add(new Timer { Due = Now + interval, Interval = interval, Callback = callback });
             _posted.Set();
-        }
-
-        /// <summary>Moves the timers' clock forward and runs (once each) the timers now due, then pumps.</summary>
-        public static void RunDueTimers(TimeSpan advance)
-        {
-            _timeOffset += advance;
-            List<Timer> due;
-            lock (_timers)
-            {
-                var now = Now;
-                due = _timers.FindAll(t => t.Due <= now);
-                foreach (var t in due) _timers.Remove(t);
-            }
-            foreach (var t in due)
-                if (Run(t.Callback))
-                {
-                    t.Due = Now + t.Interval;
-                    lock (_timers) _timers.Add(t);
-                }
-            PumpUntilIdle();
         }
 
         /// <summary>Drops queued work, timers and the operation count (between tests).</summary>

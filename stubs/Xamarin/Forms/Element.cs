@@ -13,7 +13,6 @@ namespace Xamarin.Forms.Internals
     {
         object FindByName(string name);
         void RegisterName(string name, object scopedElement);
-        void UnregisterName(string name);
     }
 
     public class NameScope : INameScope
@@ -34,11 +33,6 @@ namespace Xamarin.Forms.Internals
                 throw new ArgumentException($"An element with the name \"{name}\" already exists in this NameScope");
             _names[name] = scopedElement;
         }
-
-        public void UnregisterName(string name) => _names.Remove(name);
-
-        /// <summary>All names of this scope (stand-in helper for hosts).</summary>
-        public IReadOnlyDictionary<string, object> Names => _names;
     }
 
     public interface IDataTemplate
@@ -71,13 +65,9 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty ClassIdProperty =
             BindableProperty.Create(nameof(ClassId), typeof(string), typeof(Element), null);
-        public static readonly BindableProperty AutomationIdProperty =
-            BindableProperty.Create(nameof(AutomationId), typeof(string), typeof(Element), null);
 
         public string ClassId { get => (string)GetValue(ClassIdProperty); set => SetValue(ClassIdProperty, value); }
-        public string AutomationId { get => (string)GetValue(AutomationIdProperty); set => SetValue(AutomationIdProperty, value); }
         public string StyleId { get; set; }
-        public Guid Id { get; } = Guid.NewGuid();
 
         public event EventHandler<ElementEventArgs> ChildAdded;
         public event EventHandler<ElementEventArgs> ChildRemoved;
@@ -97,8 +87,6 @@ namespace Xamarin.Forms
                 OnPropertyChanged(nameof(Parent));
             }
         }
-
-        public Element RealParent => _parent;
 
         /// <summary>The children a host walks: layout children, Content, cells, pages of a container...</summary>
         public IReadOnlyList<Element> LogicalChildren => _logicalChildren;
@@ -196,8 +184,6 @@ namespace Xamarin.Forms
             SetDynamicResourceKey(property, key);
             ApplyDynamicResource(property, key);
         }
-
-        public void RemoveDynamicResource(BindableProperty property) => RemoveDynamicResourceKey(property);
 
         void ApplyDynamicResource(BindableProperty property, string key)
         {

@@ -13,20 +13,8 @@ namespace Xamarin.Forms
     public abstract class Layout : View
     {
         public static readonly BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(Layout), default(Thickness));
-        public static readonly BindableProperty IsClippedToBoundsProperty = BindableProperty.Create(nameof(IsClippedToBounds), typeof(bool), typeof(Layout), false);
-        public static readonly BindableProperty CascadeInputTransparentProperty = BindableProperty.Create(nameof(CascadeInputTransparent), typeof(bool), typeof(Layout), true);
 
         public Thickness Padding { get => (Thickness)GetValue(PaddingProperty); set => SetValue(PaddingProperty, value); }
-        public bool IsClippedToBounds { get => (bool)GetValue(IsClippedToBoundsProperty); set => SetValue(IsClippedToBoundsProperty, value); }
-        public bool CascadeInputTransparent { get => (bool)GetValue(CascadeInputTransparentProperty); set => SetValue(CascadeInputTransparentProperty, value); }
-
-        public event EventHandler LayoutChanged;
-
-        public void ForceLayout() => LayoutChanged?.Invoke(this, EventArgs.Empty);
-        protected void UpdateChildrenLayout() => LayoutChanged?.Invoke(this, EventArgs.Empty);
-        protected virtual void LayoutChildren(double x, double y, double width, double height) { }
-        protected virtual void InvalidateLayout() { }
-        protected virtual void OnChildMeasureInvalidated() { }
     }
 
     [ContentProperty(nameof(Children))]
@@ -42,16 +30,6 @@ namespace Xamarin.Forms
         internal virtual ElementCollection<T> CreateChildren() => new ElementCollection<T>(this, v => OnAdded(v), v => OnRemoved(v));
 
         public IList<T> Children => _children;
-
-        public void RaiseChild(View view)
-        {
-            if (view is T t && _children.Remove(t)) { _children.Add(t); OnChildrenReordered(); }
-        }
-
-        public void LowerChild(View view)
-        {
-            if (view is T t && _children.Remove(t)) { _children.Insert(0, t); OnChildrenReordered(); }
-        }
 
         protected virtual void OnAdded(T view) { }
         protected virtual void OnRemoved(T view) { }
@@ -72,7 +50,6 @@ namespace Xamarin.Forms
             propertyChanged: (b, o, n) => ((RowDefinition)b).SizeChanged?.Invoke(b, EventArgs.Empty));
 
         public RowDefinition() { }
-        public RowDefinition(GridLength height) { Height = height; }
 
         public GridLength Height { get => (GridLength)GetValue(HeightProperty); set => SetValue(HeightProperty, value); }
         public event EventHandler SizeChanged;
@@ -84,7 +61,6 @@ namespace Xamarin.Forms
             propertyChanged: (b, o, n) => ((ColumnDefinition)b).SizeChanged?.Invoke(b, EventArgs.Empty));
 
         public ColumnDefinition() { }
-        public ColumnDefinition(GridLength width) { Width = width; }
 
         public GridLength Width { get => (GridLength)GetValue(WidthProperty); set => SetValue(WidthProperty, value); }
         public event EventHandler SizeChanged;
@@ -104,10 +80,6 @@ namespace Xamarin.Forms
         {
             void Add(View view, int left, int top);
             void Add(View view, int left, int right, int top, int bottom);
-            void AddHorizontal(IEnumerable<View> views);
-            void AddHorizontal(View view);
-            void AddVertical(IEnumerable<View> views);
-            void AddVertical(View view);
         }
 
         sealed class GridElementCollection : ElementCollection<View>, IGridList<View>
@@ -126,22 +98,6 @@ namespace Xamarin.Forms
                 SetRowSpan(view, Math.Max(1, bottom - top)); SetColumnSpan(view, Math.Max(1, right - left));
                 Add(view);
             }
-
-            public void AddHorizontal(View view)
-            {
-                int col = this.Select(v => GetColumn(v) + GetColumnSpan(v)).DefaultIfEmpty(0).Max();
-                Add(view, col, 0);
-            }
-
-            public void AddHorizontal(IEnumerable<View> views) { foreach (var v in views) AddHorizontal(v); }
-
-            public void AddVertical(View view)
-            {
-                int row = this.Select(v => GetRow(v) + GetRowSpan(v)).DefaultIfEmpty(0).Max();
-                Add(view, 0, row);
-            }
-
-            public void AddVertical(IEnumerable<View> views) { foreach (var v in views) AddVertical(v); }
         }
 
         public static readonly BindableProperty RowProperty = BindableProperty.CreateAttached("Row", typeof(int), typeof(Grid), 0);
@@ -178,25 +134,11 @@ namespace Xamarin.Forms
     {
         public interface IAbsoluteList<T> : IList<T> where T : View
         {
-            void Add(View view, Rectangle bounds, AbsoluteLayoutFlags flags = AbsoluteLayoutFlags.None);
-            void Add(View view, Point position);
         }
 
         sealed class AbsoluteElementCollection : ElementCollection<View>, IAbsoluteList<View>
         {
             public AbsoluteElementCollection(AbsoluteLayout owner) : base(owner) { }
-
-            public void Add(View view, Rectangle bounds, AbsoluteLayoutFlags flags = AbsoluteLayoutFlags.None)
-            {
-                SetLayoutBounds(view, bounds); SetLayoutFlags(view, flags);
-                Add(view);
-            }
-
-            public void Add(View view, Point position)
-            {
-                SetLayoutBounds(view, new Rectangle(position.X, position.Y, AutoSize, AutoSize));
-                Add(view);
-            }
         }
 
         public static double AutoSize => -1;
@@ -227,23 +169,13 @@ namespace Xamarin.Forms
 
     public class Frame : ContentView
     {
-        public static readonly BindableProperty BorderColorProperty = BindableProperty.Create(nameof(BorderColor), typeof(Color), typeof(Frame), Color.Default);
         public static readonly BindableProperty HasShadowProperty = BindableProperty.Create(nameof(HasShadow), typeof(bool), typeof(Frame), true);
         public static readonly BindableProperty CornerRadiusProperty = BindableProperty.Create(nameof(CornerRadius), typeof(float), typeof(Frame), -1f);
 
         public Frame() { Padding = new Thickness(20); }
 
-        public Color BorderColor { get => (Color)GetValue(BorderColorProperty); set => SetValue(BorderColorProperty, value); }
-        [Obsolete("Use BorderColor")] public Color OutlineColor { get => BorderColor; set => BorderColor = value; }
         public bool HasShadow { get => (bool)GetValue(HasShadowProperty); set => SetValue(HasShadowProperty, value); }
         public float CornerRadius { get => (float)GetValue(CornerRadiusProperty); set => SetValue(CornerRadiusProperty, value); }
-    }
-
-    public class ScrolledEventArgs : EventArgs
-    {
-        public ScrolledEventArgs(double x, double y) { ScrollX = x; ScrollY = y; }
-        public double ScrollX { get; }
-        public double ScrollY { get; }
     }
 
     [ContentProperty(nameof(Content))]
@@ -252,26 +184,9 @@ namespace Xamarin.Forms
         public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(View), typeof(ScrollView), null,
             propertyChanged: (b, o, n) => ((Element)b).ReplaceLogicalChild((Element)o, (Element)n));
         public static readonly BindableProperty OrientationProperty = BindableProperty.Create(nameof(Orientation), typeof(ScrollOrientation), typeof(ScrollView), ScrollOrientation.Vertical);
-        public static readonly BindableProperty HorizontalScrollBarVisibilityProperty = BindableProperty.Create(nameof(HorizontalScrollBarVisibility), typeof(ScrollBarVisibility), typeof(ScrollView), ScrollBarVisibility.Default);
-        public static readonly BindableProperty VerticalScrollBarVisibilityProperty = BindableProperty.Create(nameof(VerticalScrollBarVisibility), typeof(ScrollBarVisibility), typeof(ScrollView), ScrollBarVisibility.Default);
 
         public View Content { get => (View)GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
         public ScrollOrientation Orientation { get => (ScrollOrientation)GetValue(OrientationProperty); set => SetValue(OrientationProperty, value); }
-        public ScrollBarVisibility HorizontalScrollBarVisibility { get => (ScrollBarVisibility)GetValue(HorizontalScrollBarVisibilityProperty); set => SetValue(HorizontalScrollBarVisibilityProperty, value); }
-        public ScrollBarVisibility VerticalScrollBarVisibility { get => (ScrollBarVisibility)GetValue(VerticalScrollBarVisibilityProperty); set => SetValue(VerticalScrollBarVisibilityProperty, value); }
-        public double ScrollX { get; private set; }
-        public double ScrollY { get; private set; }
-
-        public event EventHandler<ScrolledEventArgs> Scrolled;
-
-        public Task ScrollToAsync(double x, double y, bool animated)
-        {
-            ScrollX = x; ScrollY = y;
-            Scrolled?.Invoke(this, new ScrolledEventArgs(x, y));
-            return Task.CompletedTask;
-        }
-
-        public Task ScrollToAsync(Element element, ScrollToPosition position, bool animated) => ScrollToAsync(ScrollX, ScrollY, animated);
     }
 
 }

@@ -19,20 +19,11 @@ namespace Xamarin.Forms
 {
     public interface INavigation
     {
-        IReadOnlyList<Page> NavigationStack { get; }
-        IReadOnlyList<Page> ModalStack { get; }
-        void InsertPageBefore(Page page, Page before);
         Task<Page> PopAsync();
-        Task<Page> PopAsync(bool animated);
         Task<Page> PopModalAsync();
-        Task<Page> PopModalAsync(bool animated);
         Task PopToRootAsync();
-        Task PopToRootAsync(bool animated);
         Task PushAsync(Page page);
-        Task PushAsync(Page page, bool animated);
         Task PushModalAsync(Page page);
-        Task PushModalAsync(Page page, bool animated);
-        void RemovePage(Page page);
     }
 
     internal sealed class NavigationProxy : INavigation
@@ -53,22 +44,11 @@ namespace Xamarin.Forms
 
         static Application App => Application.Current ?? throw new InvalidOperationException("There is no Application.Current");
 
-        public IReadOnlyList<Page> NavigationStack =>
-            (IReadOnlyList<Page>)Find()?.Stack ?? (_owner is Page p ? new[] { p } : new Page[0]);
-        public IReadOnlyList<Page> ModalStack => (IReadOnlyList<Page>)Application.Current?.ModalStack ?? new Page[0];
-
-        public void InsertPageBefore(Page page, Page before) => Nav("InsertPageBefore").InsertPageBefore(page, before);
         public Task<Page> PopAsync() => Nav("PopAsync").PopAsync();
-        public Task<Page> PopAsync(bool animated) => Nav("PopAsync").PopAsync(animated);
         public Task<Page> PopModalAsync() => App.PopModalAsync();
-        public Task<Page> PopModalAsync(bool animated) => App.PopModalAsync();
         public Task PopToRootAsync() => Nav("PopToRootAsync").PopToRootAsync();
-        public Task PopToRootAsync(bool animated) => Nav("PopToRootAsync").PopToRootAsync(animated);
         public Task PushAsync(Page page) => Nav("PushAsync").PushAsync(page);
-        public Task PushAsync(Page page, bool animated) => Nav("PushAsync").PushAsync(page, animated);
         public Task PushModalAsync(Page page) => App.PushModalAsync(page);
-        public Task PushModalAsync(Page page, bool animated) => App.PushModalAsync(page);
-        public void RemovePage(Page page) => Nav("RemovePage").RemovePage(page);
     }
 
     public class NavigationEventArgs : EventArgs
@@ -79,46 +59,11 @@ namespace Xamarin.Forms
 
     public class MenuItem : Element
     {
-        public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(MenuItem), null);
-        public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(MenuItem), null);
-        public static readonly BindableProperty CommandParameterProperty = BindableProperty.Create(nameof(CommandParameter), typeof(object), typeof(MenuItem), null);
-        public static readonly BindableProperty IconImageSourceProperty = BindableProperty.Create(nameof(IconImageSource), typeof(ImageSource), typeof(MenuItem), null);
-        public static readonly BindableProperty IsDestructiveProperty = BindableProperty.Create(nameof(IsDestructive), typeof(bool), typeof(MenuItem), false);
-        public static readonly BindableProperty IsEnabledProperty = BindableProperty.Create(nameof(IsEnabled), typeof(bool), typeof(MenuItem), true);
-
-        public string Text { get => (string)GetValue(TextProperty); set => SetValue(TextProperty, value); }
-        public ICommand Command { get => (ICommand)GetValue(CommandProperty); set => SetValue(CommandProperty, value); }
-        public object CommandParameter { get => GetValue(CommandParameterProperty); set => SetValue(CommandParameterProperty, value); }
-        [TypeConverter(typeof(ImageSourceConverter))]
-        public ImageSource IconImageSource { get => (ImageSource)GetValue(IconImageSourceProperty); set => SetValue(IconImageSourceProperty, value); }
-        public bool IsDestructive { get => (bool)GetValue(IsDestructiveProperty); set => SetValue(IsDestructiveProperty, value); }
-        public bool IsEnabled { get => (bool)GetValue(IsEnabledProperty); set => SetValue(IsEnabledProperty, value); }
-
-        public event EventHandler Clicked;
-
-        /// <summary>A tap on the item: Command, then Clicked.</summary>
-        public void Activate() => UiThread.Run(() =>
-        {
-            if (!IsEnabled) return;
-            var cmd = Command;
-            if (cmd != null && cmd.CanExecute(CommandParameter)) cmd.Execute(CommandParameter);
-            Clicked?.Invoke(this, EventArgs.Empty);
-        });
     }
 
     public class ToolbarItem : MenuItem
     {
         public ToolbarItem() { }
-        public ToolbarItem(string name, string icon, Action activated, ToolbarItemOrder order = ToolbarItemOrder.Default, int priority = 0)
-        {
-            Text = name;
-            if (icon != null) IconImageSource = icon;
-            if (activated != null) Clicked += (s, e) => activated();
-            Order = order;
-            Priority = priority;
-        }
-        public ToolbarItemOrder Order { get; set; }
-        public int Priority { get; set; }
     }
 
     public class Page : VisualElement
@@ -127,10 +72,6 @@ namespace Xamarin.Forms
         View _titleView;
 
         public static readonly BindableProperty TitleProperty = BindableProperty.Create(nameof(Title), typeof(string), typeof(Page), null);
-        public static readonly BindableProperty IconImageSourceProperty = BindableProperty.Create(nameof(IconImageSource), typeof(ImageSource), typeof(Page), null);
-        public static readonly BindableProperty BackgroundImageSourceProperty = BindableProperty.Create(nameof(BackgroundImageSource), typeof(ImageSource), typeof(Page), null);
-        public static readonly BindableProperty IsBusyProperty = BindableProperty.Create(nameof(IsBusy), typeof(bool), typeof(Page), false);
-        public static readonly BindableProperty PaddingProperty = BindableProperty.Create(nameof(Padding), typeof(Thickness), typeof(Page), default(Thickness));
 
         public Page()
         {
@@ -144,24 +85,10 @@ namespace Xamarin.Forms
         }
 
         public string Title { get => (string)GetValue(TitleProperty); set => SetValue(TitleProperty, value); }
-        [TypeConverter(typeof(ImageSourceConverter))]
-        public ImageSource IconImageSource { get => (ImageSource)GetValue(IconImageSourceProperty); set => SetValue(IconImageSourceProperty, value); }
-        [Obsolete("Use IconImageSource")]
-        public FileImageSource Icon { get => IconImageSource as FileImageSource; set => IconImageSource = value; }
-        [TypeConverter(typeof(ImageSourceConverter))]
-        public ImageSource BackgroundImageSource { get => (ImageSource)GetValue(BackgroundImageSourceProperty); set => SetValue(BackgroundImageSourceProperty, value); }
-        [Obsolete("Use BackgroundImageSource")]
-        public string BackgroundImage { get => (BackgroundImageSource as FileImageSource)?.File; set => BackgroundImageSource = value; }
-        public bool IsBusy { get => (bool)GetValue(IsBusyProperty); set => SetValue(IsBusyProperty, value); }
-        public Thickness Padding { get => (Thickness)GetValue(PaddingProperty); set => SetValue(PaddingProperty, value); }
         public IList<ToolbarItem> ToolbarItems { get; }
-
-        /// <summary>True between SendAppearing and SendDisappearing.</summary>
-        public bool IsAppearing => _appearing;
 
         public event EventHandler Appearing;
         public event EventHandler Disappearing;
-        public event EventHandler LayoutChanged;
 
         protected virtual void OnAppearing() { }
         protected virtual void OnDisappearing() { }
@@ -185,9 +112,6 @@ namespace Xamarin.Forms
 
         /// <summary>The back key reached this page: true when it was handled here (or below).</summary>
         public bool SendBackButtonPressed() => OnBackButtonPressed();
-
-        public void ForceLayout() => LayoutChanged?.Invoke(this, EventArgs.Empty);
-        protected virtual void LayoutChildren(double x, double y, double width, double height) { }
 
         /// <summary>NavigationPage.TitleView of this page, kept first among its logical children.</summary>
         internal void SetTitleViewChild(View view)
@@ -247,14 +171,8 @@ namespace Xamarin.Forms
         readonly List<Page> _stack = new List<Page>();
 
         public static readonly BindableProperty HasNavigationBarProperty = BindableProperty.CreateAttached("HasNavigationBar", typeof(bool), typeof(NavigationPage), true);
-        public static readonly BindableProperty HasBackButtonProperty = BindableProperty.CreateAttached("HasBackButton", typeof(bool), typeof(NavigationPage), true);
-        public static readonly BindableProperty BackButtonTitleProperty = BindableProperty.CreateAttached("BackButtonTitle", typeof(string), typeof(NavigationPage), null);
-        public static readonly BindableProperty TitleIconImageSourceProperty = BindableProperty.CreateAttached("TitleIconImageSource", typeof(ImageSource), typeof(NavigationPage), null);
-        public static readonly BindableProperty IconColorProperty = BindableProperty.CreateAttached("IconColor", typeof(Color), typeof(NavigationPage), Color.Default);
         public static readonly BindableProperty TitleViewProperty = BindableProperty.CreateAttached("TitleView", typeof(View), typeof(NavigationPage), null,
             propertyChanged: (b, o, n) => { if (b is Page p) p.SetTitleViewChild((View)n); });
-        public static readonly BindableProperty BarBackgroundColorProperty = BindableProperty.Create(nameof(BarBackgroundColor), typeof(Color), typeof(NavigationPage), Color.Default);
-        public static readonly BindableProperty BarTextColorProperty = BindableProperty.Create(nameof(BarTextColor), typeof(Color), typeof(NavigationPage), Color.Default);
 
         public NavigationPage() { }
 
@@ -264,27 +182,14 @@ namespace Xamarin.Forms
             Add(root);
         }
 
-        public Color BarBackgroundColor { get => (Color)GetValue(BarBackgroundColorProperty); set => SetValue(BarBackgroundColorProperty, value); }
-        public Color BarTextColor { get => (Color)GetValue(BarTextColorProperty); set => SetValue(BarTextColorProperty, value); }
         public Page CurrentPage => _stack.Count > 0 ? _stack[_stack.Count - 1] : null;
         public Page RootPage => _stack.Count > 0 ? _stack[0] : null;
-        public IEnumerable<Page> Pages => _stack;
-        internal List<Page> Stack => _stack;
 
         public event EventHandler<NavigationEventArgs> Pushed;
         public event EventHandler<NavigationEventArgs> Popped;
         public event EventHandler<NavigationEventArgs> PoppedToRoot;
 
-        public static bool GetHasNavigationBar(BindableObject page) => (bool)page.GetValue(HasNavigationBarProperty);
         public static void SetHasNavigationBar(BindableObject page, bool value) => page.SetValue(HasNavigationBarProperty, value);
-        public static bool GetHasBackButton(Page page) => (bool)page.GetValue(HasBackButtonProperty);
-        public static void SetHasBackButton(Page page, bool value) => page.SetValue(HasBackButtonProperty, value);
-        public static string GetBackButtonTitle(BindableObject page) => (string)page.GetValue(BackButtonTitleProperty);
-        public static void SetBackButtonTitle(BindableObject page, string value) => page.SetValue(BackButtonTitleProperty, value);
-        public static ImageSource GetTitleIconImageSource(BindableObject bindable) => (ImageSource)bindable.GetValue(TitleIconImageSourceProperty);
-        public static void SetTitleIconImageSource(BindableObject bindable, ImageSource value) => bindable.SetValue(TitleIconImageSourceProperty, value);
-        public static Color GetIconColor(BindableObject bindable) => (Color)bindable.GetValue(IconColorProperty);
-        public static void SetIconColor(BindableObject bindable, Color value) => bindable.SetValue(IconColorProperty, value);
         public static View GetTitleView(BindableObject bindable) => (View)bindable.GetValue(TitleViewProperty);
         public static void SetTitleView(BindableObject bindable, View value) => bindable.SetValue(TitleViewProperty, value);
 
@@ -334,21 +239,6 @@ namespace Xamarin.Forms
             return Task.CompletedTask;
         }
 
-        public void InsertPageBefore(Page page, Page before)
-        {
-            int index = _stack.IndexOf(before);
-            if (index < 0) throw new ArgumentException("before must be a child of the NavigationPage", nameof(before));
-            _stack.Insert(index, page);
-            AddLogicalChild(page);
-        }
-
-        public void RemovePage(Page page)
-        {
-            if (page == CurrentPage && _stack.Count > 1) { PopAsync(); return; }
-            if (!_stack.Remove(page)) throw new ArgumentException("Page to remove must be contained on this Navigation Page", nameof(page));
-            RemoveLogicalChild(page);
-        }
-
         protected override bool OnBackButtonPressed()
         {
             if (CurrentPage != null && CurrentPage.SendBackButtonPressed()) return true;
@@ -363,7 +253,6 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty IsPresentedProperty = BindableProperty.Create(nameof(IsPresented), typeof(bool), typeof(MasterDetailPage), false, BindingMode.TwoWay,
             propertyChanged: (b, o, n) => ((MasterDetailPage)b).IsPresentedChanged?.Invoke(b, EventArgs.Empty));
-        public static readonly BindableProperty IsGestureEnabledProperty = BindableProperty.Create(nameof(IsGestureEnabled), typeof(bool), typeof(MasterDetailPage), true);
         public static readonly BindableProperty MasterBehaviorProperty = BindableProperty.Create(nameof(MasterBehavior), typeof(MasterBehavior), typeof(MasterDetailPage), MasterBehavior.Default);
 
         public Page Master
@@ -396,9 +285,7 @@ namespace Xamarin.Forms
         }
 
         public bool IsPresented { get => (bool)GetValue(IsPresentedProperty); set => SetValue(IsPresentedProperty, value); }
-        public bool IsGestureEnabled { get => (bool)GetValue(IsGestureEnabledProperty); set => SetValue(IsGestureEnabledProperty, value); }
         public MasterBehavior MasterBehavior { get => (MasterBehavior)GetValue(MasterBehaviorProperty); set => SetValue(MasterBehaviorProperty, value); }
-        public virtual bool ShouldShowToolbarButton() => true;
 
         public event EventHandler IsPresentedChanged;
 
@@ -470,21 +357,9 @@ namespace Xamarin.Forms
 
         internal override ResourceDictionary OwnResources => _resources;
 
-        /// <summary>Kept in memory for the life of the process.</summary>
-        public IDictionary<string, object> Properties { get; } = new Dictionary<string, object>();
-
-        public Task SavePropertiesAsync() => Task.CompletedTask;
-
-        public IReadOnlyList<Page> ModalStack => _modalStack;
-
         protected virtual void OnStart() { }
         protected virtual void OnSleep() { }
         protected virtual void OnResume() { }
-
-        /// <summary>Stand-in extras for hosts: the app's life cycle as the platform drives it.</summary>
-        public void SendStart() => UiThread.Run(OnStart);
-        public void SendSleep() => UiThread.Run(OnSleep);
-        public void SendResume() => UiThread.Run(OnResume);
 
         /// <summary>
         /// The Android back key: the top modal page (popped unless it handles the key), else MainPage.
@@ -514,9 +389,6 @@ namespace Xamarin.Forms
                 }
             }
         }
-
-        /// <summary>Every page on screen now (containers, Master and Detail included), outermost first.</summary>
-        public IReadOnlyList<Page> ShowingPages => ComputeShowing();
 
         internal Task PushModalAsync(Page page)
         {

@@ -33,17 +33,6 @@ namespace Xamarin.Forms
 
         public ICollection<ResourceDictionary> MergedDictionaries => _merged;
 
-        /// <summary>Not loaded from anywhere in the stand-in; kept for XAML that sets it.</summary>
-        public Uri Source { get; set; }
-
-        /// <summary>Merges in an instance of the given dictionary type.</summary>
-        public Type MergedWith
-        {
-            get => _mergedWith;
-            set { _mergedWith = value; if (value != null) _merged.Add((ResourceDictionary)Activator.CreateInstance(value)); }
-        }
-        Type _mergedWith;
-
         public object this[string key]
         {
             get
@@ -64,8 +53,6 @@ namespace Xamarin.Forms
 
         /// <summary>An implicit style (keyed by its target type's full name).</summary>
         public void Add(Style style) => this[style.Class ?? style.TargetType.FullName] = style;
-
-        public void Add(ResourceDictionary mergedResourceDictionary) => _merged.Add(mergedResourceDictionary);
 
         /// <summary>This dictionary's own keys only, as in Forms (the indexer and TryGetValue also search merged ones).</summary>
         public bool ContainsKey(string key) => _inner.ContainsKey(key);
@@ -101,12 +88,10 @@ namespace Xamarin.Forms
     {
         public BindableProperty Property { get; set; }
         public object Value { get; set; }
-        public string TargetName { get; set; }
     }
 
     public interface IStyle
     {
-        Type TargetType { get; }
     }
 
     [ContentProperty(nameof(Setters))]
@@ -117,12 +102,7 @@ namespace Xamarin.Forms
         public Type TargetType { get; }
         public IList<Setter> Setters { get; } = new List<Setter>();
         public Style BasedOn { get; set; }
-        public string BaseResourceKey { get; set; }
-        public bool ApplyToDerivedTypes { get; set; }
-        public bool CanCascade { get; set; }
         public string Class { get; set; }
-        public IList<TriggerBase> Triggers { get; } = new List<TriggerBase>();
-        public IList<Behavior> Behaviors { get; } = new List<Behavior>();
 
         IEnumerable<Setter> AllSetters()
         {
@@ -162,15 +142,6 @@ namespace Xamarin.Forms
     {
         public DynamicResourceValue(string key) { Key = key; }
         public string Key { get; }
-    }
-
-    // Triggers and behaviors are accepted (so XAML and styles that declare them load) but not run.
-    public abstract class TriggerBase : BindableObject { }
-    public abstract class Behavior : BindableObject { }
-    public abstract class Behavior<T> : Behavior where T : BindableObject
-    {
-        protected virtual void OnAttachedTo(T bindable) { }
-        protected virtual void OnDetachingFrom(T bindable) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -13,34 +13,6 @@ using System.Windows.Input;
 
 namespace Xamarin.Forms
 {
-    public class Command : ICommand
-    {
-        readonly Action<object> _execute;
-        readonly Func<object, bool> _canExecute;
-
-        public Command(Action<object> execute) { _execute = execute ?? throw new ArgumentNullException(nameof(execute)); }
-        public Command(Action execute) : this(o => execute()) { if (execute == null) throw new ArgumentNullException(nameof(execute)); }
-        public Command(Action<object> execute, Func<object, bool> canExecute) : this(execute)
-        { _canExecute = canExecute ?? throw new ArgumentNullException(nameof(canExecute)); }
-        public Command(Action execute, Func<bool> canExecute) : this(o => execute(), o => canExecute())
-        { if (execute == null) throw new ArgumentNullException(nameof(execute)); }
-
-        public event EventHandler CanExecuteChanged;
-
-        public bool CanExecute(object parameter) => _canExecute == null || _canExecute(parameter);
-        public void Execute(object parameter) => _execute(parameter);
-        public void ChangeCanExecute() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
-    }
-
-    public sealed class Command<T> : Command
-    {
-        public Command(Action<T> execute) : base(o => execute(Cast(o))) { }
-        public Command(Action<T> execute, Func<T, bool> canExecute) : base(o => execute(Cast(o)), o => IsValid(o) && canExecute(Cast(o))) { }
-
-        static bool IsValid(object o) => o == null ? !typeof(T).IsValueType || Nullable.GetUnderlyingType(typeof(T)) != null : o is T;
-        static T Cast(object o) => o == null ? default(T) : (T)ValueConverter.ConvertTo(o, typeof(T));
-    }
-
     public interface IMessagingCenter
     {
         void Send<TSender, TArgs>(TSender sender, string message, TArgs args) where TSender : class;
@@ -167,9 +139,6 @@ namespace Xamarin.Forms
             lock (_types) if (!_types.Contains(type)) _types.Add(type);
         }
 
-        public static T Resolve<T>(DependencyFetchTarget fallbackFetchTarget = DependencyFetchTarget.GlobalInstance) where T : class =>
-            Get<T>(fallbackFetchTarget);
-
         public static T Get<T>(DependencyFetchTarget fetchTarget = DependencyFetchTarget.GlobalInstance) where T : class
         {
             lock (_types)
@@ -214,25 +183,5 @@ namespace Xamarin.Forms
         {
             lock (_types) { _types.Clear(); _mapped.Clear(); _instances.Clear(); _scanned = false; }
         }
-    }
-
-    /// <summary>The animation extensions: the final value is set at once and the task says "finished".</summary>
-    public static class ViewExtensions
-    {
-        static Task<bool> Done => Task.FromResult(true);
-
-        public static Task<bool> FadeTo(this VisualElement view, double opacity, uint length = 250, Easing easing = null) { view.Opacity = opacity; return Done; }
-        public static Task<bool> ScaleTo(this VisualElement view, double scale, uint length = 250, Easing easing = null) { view.Scale = scale; return Done; }
-        public static Task<bool> RelScaleTo(this VisualElement view, double dscale, uint length = 250, Easing easing = null) { view.Scale += dscale; return Done; }
-        public static Task<bool> ScaleXTo(this VisualElement view, double scale, uint length = 250, Easing easing = null) { view.ScaleX = scale; return Done; }
-        public static Task<bool> ScaleYTo(this VisualElement view, double scale, uint length = 250, Easing easing = null) { view.ScaleY = scale; return Done; }
-        public static Task<bool> RotateTo(this VisualElement view, double rotation, uint length = 250, Easing easing = null) { view.Rotation = rotation; return Done; }
-        public static Task<bool> RelRotateTo(this VisualElement view, double drotation, uint length = 250, Easing easing = null) { view.Rotation += drotation; return Done; }
-        public static Task<bool> RotateXTo(this VisualElement view, double rotation, uint length = 250, Easing easing = null) { view.RotationX = rotation; return Done; }
-        public static Task<bool> RotateYTo(this VisualElement view, double rotation, uint length = 250, Easing easing = null) { view.RotationY = rotation; return Done; }
-        public static Task<bool> TranslateTo(this VisualElement view, double x, double y, uint length = 250, Easing easing = null)
-        { view.TranslationX = x; view.TranslationY = y; return Done; }
-        public static Task<bool> LayoutTo(this VisualElement view, Rectangle bounds, uint length = 250, Easing easing = null) { view.Layout(bounds); return Done; }
-        public static void CancelAnimations(this VisualElement view) { }
     }
 }

@@ -72,10 +72,6 @@ namespace PanCardView
             set => SetValue(IsCyclicalProperty, value);
         }
 
-        /// <summary>The view of the card in front (null when there are no items).</summary>
-        public View CurrentView =>
-            SelectedIndex >= 0 && SelectedIndex < _itemViews.Count ? _itemViews[SelectedIndex] as View : null;
-
         public IReadOnlyList<object> SourceItems => _realizer.Items;
 
         public IReadOnlyList<Element> ItemElements => _realizer.Elements;

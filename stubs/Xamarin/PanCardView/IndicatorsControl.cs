@@ -13,12 +13,6 @@ namespace PanCardView.Controls
         public static readonly BindableProperty ItemsCountProperty =
             BindableProperty.Create(nameof(ItemsCount), typeof(int), typeof(IndicatorsControl), 0);
 
-        public static readonly BindableProperty SelectedIndicatorStyleProperty =
-            BindableProperty.Create(nameof(SelectedIndicatorStyle), typeof(Style), typeof(IndicatorsControl), null);
-
-        public static readonly BindableProperty UnselectedIndicatorStyleProperty =
-            BindableProperty.Create(nameof(UnselectedIndicatorStyle), typeof(Style), typeof(IndicatorsControl), null);
-
         public IndicatorsControl()
         {
             Orientation = StackOrientation.Horizontal;
@@ -34,18 +28,6 @@ namespace PanCardView.Controls
         {
             get => (int)GetValue(ItemsCountProperty);
             set => SetValue(ItemsCountProperty, value);
-        }
-
-        public Style SelectedIndicatorStyle
-        {
-            get => (Style)GetValue(SelectedIndicatorStyleProperty);
-            set => SetValue(SelectedIndicatorStyleProperty, value);
-        }
-
-        public Style UnselectedIndicatorStyle
-        {
-            get => (Style)GetValue(UnselectedIndicatorStyleProperty);
-            set => SetValue(UnselectedIndicatorStyleProperty, value);
         }
 
         internal void Follow(CardsView cards)

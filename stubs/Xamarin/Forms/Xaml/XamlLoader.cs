@@ -42,15 +42,13 @@ namespace Xamarin.Forms.Xaml
     }
 
     [Flags]
-    public enum XamlCompilationOptions { Skip = 1 << 0, Compile = 1 << 1 }
+    public enum XamlCompilationOptions { Compile = 1 << 1 }
 
     [AttributeUsage(AttributeTargets.Assembly | AttributeTargets.Module | AttributeTargets.Class, Inherited = false)]
     public sealed class XamlCompilationAttribute : Attribute
     {
         public XamlCompilationAttribute(XamlCompilationOptions xamlCompilationOptions) { XamlCompilationOptions = xamlCompilationOptions; }
-        public XamlCompilationAttribute(XamlCompilationOptions xamlCompilationOptions, string filter) : this(xamlCompilationOptions) { Filter = filter; }
         public XamlCompilationOptions XamlCompilationOptions { get; set; }
-        public string Filter { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, Inherited = false)]
@@ -63,11 +61,6 @@ namespace Xamarin.Forms.Xaml
     public interface IMarkupExtension
     {
         object ProvideValue(IServiceProvider serviceProvider);
-    }
-
-    public interface IMarkupExtension<out T> : IMarkupExtension
-    {
-        new T ProvideValue(IServiceProvider serviceProvider);
     }
 
     internal sealed class XamlLoader
