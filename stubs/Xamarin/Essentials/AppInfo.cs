@@ -1,5 +1,4 @@
 // Stand-in for Xamarin.Essentials.AppInfo: the BradeRen app as installed on the fixed phone.
-// ShowSettingsUI opens nothing; it records "settings: app" in DeviceRequests.Log.
 using System;
 
 namespace Xamarin.Essentials

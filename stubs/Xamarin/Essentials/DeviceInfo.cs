@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Essentials.DeviceInfo (+ DevicePlatform, DeviceIdiom, DeviceType): one fixed
+// Stand-in for Xamarin.Essentials.DeviceInfo (+ DevicePlatform, DeviceType): one fixed
 // Android phone, a Samsung Galaxy S9 (SM-G960F) on Android 10.
 using System;
 

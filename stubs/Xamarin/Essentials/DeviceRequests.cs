@@ -1,7 +1,7 @@
 // Stand-in addition (no such type in Xamarin.Essentials): the record of what the app asked the device to
-// open. Launcher, Browser, PhoneDialer, Email, Sms and AppInfo.ShowSettingsUI open nothing here; each call
+// open. Launcher, Browser, PhoneDialer and Email open nothing here; each call
 // adds one line to DeviceRequests.Log ("launcher: https://...", "browser: https://...", "dialer: +91...",
-// "email: to a@b; subject ...; body ...", "sms: to ...; body ...", "settings: app") and raises Requested,
+// "email: to a@b; subject ...; body ...") and raises Requested,
 // which the host prints and the tests read.
 using System;
 using System.Collections.Generic;

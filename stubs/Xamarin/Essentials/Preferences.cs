@@ -1,7 +1,7 @@
 // Stand-in for Xamarin.Essentials.Preferences (the platform's SharedPreferences/NSUserDefaults).
 // The values live in one JSON file: the path comes from the environment variable BRADEREN_PREFERENCES
 // (read again on every access, so a test can point it at its own temp file), default
-// <temp folder>/BradeRen.preferences.json. Every Get reads the file fresh and every Set/Remove/Clear writes
+// <temp folder>/BradeRen.preferences.json. Every Get reads the file fresh and every Set/Remove writes
 // it through at once, so a second App start (in this or another process) sees what the first one stored.
 using System;
 using System.IO;

@@ -1,6 +1,6 @@
 // Stand-in for FFImageLoading.Forms.CachedImage (package Xamarin.FFImageLoading.Forms): an Image-like View
 // that downloads and caches its Source. Nothing is downloaded or drawn here; the view keeps its bindable
-// properties (Source, LoadingPlaceholder, ErrorPlaceholder, Aspect, DownsampleToViewSize) so that
+// properties (Source, LoadingPlaceholder, Aspect, DownsampleToViewSize) so that
 // bindings, styles and XAML attributes behave as on a device.
 using Xamarin.Forms;
 

@@ -3,7 +3,6 @@
 // person uses it. User-input helpers for hosts and tests:
 //   Button.SendClicked()                           a tap on the button (ignored when disabled)
 //   InputView.SendTextInput(text)                     focus the Entry/Editor and type text (MaxLength kept)
-//   Entry.SendCompleted()                             the Return key
 //   Picker.SelectedIndex = n, DatePicker.Date = d, CheckBox.IsChecked = b ... as a pick
 using System;
 using System.Collections;

@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.Forms (written for this project; no renderer): Device and per-platform values.
 // The stand-in device is an Android phone (Device.Idiom can be set to Tablet by a test). Main-thread
-// work (BeginInvokeOnMainThread, StartTimer, InvokeOnMainThreadAsync) goes to the single UI dispatcher
+// work (BeginInvokeOnMainThread, StartTimer) goes to the single UI dispatcher
 // in Dispatcher.cs (UiThread).
 using System;
 using System.Collections.Generic;

@@ -16,10 +16,8 @@
 //                                            (50 ms, so HTTP continuations coming back from the thread pool
 //                                            get posted). Returns false when the timeout passes first.
 //                                            Timers due later are not waited for.
-//   UiThread.PumpUntilIdle()                 the same with a 30 s timeout.
 //   UiThread.Post(Action)                    queue work (what Device.BeginInvokeOnMainThread does).
-//   UiThread.RunDueTimers(TimeSpan advance)  pretend `advance` has passed and run the timers now due.
-//   UiThread.IsCurrent / Context / PendingCount / OutstandingOperations / TimerCount, Reset().
+//   UiThread.IsCurrent / OutstandingOperations, Reset().
 // The user-input helpers (Button.SendClicked, View.SendTap, InputView.SendTextInput, IItemsHost.SendItemTapped,
 // Application.SendBackButtonPressed...) run themselves inside UiThread.Run; plain property sets that stand
 // for a pick (Picker.SelectedIndex = n, DatePicker.Date = d, ...) should be made inside Run too.

@@ -7,7 +7,7 @@
 // OnAppearing. On the UI thread (UiThread.Run) this happens on the next pump, as on a device where the
 // platform shows the page after the current handler returns; elsewhere at once.
 // For hosts: Application.VisiblePage (the page on top: modal, else Detail/CurrentPage followed down),
-// Application.SendBackButtonPressed() (the Android back key), SendStart/SendSleep/SendResume.
+// Application.SendBackButtonPressed() (the Android back key).
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,6 +1,6 @@
 // Stand-in for Xamarin.Forms (written for this project; no renderer): value types and enums —
-// Color, Thickness, GridLength, LayoutOptions, Rectangle/Point/Size, CornerRadius, Font, Keyboard,
-// Easing, VisualMarker and the enums the app and its XAML use.
+// Color, Thickness, GridLength, LayoutOptions, Rectangle/Point/Size, Keyboard,
+// VisualMarker and the enums the app and its XAML use.
 using System;
 using System.Globalization;
 

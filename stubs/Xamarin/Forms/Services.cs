@@ -1,9 +1,8 @@
-// Stand-in for Xamarin.Forms (written for this project; no renderer): Command, MessagingCenter,
-// DependencyService and the view animations.
+// Stand-in for Xamarin.Forms (written for this project; no renderer): MessagingCenter and
+// DependencyService.
 // DependencyService is a real registry: Register<T>(), Register<TIface, TImpl>(), RegisterSingleton(instance)
 // (what a host uses for platform services), [assembly: Dependency(typeof(X))] found on first miss;
 // Get<T>() gives one shared instance (or a new one with DependencyFetchTarget.NewInstance), null if none.
-// Animations (FadeTo, TranslateTo, ...) set the final value at once and return true.
 using System;
 using System.Collections.Generic;
 using System.Linq;
