@@ -160,8 +160,22 @@ namespace Xamarin.Forms
 
         // ---- resources ----
 
-        /// <summary>The element's own resources, if it has any (VisualElement, Application).</summary>
-        internal virtual ResourceDictionary OwnResources => null;
+        ResourceDictionary _ownResources;
+
+        /// <summary>The element's own resources (an Application's or VisualElement's Resources, null until used); a change refreshes the subtree.</summary>
+        internal ResourceDictionary OwnResources
+        {
+            get => _ownResources;
+            set
+            {
+                if (_ownResources != null) _ownResources.ValuesChanged -= OnOwnResourcesChanged;
+                _ownResources = value;
+                if (_ownResources != null) _ownResources.ValuesChanged += OnOwnResourcesChanged;
+                RefreshResources();
+            }
+        }
+
+        void OnOwnResourcesChanged(object sender, EventArgs e) => RefreshResources();
 
         /// <summary>Looks a key up in this element's resources, its parents', then Application.Current's.</summary>
         public bool TryFindResource(string key, out object value)

@@ -304,7 +304,6 @@ namespace Xamarin.Forms
     {
         static Application _current;
         Page _mainPage;
-        ResourceDictionary _resources;
         readonly List<Page> _modalStack = new List<Page>();
         List<Page> _showing = new List<Page>();
         bool _updatePosted, _updating, _updateAgain;
@@ -339,23 +338,9 @@ namespace Xamarin.Forms
 
         public ResourceDictionary Resources
         {
-            get
-            {
-                if (_resources == null) Resources = new ResourceDictionary();
-                return _resources;
-            }
-            set
-            {
-                if (_resources != null) _resources.ValuesChanged -= OnResourcesChanged;
-                _resources = value;
-                if (_resources != null) _resources.ValuesChanged += OnResourcesChanged;
-                RefreshResources();
-            }
+            get => OwnResources ?? (OwnResources = new ResourceDictionary());
+            set => OwnResources = value;
         }
-
-        void OnResourcesChanged(object sender, EventArgs e) => RefreshResources();
-
-        internal override ResourceDictionary OwnResources => _resources;
 
         protected virtual void OnStart() { }
         protected virtual void OnSleep() { }

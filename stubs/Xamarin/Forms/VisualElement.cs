@@ -28,7 +28,6 @@ namespace Xamarin.Forms
     public class VisualElement : NavigableElement
     {
         static VisualElement _focused;
-        ResourceDictionary _resources;
 
         public static readonly BindableProperty BackgroundColorProperty = BindableProperty.Create(nameof(BackgroundColor), typeof(Color), typeof(VisualElement), Color.Default);
         public static readonly BindableProperty IsVisibleProperty = BindableProperty.Create(nameof(IsVisible), typeof(bool), typeof(VisualElement), true);
@@ -55,23 +54,9 @@ namespace Xamarin.Forms
 
         public ResourceDictionary Resources
         {
-            get
-            {
-                if (_resources == null) Resources = new ResourceDictionary();
-                return _resources;
-            }
-            set
-            {
-                if (_resources != null) _resources.ValuesChanged -= OnResourcesChanged;
-                _resources = value;
-                if (_resources != null) _resources.ValuesChanged += OnResourcesChanged;
-                RefreshResources();
-            }
+            get => OwnResources ?? (OwnResources = new ResourceDictionary());
+            set => OwnResources = value;
         }
-
-        void OnResourcesChanged(object sender, EventArgs e) => RefreshResources();
-
-        internal override ResourceDictionary OwnResources => _resources;
 
         public event EventHandler<FocusEventArgs> Focused;
         public event EventHandler<FocusEventArgs> Unfocused;
