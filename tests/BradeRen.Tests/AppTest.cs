@@ -1,5 +1,6 @@
 using System.Net;
 using System.Net.Sockets;
+using BradeRen.Helpers;
 using BradeRen.Host;
 using LoyaltyApi;
 using Microsoft.AspNetCore.Builder;
@@ -29,6 +30,7 @@ namespace BradeRen.Tests
             DependencyService.Reset();
             MessagingCenter.ClearSubscribers();
             DeviceRequests.Clear();
+            GlobalVar.GlobalCheckOpenSurvey = GlobalVar.GlobalCheckAppUpdate = false; // once per run of the app
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             Url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
@@ -60,6 +62,8 @@ namespace BradeRen.Tests
             Screen.Execute("type EntMobile " + mobile);
             Screen.Execute("type EntPassword " + password);
             Screen.Execute("tap BtnLogin");
+            if (Dialogs.Current?.Title == "Share Your Feedback!")
+                Screen.Execute("answer Later");
         }
 
         protected void Do(params string[] commands)

@@ -11,7 +11,8 @@ namespace BradeRen.Tests
         void OpenProfile()
         {
             LogIn();
-            Do("menu", "pick ListViewMenu " + MenuRow("Profile"));
+            Do("menu");
+            Do("pick ListViewMenu " + MenuRow("Profile"));
         }
 
         int MenuRow(string name) =>
@@ -50,7 +51,8 @@ namespace BradeRen.Tests
             Do("answer Close");
             Assert.IsType<HomePage>(Page);
             Assert.Equal("1001", Store.Sessions[Preferences.Get("TokenID", "")]);   // the new TokenID is kept
-            Do("menu", "pick ListViewMenu " + MenuRow("Log Out"), "type EntMobile 9876543210", "type EntPassword Fresh123", "tap BtnLogin");
+            Do("menu");
+            Do("pick ListViewMenu " + MenuRow("Log Out"), "type EntMobile 9876543210", "type EntPassword Fresh123", "tap BtnLogin");
             Assert.IsType<HomePage>(Page);
         }
 

@@ -1,4 +1,3 @@
-using BradeRen.Helpers;
 using BradeRen.Models;
 using BradeRen.Pages;
 using Xamarin.Forms;
@@ -64,11 +63,10 @@ namespace BradeRen.Tests
         }
 
         [Fact]
-        public void HomePagesOpenSurveyPromptLeadsToThePendingList()
+        public void LoginShowsTheOpenSurveyPromptLeadingToThePendingList()
         {
-            LogIn();
-            GlobalVar.GlobalCheckOpenSurvey = false; // the prompt shows once per run of the app: start it anew
-            Screen.Start();
+            StartInstalled();
+            Do("type EntMobile 9876543210", "type EntPassword Pass1234", "tap BtnLogin");
             Assert.IsType<HomePage>(Page);
             Assert.Equal("Share Your Feedback!", Dialogs.Current.Title);
             Do("answer Now");

@@ -117,8 +117,6 @@ namespace BradeRen
                             GlobalVar.GlobalUserEmail = result.UserEmail;
                             GlobalVar.GlobalUserMobileNumber = result.UserMobileNumber;
                             GlobalVar.GlobalUserCardID = null;
-                            GlobalVar.GlobalMemberCardsList = result.MemberCards;
-                            GlobalVar.GlobalHomePageOffersList = result.OffersList;
 
                             var vMasterPage = new MasterPage();
                             Xamarin.Forms.Application.Current.MainPage = vMasterPage;
