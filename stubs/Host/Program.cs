@@ -1,6 +1,7 @@
 // Stand-in for the Android/iOS head, which cannot be built here: registers the platform services the app
 // asks DependencyService for, creates App, then loops: print the screen, read one command, apply it, pump
-// the UI thread. Commands (from a person or a piped script):
+// the UI thread. Arguments `<cardId> <messageId>`: started by tapping that push message. Commands (from a
+// person or a piped script):
 //   tap <name|text|list/row/k>   type <name> <text>   pick <list|picker> <row|yyyy-mm-dd>   answer <button|text>
 //   back   menu   push <cardId> <messageId> <title>   quit
 using System;
@@ -10,12 +11,12 @@ namespace BradeRen.Host
 {
     public static class Program
     {
-        public static void Main()
+        public static void Main(string[] args)
         {
             var notifications = new HostNotification();
             DependencyService.RegisterSingleton<INotification>(notifications);
             var screen = new Screen(notifications);
-            screen.Start();
+            screen.Start(args);
             while (true)
             {
                 Console.Write(screen.Render());

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
+using BradeRen.Helpers;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
@@ -25,8 +26,14 @@ namespace BradeRen.Host
 
         bool MenuOpen => Application.Current.MainPage is MasterDetailPage md && md.IsPresented && Dialogs.Current == null;
 
-        public void Start()
+        // The head's start; started by tapping a push message, it hands on that message's card and id first.
+        public void Start(params string[] pushMessage)
         {
+            if (pushMessage.Length == 2)
+            {
+                GlobalVar.GlobalMessageCardID = pushMessage[0];
+                GlobalVar.GlobalMessageID = pushMessage[1];
+            }
             App = UiThread.Run(() => new App());
             Pump();
         }

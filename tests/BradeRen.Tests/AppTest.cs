@@ -31,6 +31,7 @@ namespace BradeRen.Tests
             MessagingCenter.ClearSubscribers();
             DeviceRequests.Clear();
             GlobalVar.GlobalCheckOpenSurvey = GlobalVar.GlobalCheckAppUpdate = false; // once per run of the app
+            GlobalVar.GlobalMessageID = null;
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             Url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;

@@ -105,6 +105,16 @@ namespace BradeRen.Tests
         }
 
         [Fact]
+        public void StartFromAPushMessageOpensThatMessage()
+        {
+            LogIn();
+            Screen.Start("5001", "9003");
+            Assert.IsType<NotificationsDetailPage>(Page);
+            Assert.Equal(StoredTitle("9003"), Title);
+            Assert.True(Store.Notifications.Single(n => n.MessageID == "9003").IsRead);
+        }
+
+        [Fact]
         public void PushWithoutAMessageOpensTheHomePage()
         {
             LogIn();
