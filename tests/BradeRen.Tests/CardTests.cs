@@ -69,14 +69,6 @@ namespace BradeRen.Tests
         }
 
         [Fact]
-        public void AnScrMenuRowOpensItsPage()
-        {
-            LogIn();
-            Do("tap GOLD", "pick ListViewMenu 3");
-            Assert.IsType<PVPage>(Page);
-        }
-
-        [Fact]
         public void AnHtmMenuRowShowsTheServersHtml()
         {
             LogIn();

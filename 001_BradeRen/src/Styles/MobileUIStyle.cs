@@ -17,8 +17,6 @@ namespace BradeRen.Styles
         protected MobileUIStyle(double scale)
         {
             //Colours
-            Add("BorderTextColor", Color.FromHex("#3F3C3D"));
-            Add("PageFooterBarTextColor", Color.FromHex("#EDAD50"));
 
             //Error message under an entry
             Add("LabelError", new Style(typeof(Label))

@@ -396,9 +396,7 @@ namespace Xamarin.Forms
     public class HtmlWebViewSource : WebViewSource
     {
         public static readonly BindableProperty HtmlProperty = BindableProperty.Create(nameof(Html), typeof(string), typeof(HtmlWebViewSource), null);
-        public static readonly BindableProperty BaseUrlProperty = BindableProperty.Create(nameof(BaseUrl), typeof(string), typeof(HtmlWebViewSource), null);
         public string Html { get => (string)GetValue(HtmlProperty); set => SetValue(HtmlProperty, value); }
-        public string BaseUrl { get => (string)GetValue(BaseUrlProperty); set => SetValue(BaseUrlProperty, value); }
         public override string ToString() => Html;
     }
 
@@ -440,7 +438,7 @@ namespace Xamarin.Forms
         void Load(WebViewSource source, WebNavigationEvent kind)
         {
             if (source == null) return;
-            var url = (source as UrlWebViewSource)?.Url ?? (source as HtmlWebViewSource)?.BaseUrl ?? "about:blank";
+            var url = (source as UrlWebViewSource)?.Url ?? "about:blank";
             var navigating = new WebNavigatingEventArgs(kind, source, url);
             Navigating?.Invoke(this, navigating);
             if (navigating.Cancel) return;

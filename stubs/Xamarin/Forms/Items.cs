@@ -78,15 +78,9 @@ namespace Xamarin.Forms
 
         public bool IsEnabled { get => (bool)GetValue(IsEnabledProperty); set => SetValue(IsEnabledProperty, value); }
 
-        public event EventHandler Appearing;
-        public event EventHandler Disappearing;
         public event EventHandler Tapped;
 
         protected internal virtual void OnTapped() => Tapped?.Invoke(this, EventArgs.Empty);
-        protected virtual void OnAppearing() => Appearing?.Invoke(this, EventArgs.Empty);
-        protected virtual void OnDisappearing() => Disappearing?.Invoke(this, EventArgs.Empty);
-        internal void SendAppearing() => OnAppearing();
-        internal void SendDisappearing() => OnDisappearing();
     }
 
     [ContentProperty(nameof(View))]
@@ -139,13 +133,6 @@ namespace Xamarin.Forms
     {
         public ItemTappedEventArgs(object group, object item, int itemIndex) { Group = group; Item = item; ItemIndex = itemIndex; }
         public object Group { get; }
-        public object Item { get; }
-        public int ItemIndex { get; }
-    }
-
-    public class ItemVisibilityEventArgs : EventArgs
-    {
-        public ItemVisibilityEventArgs(object item, int itemIndex) { Item = item; ItemIndex = itemIndex; }
         public object Item { get; }
         public int ItemIndex { get; }
     }
@@ -264,19 +251,12 @@ namespace Xamarin.Forms
 
         public event EventHandler<SelectedItemChangedEventArgs> ItemSelected;
         public event EventHandler<ItemTappedEventArgs> ItemTapped;
-        public event EventHandler<ItemVisibilityEventArgs> ItemAppearing;
-        public event EventHandler<ItemVisibilityEventArgs> ItemDisappearing;
 
         public IReadOnlyList<object> SourceItems => _realizer.Items;
         public IReadOnlyList<Element> ItemElements => _realizer.Elements;
 
         void Regenerate()
         {
-            for (int i = 0; i < _realizer.Elements.Count; i++)
-            {
-                ((Cell)_realizer.Elements[i]).SendDisappearing();
-                ItemDisappearing?.Invoke(this, new ItemVisibilityEventArgs(_realizer.Items[i], i));
-            }
             ClearLogicalChildren();
             if (Header is Element header) AddLogicalChild(header);
             _realizer.Realize(ItemsSource, ItemTemplate, this, (item, content) =>
@@ -290,11 +270,7 @@ namespace Xamarin.Forms
                 }
             });
             foreach (var cell in _realizer.Elements)
-            {
                 AddLogicalChild(cell);
-                ((Cell)cell).SendAppearing();
-            }
-            for (int i = 0; i < _realizer.Items.Count; i++) ItemAppearing?.Invoke(this, new ItemVisibilityEventArgs(_realizer.Items[i], i));
             if (Footer is Element footer) AddLogicalChild(footer);
         }
 

@@ -10,7 +10,6 @@
 // Application.SendBackButtonPressed() (the Android back key).
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -57,15 +56,6 @@ namespace Xamarin.Forms
         public Page Page { get; }
     }
 
-    public class MenuItem : Element
-    {
-    }
-
-    public class ToolbarItem : MenuItem
-    {
-        public ToolbarItem() { }
-    }
-
     public class Page : VisualElement
     {
         bool _appearing;
@@ -73,22 +63,7 @@ namespace Xamarin.Forms
 
         public static readonly BindableProperty TitleProperty = BindableProperty.Create(nameof(Title), typeof(string), typeof(Page), null);
 
-        public Page()
-        {
-            var items = new ObservableCollection<ToolbarItem>();
-            items.CollectionChanged += (s, e) =>
-            {
-                if (e.OldItems != null) foreach (ToolbarItem t in e.OldItems) RemoveLogicalChild(t);
-                if (e.NewItems != null) foreach (ToolbarItem t in e.NewItems) AddLogicalChild(t);
-            };
-            ToolbarItems = items;
-        }
-
         public string Title { get => (string)GetValue(TitleProperty); set => SetValue(TitleProperty, value); }
-        public IList<ToolbarItem> ToolbarItems { get; }
-
-        public event EventHandler Appearing;
-        public event EventHandler Disappearing;
 
         protected virtual void OnAppearing() { }
         protected virtual void OnDisappearing() { }
@@ -99,7 +74,6 @@ namespace Xamarin.Forms
             if (_appearing) return;
             _appearing = true;
             OnAppearing();
-            Appearing?.Invoke(this, EventArgs.Empty);
         }
 
         public void SendDisappearing()
@@ -107,7 +81,6 @@ namespace Xamarin.Forms
             if (!_appearing) return;
             _appearing = false;
             OnDisappearing();
-            Disappearing?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>The back key reached this page: true when it was handled here (or below).</summary>

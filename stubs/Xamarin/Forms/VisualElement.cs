@@ -125,12 +125,6 @@ namespace Xamarin.Forms
 
     public class GestureRecognizer : Element, IGestureRecognizer { }
 
-    public class TappedEventArgs : EventArgs
-    {
-        public TappedEventArgs(object parameter) { Parameter = parameter; }
-        public object Parameter { get; }
-    }
-
     public sealed class TapGestureRecognizer : GestureRecognizer
     {
         public static readonly BindableProperty CommandProperty = BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(TapGestureRecognizer), null);
@@ -146,7 +140,7 @@ namespace Xamarin.Forms
         {
             var cmd = Command;
             if (cmd != null && cmd.CanExecute(CommandParameter)) cmd.Execute(CommandParameter);
-            Tapped?.Invoke(sender, new TappedEventArgs(CommandParameter));
+            Tapped?.Invoke(sender, EventArgs.Empty);
         });
     }
 }
