@@ -16,8 +16,6 @@ namespace BradeRen.Styles
         //scale: font sizes and heights (TabletUIStyle uses larger ones)
         protected MobileUIStyle(double scale)
         {
-            //Colours
-
             //Error message under an entry
             Add("LabelError", new Style(typeof(Label))
             {
