@@ -725,7 +725,7 @@ public static class Server
     }
 
     // ---------- helpers over the store ----------
-    static List<TopBanners> Banners(Card card) => card.TopBanners.Select(b => new TopBanners { TopBannerURL = b }).ToList();
+    static List<TopBanners> Banners(Card card) => card.TopBanners?.Select(b => new TopBanners { TopBannerURL = b }).ToList();
 
     /// <summary>No card: null, which is how HomePage (directly, or through GlobalMemberCardsList after login) knows to open AddCardPage.</summary>
     static List<MemberCards> MemberCardsOrNull(Store db, List<Card> cards) => cards.Count == 0 ? null : cards.Select(db.ToMemberCards).ToList();
