@@ -109,8 +109,8 @@ public class Store
     public MemberCards ToMemberCards(Card c) => new()
     {
         UserCardID = c.UserCardID, CardShortName = c.CardShortName, NameOnCard = c.NameOnCard, CardNo = c.CardNo,
-        CardExpiry = c.CardExpiry, CardStatus = c.CardStatus, CardImgURL = c.CardImgURL, CardTextColor = c.CardTextColor ?? "",
-        CardTextBackColor = c.CardTextBackColor ?? "", CardLevelName = c.CardLevelName, PhotoOnCard = c.PhotoOnCard ?? "",
+        CardExpiry = c.CardExpiry, CardStatus = c.CardStatus, CardImgURL = c.CardImgURL, CardTextColor = c.CardTextColor,
+        CardTextBackColor = c.CardTextBackColor, CardLevelName = c.CardLevelName, PhotoOnCard = c.PhotoOnCard ?? "",
         MessageCount = NewMessages(c).ToString()
     };
 

@@ -34,6 +34,17 @@ namespace BradeRen.Tests
         }
 
         [Fact]
+        public void ACardWithNoColoursShowsInTheDefaultColours()
+        {
+            var card = Store.Cards.Single(c => c.UserCardID == "5001");
+            card.CardTextColor = card.CardTextBackColor = null;
+            LogIn();
+            Assert.IsType<HomePage>(Page);
+            var gold = Get<IItemsHost>("CardView1").SourceItems.Cast<Models.MemberCards>().First();
+            Assert.Equal((Color.FromHex("#FFFFFF"), Color.FromHex("#59141414")), (gold.CardNameColor, gold.CardBackgroundColor));
+        }
+
+        [Fact]
         public void WrongPasswordShowsTheServersMessage()
         {
             LogIn(password: "Wrong123");

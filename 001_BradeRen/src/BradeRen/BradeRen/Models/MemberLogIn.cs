@@ -63,7 +63,7 @@ namespace BradeRen.Models
         public string MessageCount { get; set; }
         public Color CardNameColor
         {
-            get { if (!string.IsNullOrEmpty(CardTextColor.Trim()))
+            get { if (!string.IsNullOrEmpty(CardTextColor?.Trim()))
                 { return Color.FromHex(CardTextColor.Trim()); }
                 return Color.FromHex("#FFFFFF");
             }
@@ -72,7 +72,7 @@ namespace BradeRen.Models
         {
             get
             {
-                if (!string.IsNullOrEmpty(CardTextColor.Trim()))
+                if (!string.IsNullOrEmpty(CardTextColor?.Trim()))
                 {
                     return ColorConverters.FromHex(CardTextColor.Trim()).WithAlpha(30);
                 }
@@ -83,7 +83,7 @@ namespace BradeRen.Models
         {
             get
             {
-                if (!string.IsNullOrEmpty(CardTextColor.Trim()))
+                if (!string.IsNullOrEmpty(CardTextColor?.Trim()))
                 {
                     return ColorConverters.FromHex(CardTextColor.Trim()).WithAlpha(45);
                 }
@@ -93,7 +93,7 @@ namespace BradeRen.Models
         public Color CardBackgroundColor {
             get
             {
-                if (!string.IsNullOrEmpty(CardTextBackColor.Trim()))
+                if (!string.IsNullOrEmpty(CardTextBackColor?.Trim()))
                 {
                     return Color.FromHex(CardTextBackColor.Trim());
                 }
@@ -104,7 +104,7 @@ namespace BradeRen.Models
         {
             get
             {
-                if (!string.IsNullOrEmpty(CardTextColor.Trim()))
+                if (!string.IsNullOrEmpty(CardTextColor?.Trim()))
                 {
                     return Color.FromHex(CardTextColor.Trim());
                 }
