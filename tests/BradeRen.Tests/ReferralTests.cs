@@ -35,6 +35,20 @@ namespace BradeRen.Tests
         }
 
         [Fact]
+        public void LeavingTheListStopsItsBannerCarousel()
+        {
+            OpenReferrals();
+            var carousel = Get<CarouselView>("TheCarousel");
+            Do("back");
+            for (int tick = 0; tick < 2; tick++)
+            {
+                Thread.Sleep(5200);
+                UiThread.PumpUntilIdle(TimeSpan.FromSeconds(5));
+            }
+            Assert.Equal(1, carousel.Position); // the first tick finds the page gone and ends the timer
+        }
+
+        [Fact]
         public void AddingAReferralStoresItAndShowsTheDashboard()
         {
             Refer("Ravi Kumar", "9000000077");

@@ -41,15 +41,18 @@ namespace BradeRen.Pages
         private StringBuilder ValidateForm()
         {
             StringBuilder strValidateList = new StringBuilder();
+            this.LblEntGuestNameError.IsVisible = this.LblEntGuestMobileError.IsVisible = this.LblEntGuestAltMobileError.IsVisible = false;
             if (EntGuestName.Text == null || EntGuestName.Text == "")
             {
                 this.LblEntGuestNameError.IsVisible = true;
                 this.LblEntGuestNameError.Text = "Guest name can't be blank";
+                strValidateList.AppendLine(this.LblEntGuestNameError.Text);
             }
             if (EntGuestMobile.Text == null || EntGuestMobile.Text == "")
             {
                 this.LblEntGuestMobileError.IsVisible = true;
                 this.LblEntGuestMobileError.Text = "Guest mobile number can't be blank.";
+                strValidateList.AppendLine(this.LblEntGuestMobileError.Text);
             }
             if (EntGuestMobile.Text != null && EntGuestMobile.Text != "")
             {
@@ -58,6 +61,7 @@ namespace BradeRen.Pages
                 {
                     this.LblEntGuestMobileError.IsVisible = true;
                     this.LblEntGuestMobileError.Text = "Guest mobile number should be 11 digits.";
+                    strValidateList.AppendLine(this.LblEntGuestMobileError.Text);
                 }
             }
             if (EntGuestAltMobile.Text != null && EntGuestAltMobile.Text != "")
@@ -67,6 +71,7 @@ namespace BradeRen.Pages
                 {
                     this.LblEntGuestAltMobileError.IsVisible = true;
                     this.LblEntGuestAltMobileError.Text = "Guest mobile number should be 11 digits.";
+                    strValidateList.AppendLine(this.LblEntGuestAltMobileError.Text);
                 }
             }
             return strValidateList;
@@ -80,6 +85,8 @@ namespace BradeRen.Pages
         private async void BtnAddReferral_Clicked(object sender, EventArgs e)
         {
             StringBuilder validStr = ValidateForm();
+            if (validStr.Length > 0)
+                return;
              await _UserDtls.RefSubmitPdaDashAsync(this.EntGuestName.Text, this.EntGuestMobile.Text, this.EntGuestAltMobile.Text);
             if (_UserDtls.ErrorMessageNewRef != null)
                 {

@@ -92,9 +92,11 @@ namespace BradeRen
             }
             catch (ArgumentNullException)
             {
+                await DisplayAlert("Oops!", "Connection Failed", "Close");
             }
             catch (Exception)
             {
+                await DisplayAlert("Oops!", "Connection Failed", "Close");
             }
         }
 
@@ -103,11 +105,11 @@ namespace BradeRen
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void BtnSendiOSFCM_Clicked(object sender, EventArgs e)
+        private async void BtnSendiOSFCM_Clicked(object sender, EventArgs e)
         {
             string FCMTockenValue = "YOUR_DEVICE_FCM_TOKEN";
 
-            bool resp = BradeRenSendNotification(FCMTockenValue).Result;
+            bool resp = await BradeRenSendNotification(FCMTockenValue);
         }
 
         public async System.Threading.Tasks.Task<bool> BradeRenSendNotification(string FCMTockenValue)

@@ -48,6 +48,7 @@ namespace BradeRen.Pages
 
             TapGestureRecognizer swipeGesture = new TapGestureRecognizer();
             swipeGesture.NumberOfTapsRequired = 2;
+            swipeGesture.CommandParameter = "forward";
             swipeGesture.Tapped += GO_NEXT;
             CardStack_Active_Cards.GestureRecognizers.Add(swipeGesture);
 
@@ -227,7 +228,7 @@ namespace BradeRen.Pages
         #region BOTH METHODS FOR AUTO AND MANUAL SWIPE TAP-GESTURE
         async void GO_NEXT(object sender, TappedEventArgs e)
         {
-            if (e.Parameter == "forward")
+            if ("forward".Equals(e.Parameter))
             {
                 CardStack_Active_Cards.SwipeNextItem();
             }
@@ -256,7 +257,7 @@ namespace BradeRen.Pages
                     await DisplayAlert("Error", "Should not reach here at all costs Card are nulls", "Ok");
                 }
 
-                if (Userdetails1.Result.Active_Cards.Count == 0 && Userdetails1.Result.Closed_Cards.Count == 0 && Userdetails1.Result.Other_Cards.Count == 0)
+                if ((Userdetails1.Result.Active_Cards?.Count ?? 0) == 0 && (Userdetails1.Result.Closed_Cards?.Count ?? 0) == 0 && (Userdetails1.Result.Other_Cards?.Count ?? 0) == 0)
                 {
                     GridLoading.IsVisible = false;
                     errorMessage.IsVisible = true;
@@ -275,6 +276,8 @@ namespace BradeRen.Pages
                     currentError = Error.NotFound;
 
                     BtnTryAgain.IsVisible = false;
+
+                    errorMessage.IsVisible = false;
 
                     BtnViewParticipating.BindingContext = Userdetails1.Result.AllcardList;
 
@@ -316,6 +319,8 @@ namespace BradeRen.Pages
 
                     BtnTryAgain.IsVisible = false;
 
+                    errorMessage.IsVisible = false;
+
                     btnViewRedeemed.BindingContext = Userdetails1.Result.AllcardList;
 
                     foreach (var item in Userdetails1.Result.Closed_Cards)
@@ -348,6 +353,8 @@ namespace BradeRen.Pages
                     currentError = Error.NotFound;
 
                     BtnTryAgain.IsVisible = false;
+
+                    errorMessage.IsVisible = false;
 
                     Other_Cards.Clear();
 

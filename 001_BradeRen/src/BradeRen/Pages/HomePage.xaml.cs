@@ -22,7 +22,7 @@ namespace BradeRen.Pages
         }
         void InitializeComponent()
         {
-            var activeIndicatorStyle = new Style(typeof(IndicatorsControl));
+            var activeIndicatorStyle = new Style(typeof(Frame));
             activeIndicatorStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Color.FromHex("#4867EA") });
             var inactiveIndicatorStyle = new Style(typeof(Frame));
             inactiveIndicatorStyle.Setters.Add(new Setter { Property = VisualElement.BackgroundColorProperty, Value = Color.Transparent });
@@ -394,7 +394,7 @@ namespace BradeRen.Pages
         protected override async void OnAppearing()
         {
             base.OnAppearing();
-            NavigationPage.SetHasNavigationBar(this, false);            
+            NavigationPage.SetHasNavigationBar(this, true);            
             await LoadDataAsync();
             StackLayoutNavigation.HeightRequest = Common.BarHeight();
             FrmEmptyCard.IsVisible = LvOffersList.IsEnabled = Common.IsLoginSuccess ? false : true;

@@ -48,12 +48,12 @@ namespace BradeRen.Pages
                 var apiResponse = await apiSerivce.GetReferralsList(request);
                 if (apiResponse.StatusCode != 200) { await DisplayAlert("Oops!", "Connection Failed", "Close"); return; }
                 var apiData = apiResponse.ReturnObject;
-                if (apiData == null) { await DisplayAlert("Oops!", "Data Not Found", "Close"); return; }
+                if (apiData == null || apiData.Count == 0) { await DisplayAlert("Oops!", "Data Not Found", "Close"); return; }
                 
                 this.LblNavigationTitle.Text = apiData.FirstOrDefault().ScreenTitle ?? "";
 
-                var memberCards = apiData.First().MemberCards.ToList();
-                this.topBannersList = apiData.First().TopBannersList.ToList();
+                var memberCards = apiData.First().MemberCards?.ToList();
+                this.topBannersList = apiData.First().TopBannersList?.ToList();
                 if (apiData.First().Vouchers != null)
                 {
                     this.referralsList = apiData.First().Vouchers.ToList();
@@ -63,7 +63,7 @@ namespace BradeRen.Pages
                 {
                     UpdateCarouselImages(topBannersList);
                 }
-                if (memberCards != null)
+                if (memberCards != null && memberCards.Count > 0)
                 {
                     membershipCard = memberCards.FirstOrDefault();
                     FooterOpenURL = memberCards.FirstOrDefault().PrgRunByImgURL ?? "";
@@ -104,7 +104,7 @@ namespace BradeRen.Pages
                 {
                     TheCarousel.Position = (TheCarousel.Position + 1) % topBannersList.Count;
                 }
-                return true;
+                return Parent != null;
             });
         }
 

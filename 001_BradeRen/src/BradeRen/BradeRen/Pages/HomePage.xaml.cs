@@ -58,6 +58,7 @@ namespace BradeRen.Pages
 
                 //Show Login Page and remove backwards login access
                 Application.Current.MainPage = new NavigationPage(new LoginPage());
+                return;
             }
 
             if (GlobalVar.GlobalWelcomeNoteURL != null)
@@ -102,7 +103,7 @@ namespace BradeRen.Pages
                 }
 
                 HomePageDataReturnObject = memberHomePageData.ReturnObject;
-                if (HomePageDataReturnObject == null)
+                if (HomePageDataReturnObject == null || HomePageDataReturnObject.Count == 0)
                 {
                     await DisplayAlert("Oops!", "No Records Found", "Close");
                     return;
@@ -110,7 +111,7 @@ namespace BradeRen.Pages
 
                 GlobalVar.GlobalUserFirstName = HomePageDataReturnObject.First().FirstName;
                 GlobalVar.GlobalUserLastsName = HomePageDataReturnObject.First().LastName;
-                GlobalVar.GlobalUserFullName = GlobalVar.GlobalUserFirstName.Trim() + " " + GlobalVar.GlobalUserLastsName.Trim();
+                GlobalVar.GlobalUserFullName = GlobalVar.GlobalUserFirstName?.Trim() + " " + GlobalVar.GlobalUserLastsName?.Trim();
                 GlobalVar.GlobalUserEmail = HomePageDataReturnObject.First().UserEmail;
                 GlobalVar.GlobalUserMobileNumber = HomePageDataReturnObject.First().UserMobileNumber;
                 GlobalVar.GlobalWelcomeNoteURL = HomePageDataReturnObject.First().WelcomeNoteURL;
@@ -193,10 +194,10 @@ namespace BradeRen.Pages
 
                         //Check the Android App Version
                         if (DeviceInfo.Platform.ToString().Trim() == "Android" 
-                            && appversion.AndroidShowUpdatePopup.Trim() == "Y" 
-                            && AppInfo.VersionString.ToString().Trim() != appversion.AndroidVersion.Trim())
+                            && appversion.AndroidShowUpdatePopup?.Trim() == "Y" 
+                            && AppInfo.VersionString.ToString().Trim() != appversion.AndroidVersion?.Trim())
                         {
-                            var answer = await DisplayAlert("Application", appversion.VersionUpdateMessage.Trim() ?? "", "Update", "Later");
+                            var answer = await DisplayAlert("Application", appversion.VersionUpdateMessage?.Trim() ?? "", "Update", "Later");
                             if (answer) //User select Update
                             {
                                 if (!string.IsNullOrEmpty(appversion.AndroidAppURL))
@@ -206,10 +207,10 @@ namespace BradeRen.Pages
 
                         //Check the iOS App Version
                         if (strPlatform == "iOS" 
-                            && appversion.iOSShowUpdatePopup.Trim() == "Y" 
-                            && AppInfo.VersionString.ToString().Trim() != appversion.iOSVersion.Trim())
+                            && appversion.iOSShowUpdatePopup?.Trim() == "Y" 
+                            && AppInfo.VersionString.ToString().Trim() != appversion.iOSVersion?.Trim())
                         {
-                            var answer = await DisplayAlert("Application", appversion.VersionUpdateMessage.Trim() ?? "", "Update", "Later");
+                            var answer = await DisplayAlert("Application", appversion.VersionUpdateMessage?.Trim() ?? "", "Update", "Later");
                             if (answer) //User select Update
                             {
                                 if (!string.IsNullOrEmpty(appversion.iOSAppURL))

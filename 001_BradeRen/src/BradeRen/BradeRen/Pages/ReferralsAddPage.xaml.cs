@@ -61,7 +61,7 @@ namespace BradeRen.Pages
 			{
 				if (topBannersList.Count > 0)
 					TheCarousel.Position = (TheCarousel.Position + 1) % topBannersList.Count;
-				return true;
+				return Parent != null;
 			});
 		}
 

@@ -36,17 +36,20 @@ namespace BradeRen.Pages
                         GuestListModel result = Newtonsoft.Json.JsonConvert.DeserializeObject<GuestListModel>(serviceResult);
                         if (result.Status)
                         {
-                            MyReferralList.IsVisible = true;
-                            MyReferralList.ItemsSource = result.Data;
+                            Device.BeginInvokeOnMainThread(() => { MyReferralList.IsVisible = true; MyReferralList.ItemsSource = result.Data; });
                             Common.HideLoading();
                         }
                         else
                         {
-                            MyReferralList.IsVisible = false;
+                            Device.BeginInvokeOnMainThread(() => MyReferralList.IsVisible = false);
                             Common.HideLoading();
                             Common.DisplayException($"{Constant.InternetConnCheck}");
                             return;
                         }
+                    }
+                    else
+                    {
+                        Common.HideLoading();
                     }
                 }
                 else
@@ -59,7 +62,8 @@ namespace BradeRen.Pages
             catch (Exception exception)
             {
                 Common.LogException(exception);
-                throw;
+                Common.HideLoading();
+                Common.DisplayException($"{Constant.SomeThingWentWrong}");
             }
         }
 
