@@ -104,5 +104,26 @@ namespace BradeRen.Tests
             Assert.IsType<LoginPage>(Page);
             Assert.Equal("", Preferences.Get("TokenID", ""));
         }
+
+        [Fact]
+        public void AMenuRowForAnUnknownScreenShowsTheAlert()
+        {
+            Store.CardMenu.Add(new Models.MenuItemsList { MenuName = "Old Screen", MenuType = "SCR", MenuValue = "NoSuchPage" });
+            LogIn();
+            Do("tap GOLD", "pick ListViewMenu 6");
+            Assert.IsType<CardDashbordPage>(Page);
+            Assert.Equal("Selected Screen Not Openning", Alert);
+        }
+
+        [Fact]
+        public void ACardWithNoBannersStillShowsItsDashboard()
+        {
+            Store.Cards.Single(c => c.UserCardID == "5001").TopBanners = null;
+            LogIn();
+            Do("tap GOLD");
+            Assert.Null(Alert);
+            Assert.Equal("400020003001", Get<Label>("LblCardNo").Text);
+            Assert.Equal(Store.CardMenu.Count, Get<IItemsHost>("ListViewMenu").SourceItems.Cast<Models.MenuItemsList>().Count());
+        }
     }
 }

@@ -67,20 +67,20 @@ namespace BradeRen.Pages
                 }
                 cardDashboardREturn = cardDashboardData.ReturnObject;
 
-                if (cardDashboardREturn == null)
+                if (cardDashboardREturn == null || cardDashboardREturn.Count == 0)
                 {
                     await DisplayAlert("Oops!", "Data Not Found", "Close");
                     return;
                 }
 
-                membershipCardList = cardDashboardREturn.First().MemberCards.ToList();
-                topBannersList = cardDashboardREturn.First().TopBannersList.ToList();
+                membershipCardList = cardDashboardREturn.First().MemberCards?.ToList();
+                topBannersList = cardDashboardREturn.First().TopBannersList?.ToList();
                 if (topBannersList != null)
                 {
                     UpdateCarouselImages(topBannersList);
                 }
 
-                if (membershipCardList != null)
+                if (membershipCardList != null && membershipCardList.Count > 0)
                 {
                     membershipCard = membershipCardList.FirstOrDefault();
 
@@ -136,7 +136,7 @@ namespace BradeRen.Pages
             Device.StartTimer(TimeSpan.FromSeconds(5), () =>
             {
                 TheCarousel.Position = topBannersList.Count > 0 ? (TheCarousel.Position + 1) % topBannersList.Count : 0;
-                return true;
+                return Parent != null;
             });
         }
         private async void GetDiscountCode()
@@ -162,7 +162,7 @@ namespace BradeRen.Pages
                 }
                 var discountCodeReturn = discountCodeResponce.ReturnObject;
 
-                if (discountCodeReturn == null)
+                if (discountCodeReturn == null || discountCodeReturn.Count == 0)
                 {
                     await DisplayAlert("Oops!", "Data Not Found", "Close");
                     return;
@@ -251,7 +251,7 @@ namespace BradeRen.Pages
 
             if (types.Count() == 0)
             {
-                throw new ArgumentException("The type you were looking for was not found", "type");
+                return null;
             }
             if (types.Count() > 1)
             {
