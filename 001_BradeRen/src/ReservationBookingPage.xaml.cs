@@ -69,7 +69,7 @@ namespace BradeRen.Pages
 
                 List<MemberReservationMastersReturnObject> returnObjects = memberReservationMasters.ReturnObject;
 
-                if (returnObjects == null)
+                if (returnObjects == null || returnObjects.Count == 0)
                 {
                     ValidationHelper.ShowErrorMsg("Data Not Found");
                     return;
@@ -77,12 +77,12 @@ namespace BradeRen.Pages
 
                 //INTIALIZED OBJECTS
                 LblNavigationTitle.Text = (returnObjects.FirstOrDefault().ScreenTitle) ?? "";
-                List<MembershipCard> membershipCards = returnObjects.First().MemberCards.ToList();
+                List<MembershipCard> membershipCards = returnObjects.First().MemberCards?.ToList();
 
-                VouchersList = returnObjects.First().VouchersList.ToList();
-                PropertyList = returnObjects.First().PropertyList.ToList();
-                ReservationForList = returnObjects.First().ReservationForList.ToList();
-                if (membershipCards != null)
+                VouchersList = returnObjects.First().VouchersList?.ToList();
+                PropertyList = returnObjects.First().PropertyList?.ToList();
+                ReservationForList = returnObjects.First().ReservationForList?.ToList();
+                if (membershipCards != null && membershipCards.Count > 0)
                 {
                     MembershipCard membershipCard = membershipCards.FirstOrDefault();
                     LblCardNo.Text = (membershipCard.CardNo ?? "");
@@ -209,7 +209,7 @@ namespace BradeRen.Pages
                     return;
                 }
                 List<MemberReservationReturnObject> returnObj = memberReservation.ReturnObject;
-                if (returnObj == null)
+                if (returnObj == null || returnObj.Count == 0)
                 {
                     ValidationHelper.ShowErrorMsg("Response Failed, Please check Reservation History");
                     return;
@@ -241,7 +241,10 @@ namespace BradeRen.Pages
         {
             bool isValid = true;
 
-            EntCheckInDate.Text = DpDate.Date.ToString("dd-MMM-yyyy");
+            if (!String.IsNullOrEmpty(EntCheckInDate.Text))
+            {
+                EntCheckInDate.Text = DpDate.Date.ToString("dd-MMM-yyyy");
+            }
 
             if (!ValidationHelper.CheckIsValidDate(EntCheckInDate.Text ?? "", true, LblEntCheckInDateError, "Select Check-In Date"))
             {

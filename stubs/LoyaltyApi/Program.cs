@@ -542,7 +542,7 @@ public static class Server
                 MemberCards = L(db.ToMembershipCard(card)),
                 VouchersList = db.Vouchers.Where(v => v.UserCardID == card.UserCardID && v.Status == "Active")
                     .Select(v => new ReservationVouchersList { VoucherNumber = v.VoucherNumber, VoucherName = v.VoucherName }).ToList(),
-                PropertyList = db.ReservationProperties.ToList(), ReservationForList = db.ReservationFor.ToList()
+                PropertyList = db.ReservationProperties.ToList(), ReservationForList = db.ReservationFor?.ToList()
             })) };
         });
 

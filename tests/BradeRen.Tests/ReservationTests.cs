@@ -70,5 +70,38 @@ namespace BradeRen.Tests
             Assert.False(Get<Label>("LblPckHotelError").IsVisible);
             Assert.Single(Store.Reservations);
         }
+
+        [Fact]
+        public void OptionsOfACardWithNoBannersStillShow()
+        {
+            LogIn();
+            Do("tap GOLD");
+            Store.Cards.Single(c => c.UserCardID == "5001").TopBanners = null;
+            Do("tap TapBooking");
+            Assert.Null(Alert);
+            Assert.Equal("400020003001", Get<Label>("LblCardNo").Text);
+            Assert.Equal(Store.ReservationOptions.Count, Get<IItemsHost>("LvReservationsOptions").SourceItems.Cast<ReservationOptionsList>().Count());
+        }
+
+        [Fact]
+        public void BookingWithNoReservationForListStillShowsTheHotels()
+        {
+            Store.ReservationFor = null;
+            OpenBooking(1);
+            Assert.Null(Alert);
+            Assert.Equal(Store.ReservationProperties.Select(p => p.PropertyName), Get<Picker>("PckHotel").Items);
+        }
+
+        [Fact]
+        public void HistoryOfACardWithNoBannersStillShows()
+        {
+            LogIn();
+            Do("tap GOLD", "tap TapBooking");
+            Store.Cards.Single(c => c.UserCardID == "5001").TopBanners = null;
+            Do("tap TapReservationStatus");
+            Assert.Null(Alert);
+            var history = Get<IItemsHost>("LvReservationsList").SourceItems.Cast<MemberReservationsHistoryList>();
+            Assert.Equal("RS5001", Assert.Single(history).ReservationID);
+        }
     }
 }

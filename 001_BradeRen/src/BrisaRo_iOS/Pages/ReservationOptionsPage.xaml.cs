@@ -47,7 +47,7 @@ namespace BradeRen.Pages {
                     return;
                 }
                 List<MemberReservationOptionsReturnObject> returnObjectList = memberReservationOptions.ReturnObject;
-                if (returnObjectList == null) {
+                if (returnObjectList == null || returnObjectList.Count == 0) {
                     await DisplayAlert ("Oops!", "Data Not Found", "Close");
                     return;
                 }
@@ -55,8 +55,8 @@ namespace BradeRen.Pages {
                 List<MembershipCard> memberCardsList;
 
                 LblNavigationTitle.Text = returnObjectList.FirstOrDefault ().ScreenTitle ?? "";
-                memberCardsList = returnObjectList.First ().MemberCards.ToList ();
-                topBannersList = returnObjectList.First ().TopBannersList.ToList ();
+                memberCardsList = returnObjectList.First ().MemberCards?.ToList ();
+                topBannersList = returnObjectList.First ().TopBannersList?.ToList ();
                 if (returnObjectList.First ().ReservationOptions != null) {
                     reservationsOptionsList = returnObjectList.First ().ReservationOptions.ToList ();
                 }
@@ -65,7 +65,7 @@ namespace BradeRen.Pages {
                     UpdateCarouselImages (topBannersList);
                 }
 
-                if (memberCardsList != null) {
+                if (memberCardsList != null && memberCardsList.Count > 0) {
                     membershipCard = memberCardsList.FirstOrDefault ();
                     String prgRunByImgURL = memberCardsList.FirstOrDefault ().PrgRunByImgURL;
                     LblCardNo.Text = membershipCard.CardNo ?? "";
@@ -95,7 +95,7 @@ namespace BradeRen.Pages {
             TheCarousel.ItemsSource = topBannersList;
             Device.StartTimer (TimeSpan.FromSeconds (5), () => {
                 TheCarousel.Position = topBannersList.Count > 0 ? (TheCarousel.Position + 1) % topBannersList.Count : 0;
-                return true;
+                return Parent != null;
             });
         }
 

@@ -63,7 +63,7 @@ namespace BradeRen.Pages
 
                 var rList = res.ReturnObject;
 
-                if (rList == null)
+                if (rList == null || rList.Count == 0)
                 {
                     await DisplayAlert("Oops!", "Data Not Found", "Close");
                     return;
@@ -71,9 +71,9 @@ namespace BradeRen.Pages
 
                 LblNavigationTitle.Text = rList.FirstOrDefault().ScreenTitle ?? "";
 
-                var membershipCards = rList.First().MemberCards.ToList();
+                var membershipCards = rList.First().MemberCards?.ToList();
 
-                topBannersList = rList.First().TopBannersList.ToList();
+                topBannersList = rList.First().TopBannersList?.ToList();
 
                 if (rList.First().ReservationsHistoryList != null)
                 {
@@ -85,7 +85,7 @@ namespace BradeRen.Pages
                     UpdateCarouselImages(topBannersList);
                 }
 
-                if (membershipCards != null)
+                if (membershipCards != null && membershipCards.Count > 0)
                 {
                     membershipCard = membershipCards.FirstOrDefault();
                     LblCardNo.Text = membershipCard.CardNo ?? "";
@@ -128,7 +128,7 @@ namespace BradeRen.Pages
                 {
                     TheCarousel.Position = (TheCarousel.Position + 1) % topBannersList.Count;
                 }
-                return true;
+                return Parent != null;
             });
         }
 
