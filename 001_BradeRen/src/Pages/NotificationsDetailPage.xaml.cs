@@ -146,6 +146,7 @@ namespace BradeRen.Pages
             {
                 if (mIndex >= 0 && mIndex < mNotification.Details.Count)
                 {
+                    var removed = mNotification.Details[mIndex];
                     mNotification.Details.RemoveAt(mIndex);
                     if (mBusinessLayer.ValidateToken())
                     {
@@ -163,9 +164,11 @@ namespace BradeRen.Pages
                                     ShowNotifications(mIndex);
                                 else
                                     Navigation.PopAsync();
+                                return;
                             }
                         }
                     }
+                    mNotification.Details.Insert(mIndex, removed);
                 }
             }
         }

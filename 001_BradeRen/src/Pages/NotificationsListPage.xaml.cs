@@ -58,7 +58,7 @@ namespace BradeRen.Pages
 
                 var rList = res.ReturnObject;
 
-                if (rList == null)
+                if (rList == null || rList.Count == 0)
                 {
                     await DisplayAlert("Oops!", "Data Not Found", "Close");
                     return;
@@ -66,9 +66,9 @@ namespace BradeRen.Pages
 
                 LblNavigationTitle.Text = rList.FirstOrDefault().ScreenTitle ?? "";
                
-                var membershipCards = rList.First().MemberCards.ToList();
+                var membershipCards = rList.First().MemberCards?.ToList();
 
-                topBannersList = rList.First().TopBannersList.ToList();
+                topBannersList = rList.First().TopBannersList?.ToList();
 
                 if (rList.First().Notifications != null)
                 {
@@ -80,7 +80,7 @@ namespace BradeRen.Pages
                     UpdateCarouselImages(topBannersList);
                 }
 
-                if (membershipCards != null)
+                if (membershipCards != null && membershipCards.Count > 0)
                 {
                     membershipCard = membershipCards.FirstOrDefault();
                     FooterOpenURL = membershipCards.FirstOrDefault().PrgRunByImgURL ?? "";
@@ -121,7 +121,7 @@ namespace BradeRen.Pages
                 {
                     TheCarousel.Position = (TheCarousel.Position + 1) % topBannersList.Count;
                 }
-                return true;
+                return Parent != null;
             });
         }
 

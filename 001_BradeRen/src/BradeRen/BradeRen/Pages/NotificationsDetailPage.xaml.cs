@@ -91,7 +91,7 @@ namespace BradeRen.Pages
                 }
 
                 List<MemberViewNotificationReturnObject> returnObj = result.ReturnObject;
-                if (returnObj == null)
+                if (returnObj == null || returnObj.Count == 0)
                 {
                     await DisplayAlert("Oops!", "Data Not Found", "Close");
                     return;
@@ -99,11 +99,11 @@ namespace BradeRen.Pages
                 MemberViewNotificationReturnObject memberViewNoti = returnObj.FirstOrDefault();
                 LblNavigationTitle.Text = memberViewNoti.ScreenTitle ?? "";
 
-                List<MembershipCard> memberCards = memberViewNoti.MemberCards.ToList();
-                List<MemberViewNotificationList> notiList = memberViewNoti.Notifications.ToList();
+                List<MembershipCard> memberCards = memberViewNoti.MemberCards?.ToList();
+                List<MemberViewNotificationList> notiList = memberViewNoti.Notifications?.ToList();
 
                 #region "Details Info"
-                if (memberCards != null)
+                if (memberCards != null && memberCards.Count > 0)
                 {
                     MembershipCard card = memberCards.FirstOrDefault();
                     GlobalVar.GlobalUserCardID = card.UserCardID;
@@ -178,7 +178,7 @@ namespace BradeRen.Pages
                 }
 
                 List<MemberViewNotificationReturnObject> returnObj = result.ReturnObject;
-                if (returnObj == null)
+                if (returnObj == null || returnObj.Count == 0)
                 {
                     await DisplayAlert("Oops!", "Data Not Found", "Close");
                     return;
