@@ -59,7 +59,7 @@ namespace BradeRen.Pages
                 {
                     List<MemberTransactionsReturnObject> data = res.ReturnObject;
 
-                    if (data == null)
+                    if (data == null || data.Count == 0)
                     {
                         await DisplayAlert("Oops!", "Data Not Found", "Close");
                         return;
@@ -67,8 +67,8 @@ namespace BradeRen.Pages
 
                     LblNavigationTitle.Text = data.FirstOrDefault().ScreenTitle == null ? "" : data.FirstOrDefault().ScreenTitle;
 
-                    List<MembershipCard> membershipCardList = data.First().MemberCards.ToList();
-                    topBannersList = data.First().TopBannersList.ToList();
+                    List<MembershipCard> membershipCardList = data.First().MemberCards?.ToList();
+                    topBannersList = data.First().TopBannersList?.ToList();
 
                     if (data.First().Transactions != null)
                     {
@@ -80,7 +80,7 @@ namespace BradeRen.Pages
                         UpdateCarouselImages(topBannersList);
                     }
 
-                    if (membershipCardList != null)
+                    if (membershipCardList != null && membershipCardList.Count > 0)
                     {
                         membershipCard = membershipCardList.FirstOrDefault();
                         FooterOpenURL = membershipCardList.FirstOrDefault().PrgRunByImgURL == null ? "" : membershipCardList.FirstOrDefault().PrgRunByImgURL;
@@ -127,9 +127,9 @@ namespace BradeRen.Pages
 
             Device.StartTimer(TimeSpan.FromSeconds(5), () =>
             {
-                TheCarousel.Position = (TheCarousel.Position + 1) % 3;
+                TheCarousel.Position = topBannersList.Count > 0 ? (TheCarousel.Position + 1) % topBannersList.Count : 0;
 
-                return true;
+                return Parent != null;
             });
         }
 
