@@ -39,6 +39,17 @@ namespace BradeRen.Tests
         }
 
         [Fact]
+        public void CardWithNoBannerListStillListsItsVouchers()
+        {
+            LogIn();
+            Do("tap GOLD");
+            Store.Cards.Single(c => c.UserCardID == "5001").TopBanners = null;
+            Do("tap TapVouchers");
+            Assert.Null(Alert);
+            Assert.Contains("V10001", ListedVouchers());
+        }
+
+        [Fact]
         public void TransferMovesTheVoucherToTheGuest()
         {
             OpenVoucher("V10001");

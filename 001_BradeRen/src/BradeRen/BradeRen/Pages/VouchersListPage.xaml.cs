@@ -80,7 +80,7 @@ namespace BradeRen.Pages
                 vouchersListData = vouchersListObject.ReturnObject;
 
                 // PARSE JSON FAILED
-                if (vouchersListData == null)
+                if (vouchersListData == null || vouchersListData.Count == 0)
                 {
                     await DisplayAlert("Oops!", "Data Not Found", "Close");
                     return;
@@ -88,9 +88,9 @@ namespace BradeRen.Pages
 
                 // POPULATE DATAS
                 LblNavigationTitle.Text = vouchersListData.FirstOrDefault().ScreenTitle ?? "";
-                membershipCardList = vouchersListData.First().MemberCards.ToList();
-                topBannersList = vouchersListData.First().TopBannersList.ToList();
-                vouchersList = vouchersListData.First().Vouchers.ToList();
+                membershipCardList = vouchersListData.First().MemberCards?.ToList();
+                topBannersList = vouchersListData.First().TopBannersList?.ToList();
+                vouchersList = vouchersListData.First().Vouchers?.ToList();
 
                 // MEMBER CARD WITH CAROUSELVIEW
                 if (topBannersList != null)
@@ -98,7 +98,7 @@ namespace BradeRen.Pages
                     UpdateCarouselImages(topBannersList);
                 }
 
-                if (membershipCardList != null)
+                if (membershipCardList != null && membershipCardList.Count > 0)
                 {
                     membershipCard = membershipCardList.FirstOrDefault();
                     FooterOpenURL = membershipCardList.FirstOrDefault().PrgRunByImgURL ?? "";
@@ -133,7 +133,7 @@ namespace BradeRen.Pages
                 vouchersDetailsPagePara.VCharDeviceID = Preferences.Get("AppUniqueID", "");
                 vouchersDetailsPagePara.VCharTokenID = vouchersListData.FirstOrDefault().TokenID ?? "";
                 vouchersDetailsPagePara.VCharUserID = vouchersListData.FirstOrDefault().UserID ?? "";
-                vouchersDetailsPagePara.VCharUserCardID = membershipCard.UserCardID ?? "";
+                vouchersDetailsPagePara.VCharUserCardID = membershipCard?.UserCardID ?? "";
             }
 
             // SERVER CONNECT TIMEOUT ERROR (NetworkError)
@@ -157,8 +157,8 @@ namespace BradeRen.Pages
             // METHOD AUTO TRIGGER EVERY 5 SECONDS
             Device.StartTimer(TimeSpan.FromSeconds(5), () =>
             {
-                TheCarousel.Position = (TheCarousel.Position + 1) % 3;
-                return true; // true = repeating
+                TheCarousel.Position = topBannersList.Count > 0 ? (TheCarousel.Position + 1) % topBannersList.Count : 0;
+                return Parent != null; // true = repeating
             });
         }
 
