@@ -45,6 +45,17 @@ namespace BradeRen.Tests
         }
 
         [Fact]
+        public void CardWithNoBannerListStillListsItsRedemptions()
+        {
+            LogIn();
+            Do("tap GOLD");
+            Store.Cards.Single(c => c.UserCardID == "5001").TopBanners = null;
+            Do("tap TapRedemptions");
+            Assert.Null(Alert);
+            Assert.Contains("RD5002", Listed("LvVouchersList"));
+        }
+
+        [Fact]
         public void CancellingAnOpenRedemptionGivesTheVoucherBack()
         {
             OpenRedemption("RD5002");

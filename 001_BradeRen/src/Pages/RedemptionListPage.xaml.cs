@@ -74,8 +74,8 @@ namespace BradeRen.Pages
 
                 //**************** display returned values
                 LblNavigationTitle.Text = redemptionReturn.FirstOrDefault().ScreenTitle != null ? redemptionReturn.FirstOrDefault().ScreenTitle : "";
-                membershipCardList = redemptionReturn.First().MemberCards.ToList();
-                topBannersList = redemptionReturn.First().TopBannersList.ToList();
+                membershipCardList = redemptionReturn.First().MemberCards?.ToList();
+                topBannersList = redemptionReturn.First().TopBannersList?.ToList();
 
                 if (redemptionReturn.First().Redemptions != null)
                 {
@@ -117,7 +117,7 @@ namespace BradeRen.Pages
                 viewRedemptionPagePara.VCharDeviceID = Preferences.Get("AppUniqueID", "");
                 viewRedemptionPagePara.VCharTokenID = redemptionReturn.FirstOrDefault().TokenID != null ? redemptionReturn.FirstOrDefault().TokenID : "";
                 viewRedemptionPagePara.VCharUserID = redemptionReturn.FirstOrDefault().UserID != null ? redemptionReturn.FirstOrDefault().UserID : "";
-                viewRedemptionPagePara.VCharUserCardID = membershipCard.UserCardID != null ? membershipCard.UserCardID : "";
+                viewRedemptionPagePara.VCharUserCardID = membershipCard?.UserCardID != null ? membershipCard.UserCardID : "";
 
             }
             catch (ArgumentNullException)
@@ -139,7 +139,7 @@ namespace BradeRen.Pages
             Device.StartTimer(TimeSpan.FromSeconds(5), () =>
             {
                 TheCarousel.Position = (TheCarousel.Position + 1) % Math.Max(topBannersList.Count, 1);
-                return true; // Return true to repeat the timer, false to stop
+                return Parent != null; // Return true to repeat the timer, false to stop
             });
         }
         private void LvVouchersList_ItemSelected(object sender, SelectedItemChangedEventArgs e)
