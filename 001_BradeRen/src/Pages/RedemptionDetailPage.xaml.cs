@@ -63,9 +63,9 @@ namespace BradeRen.Pages
                 MemberViewRedemptionReturnObject objMemberViewRedemptionDataFirst = objMemberViewRedemptionData.FirstOrDefault();
                 LblNavigationTitle.Text = objMemberViewRedemptionDataFirst.ScreenTitle ?? "";
 
-                List<MembershipCard> lstMembershipCard = objMemberViewRedemptionDataFirst.MemberCards.ToList();
-                List<MemberViewVoucherList> lstMemberViewVoucher = objMemberViewRedemptionDataFirst.Voucher.ToList();
-                List<MemberViewRedemptionList> lstRedemption = objMemberViewRedemptionDataFirst.Redemption.ToList();
+                List<MembershipCard> lstMembershipCard = objMemberViewRedemptionDataFirst.MemberCards?.ToList();
+                List<MemberViewVoucherList> lstMemberViewVoucher = objMemberViewRedemptionDataFirst.Voucher?.ToList();
+                List<MemberViewRedemptionList> lstRedemption = objMemberViewRedemptionDataFirst.Redemption?.ToList();
 
                 if (lstMembershipCard != null)
                 {
