@@ -78,7 +78,7 @@ namespace BradeRen.Pages
 
                 List<MemberViewVoucherReturnObject> memberViewVoucherReturnObject = memberViewVoucher.ReturnObject;
 
-                if (memberViewVoucherReturnObject == null)
+                if (memberViewVoucherReturnObject == null || memberViewVoucherReturnObject.Count == 0)
                 {
                     await DisplayAlert("Oops!", "Data Not Found", "Close");
                     return;
@@ -87,10 +87,10 @@ namespace BradeRen.Pages
                 viewVoucherReturnObject = memberViewVoucherReturnObject.FirstOrDefault();
                 LblNavigationTitle.Text = viewVoucherReturnObject.ScreenTitle ?? "";
 
-                List<MembershipCard> memberCards = viewVoucherReturnObject.MemberCards.ToList();
-                List<MemberViewVouchersList> memberViewVouchersList = viewVoucherReturnObject.VoucherDetails.ToList();
+                List<MembershipCard> memberCards = viewVoucherReturnObject.MemberCards?.ToList();
+                List<MemberViewVouchersList> memberViewVouchersList = viewVoucherReturnObject.VoucherDetails?.ToList();
 
-                if (memberCards != null)
+                if (memberCards != null && memberCards.Count > 0)
                 {
                     memberCard = memberCards.FirstOrDefault();
 
@@ -108,7 +108,7 @@ namespace BradeRen.Pages
                     }
                 }
 
-                if (memberViewVouchersList != null)
+                if (memberViewVouchersList != null && memberViewVouchersList.Count > 0)
                 {
                     selectedVoucher = memberViewVouchersList.FirstOrDefault();
 
