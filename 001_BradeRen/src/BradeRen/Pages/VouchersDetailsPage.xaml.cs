@@ -68,9 +68,12 @@ namespace BradeRen.Pages
                     }
 
                     string previwUrl = Constants.Image_Url + CurrentImg;
-                    var img = System.Drawing.Image.FromStream(Functions.GetStreamFromUrlAsync(previwUrl).Result);
+                    var stream = await Functions.GetStreamFromUrlAsync(previwUrl);
+                    var img = System.Drawing.Image.FromStream(stream);
                     var w = img.Width;
                     var h = img.Height;
+                    img.Dispose();
+                    stream.Dispose();
 
                     double woi = WidthIs;
                     double hoi = (woi * h) / w;
@@ -202,7 +205,7 @@ namespace BradeRen.Pages
                 }
                 else
                 {
-                    await DisplayAlert(MessageIdAr, "تحويل القسيمة:", "نعم");
+                    await DisplayAlert("تحويل القسيمة:", MessageIdAr, "نعم");
                 }
             }
             catch (Exception err)
@@ -261,7 +264,7 @@ namespace BradeRen.Pages
                 }
                 else
                 {
-                    await DisplayAlert(MessageIdAr, "استرداد القسيمة:", "نعم");
+                    await DisplayAlert("استرداد القسيمة:", MessageIdAr, "نعم");
                 }
             }
             catch (Exception err)
