@@ -77,8 +77,8 @@ namespace BradeRen.Pages
                         {
                             Dictionary<string, string> holder = new Dictionary<string, string>() {
                             {"touch","1"},
-                            {"guestmobile",EntGuestMobile.Text},
-                            {"guestname",EntGuestName.Text},
+                            {"guestmobile",EntGuestMobile.Text.Trim()},
+                            {"guestname",EntGuestName.Text.Trim()},
                             {"voucherno",LblVoucherNumber.Text}
                         };
                             var httpContent = new FormUrlEncodedContent(holder);
