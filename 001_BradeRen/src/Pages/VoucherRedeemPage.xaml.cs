@@ -207,7 +207,8 @@ namespace BradeRen.Pages
                 check = false;
             }
 
-            if (!ValidationHelper.CheckIsValidNumber(EntBillAmount.Text ?? "", true, LblEntBillAmountError, "Enter Correct Bill Amount"))
+            //Bill amount: digits with at most one decimal point (e.g. 2500.50)
+            if (!ValidationHelper.CheckIsValidNumber(string.Join("", (EntBillAmount.Text ?? "").Split(new[] { '.' }, 2)), true, LblEntBillAmountError, "Enter Correct Bill Amount"))
             {
                 check = false;
             }
