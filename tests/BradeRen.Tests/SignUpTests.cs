@@ -62,6 +62,14 @@ namespace BradeRen.Tests
         }
 
         [Fact]
+        public void ARefusedCodeRequestKeepsTheFormOpen()
+        {
+            FillSignUp("9876543210");
+            Assert.True(Get<StackLayout>("StackSignup").IsVisible);
+            Assert.False(Get<StackLayout>("StackConfirmationCode").IsVisible);
+        }
+
+        [Fact]
         public void AConfirmationThatDoesNotMatchShowsTheErrorLabelAndSendsNothing()
         {
             FillSignUp("9000000001", confirm: "Secret13");

@@ -44,8 +44,6 @@ namespace BradeRen.Pages
         {
             if (ValidateSignUpForm())
             {
-                StackSignup.IsVisible = false;
-                StackConfirmationCode.IsVisible = true;
                 SendOTP();
             }
             else
@@ -154,6 +152,8 @@ namespace BradeRen.Pages
                 }
 
                 strMobileNumberID = result.First().MobileNumberID;                
+                StackSignup.IsVisible = false;
+                StackConfirmationCode.IsVisible = true;
 
             }
             catch (ArgumentNullException anEx)
