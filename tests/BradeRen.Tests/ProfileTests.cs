@@ -86,6 +86,17 @@ namespace BradeRen.Tests
         }
 
         [Fact]
+        public void ADeleteThatCannotReachTheServerKeepsTheSession()
+        {
+            OpenProfile();
+            Server.StopAsync().GetAwaiter().GetResult();
+            Do("tap BtnDelete", "answer Yes");
+            Assert.Equal("Connection Failed", Alert);
+            Assert.IsType<ProfilePage>(Page);
+            Assert.Contains(Preferences.Get("TokenID", ""), Store.Sessions.Keys);
+        }
+
+        [Fact]
         public void AppInfoFromTheCardMenuShowsTheDevice()
         {
             OpenCardScreen("TestAppInfoPage");

@@ -153,16 +153,21 @@ namespace BradeRen.Pages
                     return;
                 }
 
-                Preferences.Remove("TokenID");
-                Preferences.Remove("UserID");
-
                 var result = await apiSerivce.PostAccountDelete(loginParaAccountDelete);
 
                 if (result == null)
                 {
-                    Application.Current.MainPage = new NavigationPage(new LoginPage());
+                    await DisplayAlert("Oops!", "Connection Failed", "Close");
                     return;
                 }
+                else if (result.StatusCode != 200)
+                {
+                    await DisplayAlert("Oops!", result.ErrorMessage, "Close");
+                    return;
+                }
+
+                Preferences.Remove("TokenID");
+                Preferences.Remove("UserID");
 
                 Application.Current.MainPage = new NavigationPage(new LoginPage());
 
