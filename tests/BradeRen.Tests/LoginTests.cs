@@ -43,6 +43,14 @@ namespace BradeRen.Tests
         }
 
         [Fact]
+        public void AMemberWithoutALastNameLogsIn()
+        {
+            Store.MemberByMobile("9876543210").LastName = null;
+            LogIn();
+            Assert.IsType<HomePage>(Page);
+        }
+
+        [Fact]
         public void EmptyMobileShowsTheErrorLabelAndSendsNothing()
         {
             LogIn(mobile: "");

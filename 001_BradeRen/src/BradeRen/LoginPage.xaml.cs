@@ -99,7 +99,7 @@ namespace BradeRen
                             await DisplayAlert("Oops!", userData.ErrorMessage, "Close");
                             return;
                         }
-                        else if (userData.ReturnObject == null)
+                        else if (userData.ReturnObject == null || userData.ReturnObject.Count == 0)
                         {
                             await DisplayAlert("Oops!", "No Records Found", "Close");
                             return;
@@ -109,11 +109,11 @@ namespace BradeRen
                             MemberLogInReturnObject result = userData.ReturnObject.First();
                             Preferences.Set("TokenID", result.TokenID);
                             Preferences.Set("UserID", result.UserID);
-                            Preferences.Set("UserFullName", $"{result.FirstName.Trim()} {result.LastName.Trim()}");
+                            Preferences.Set("UserFullName", $"{result.FirstName?.Trim()} {result.LastName?.Trim()}");
 
                             GlobalVar.GlobalUserFirstName = result.FirstName;
                             GlobalVar.GlobalUserLastsName = result.LastName;
-                            GlobalVar.GlobalUserFullName = $"{result.FirstName.Trim()} {result.LastName.Trim()}";
+                            GlobalVar.GlobalUserFullName = $"{result.FirstName?.Trim()} {result.LastName?.Trim()}";
                             GlobalVar.GlobalUserEmail = result.UserEmail;
                             GlobalVar.GlobalUserMobileNumber = result.UserMobileNumber;
                             GlobalVar.GlobalUserCardID = null;
@@ -127,9 +127,11 @@ namespace BradeRen
                 }
                 catch (System.ArgumentNullException argEx)
                 {
+                    ValidationHelper.ShowErrorMsg("Connection Failed");
                 }
                 catch (System.Exception ex)
                 {
+                    ValidationHelper.ShowErrorMsg("Connection Failed");
                 }
 
             }
