@@ -105,7 +105,7 @@ namespace BradeRen.Pages
                 }
 
                 List<Models.MemForgotPwdSendOTPReturnObject> objList = returnObject.ReturnObject;
-                if (objList == null)
+                if (objList == null || objList.Count == 0)
                 {
                     await DisplayAlert("Oops!", "No Records Found", "Close");
                     strTokenID = "";
@@ -162,7 +162,7 @@ namespace BradeRen.Pages
                 }
 
                 List<Models.MemForgotPwdValidateOTPReturnObject> objList = returnObject.ReturnObject;
-                if (objList == null)
+                if (objList == null || objList.Count == 0)
                 {
                     await DisplayAlert("Oops!", "Verification Failed, Try After sometime", "Close");
                     return;
@@ -242,7 +242,7 @@ namespace BradeRen.Pages
                 }
 
                 List<Models.MemForgotPwdUpdateReturnObject> objList = returnObject.ReturnObject;
-                if (objList == null)
+                if (objList == null || objList.Count == 0)
                 {
                     await DisplayAlert("Oops!", "Password Update Failed, Try After sometime", "Close");
                     strTokenID = "";

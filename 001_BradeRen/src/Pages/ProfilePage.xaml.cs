@@ -81,7 +81,7 @@ namespace BradeRen.Pages
 
                 var res = result.ReturnObject;
 
-                if (res == null)
+                if (res == null || res.Count == 0)
                 {
                     await DisplayAlert("Oops!", "Data Not Found", "Close");
                     return;

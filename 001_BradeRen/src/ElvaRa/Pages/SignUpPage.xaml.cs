@@ -144,7 +144,7 @@ namespace BradeRen.Pages
                 }
 
                 List<MemberSendOTPReturnObject> result = data.ReturnObject;
-                if (result == null)
+                if (result == null || result.Count == 0)
                 {
                     await DisplayAlert("Oops!", "No Records Found", "Close");
                     strMobileNumberID = "";
@@ -211,7 +211,7 @@ namespace BradeRen.Pages
                 }
 
                 List<MemberOTPValidateReturnObject> result = data.ReturnObject;
-                if (result == null)
+                if (result == null || result.Count == 0)
                 {
                     await DisplayAlert("Oops!", "No Records Found", "Close");
                     strValidateMobileNumberID = "";
@@ -278,7 +278,7 @@ namespace BradeRen.Pages
                 }
 
                 List<SignUpReturnObject> result = data.ReturnObject;
-                if (result == null)
+                if (result == null || result.Count == 0)
                 {
                     await DisplayAlert("Oops!", "SignUp Failed, Try After Sometime", "Close");
                     strValidateMobileNumberID = "";
