@@ -240,14 +240,17 @@ namespace BradeRen
                 catch (System.ArgumentNullException argEx)
                 {
                     // Number was null or white space
+                    ValidationHelper.ShowErrorMsg("Call Failed");
                 }
                 catch (FeatureNotSupportedException fbsEx)
                 {
                     // Phone Dialer is not supported on this device.
+                    ValidationHelper.ShowErrorMsg("Call Failed");
                 }
                 catch (System.Exception ex)
                 {
                     // Other error has occurred.
+                    ValidationHelper.ShowErrorMsg("Call Failed");
                 }
             }
         }

@@ -55,14 +55,17 @@ namespace BradeRen.Pages
                 catch (ArgumentNullException anEx)
                 {
                     // Number was null or white space
+                    Helpers.ValidationHelper.ShowErrorMsg("Call Failed");
                 }
                 catch (FeatureNotSupportedException ex)
                 {
                     // Phone Dialer is not supported on this device.
+                    Helpers.ValidationHelper.ShowErrorMsg("Call Failed");
                 }
                 catch (Exception ex)
                 {
                     // Other error has occurred.
+                    Helpers.ValidationHelper.ShowErrorMsg("Call Failed");
                 }
             }
         }

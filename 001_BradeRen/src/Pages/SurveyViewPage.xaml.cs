@@ -144,15 +144,15 @@ namespace BradeRen.Pages
                 }
                 catch (ArgumentNullException)
                 {
-
+                    ValidationHelper.ShowErrorMsg("Call Failed");
                 }
                 catch (FeatureNotSupportedException)
                 {
-
+                    ValidationHelper.ShowErrorMsg("Call Failed");
                 }
                 catch (Exception)
                 {
-
+                    ValidationHelper.ShowErrorMsg("Call Failed");
                 }
             }
         }

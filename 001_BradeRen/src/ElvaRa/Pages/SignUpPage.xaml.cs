@@ -78,15 +78,17 @@ namespace BradeRen.Pages
                 }
                 catch (ArgumentNullException anEx)
                 {
-
+                    ValidationHelper.ShowErrorMsg("Call Failed");
                 }
                 catch (FeatureNotSupportedException ex)
                 {
                     // Phone Dialer is not supported on this device.
+                    ValidationHelper.ShowErrorMsg("Call Failed");
                 }
                 catch (Exception ex)
                 {
                     // Other error has occurred.
+                    ValidationHelper.ShowErrorMsg("Call Failed");
                 }
             }
         }

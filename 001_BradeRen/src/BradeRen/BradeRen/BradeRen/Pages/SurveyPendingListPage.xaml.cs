@@ -58,7 +58,7 @@ namespace BradeRen.Pages
             }
             catch (Exception ex)
             {
-
+                await DisplayAlert("Oops!", "Call Failed", "Close");
             }
         }
 
@@ -79,7 +79,7 @@ namespace BradeRen.Pages
             }
             catch (Exception ex)
             {
-
+                await DisplayAlert("Oops!", "Email Failed", "Close");
             }
         }
 
