@@ -24,20 +24,22 @@ namespace BradeRen.Pages
             LvOpenSurveyList.ItemsSource = openSurveys;
             LvClosedSurveyList.ItemsSource = closedSurveys;
 
-            GetUserIdFromDB();
+            userDetailLoad = GetUserIdFromDB();
 
             Service = HelperMethod.GetAzureClient();
         }
 
         UserDetail userDetailLogin;
-        private async void GetUserIdFromDB()
+        Task userDetailLoad;
+        private async Task GetUserIdFromDB()
         {
             userDetailLogin = await UserDetailService.GetUserDetail();
         }
 
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
+            await userDetailLoad;
             _ = RefreshUserSurvey("", userDetailLogin.userId);
 
         }
@@ -107,7 +109,7 @@ namespace BradeRen.Pages
             }
             catch (Exception ex)
             {
-
+                await DisplayAlert("Oops!", "Connection Failed", "Close");
             }
         }
 
@@ -124,7 +126,7 @@ namespace BradeRen.Pages
             }
             catch (Exception ex)
             {
-
+                DisplayAlert("Oops!", "Call Failed", "Close");
             }
         }
 
@@ -142,7 +144,7 @@ namespace BradeRen.Pages
             }
             catch (Exception ex)
             {
-
+                await DisplayAlert("Oops!", "Email Failed", "Close");
             }
         }
     }
