@@ -21,11 +21,11 @@ namespace BradeRen.Pages
         {
             if(String.IsNullOrEmpty(TxtFirstName.Text))
             {
-                await DisplayPromptAsync("Attention", "Please enter member first name", "OK");
+                await DisplayAlert("Attention", "Please enter member first name", "OK");
             }
             else if(String.IsNullOrEmpty(TxtLastName.Text))
             {
-                await DisplayPromptAsync("Attention", "Please enter member last name", "OK");
+                await DisplayAlert("Attention", "Please enter member last name", "OK");
             }
             else
             {
@@ -43,13 +43,13 @@ namespace BradeRen.Pages
 
         async void TapEditPassword_Tapped(object sender, EventArgs e)
         {
-            string oldPassword = await DisplayPromptAsync("Attention", "Please enter your old Password","","","",-1,Keyboard.Plain);
+            string oldPassword = await DisplayPromptAsync("Attention", "Please enter your old Password","OK","Cancel","",-1,Keyboard.Plain);
             if(!String.IsNullOrEmpty(oldPassword))
             {
-                string newPassword = await DisplayPromptAsync("Attention", "Please enter your new Password", "", "", "", -1, Keyboard.Plain);
+                string newPassword = await DisplayPromptAsync("Attention", "Please enter your new Password", "OK", "Cancel", "", -1, Keyboard.Plain);
                 if (!String.IsNullOrEmpty(newPassword))
                 {
-                    string confirmPassword = await DisplayPromptAsync("Attention", "Please confirm your new Password", "", "", "", -1, Keyboard.Plain);
+                    string confirmPassword = await DisplayPromptAsync("Attention", "Please confirm your new Password", "OK", "Cancel", "", -1, Keyboard.Plain);
                     if (!String.IsNullOrEmpty(confirmPassword))
                     {
                         if(newPassword != confirmPassword)
