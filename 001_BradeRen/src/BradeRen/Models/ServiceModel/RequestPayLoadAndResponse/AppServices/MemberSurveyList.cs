@@ -43,7 +43,7 @@ namespace BradeRen.Models
         public string SurveyTextMultiLines
         {
             get {
-                return SurveyText.Replace("\\n", System.Environment.NewLine);
+                return SurveyText?.Replace("\\n", System.Environment.NewLine);
             }
         }
     }
