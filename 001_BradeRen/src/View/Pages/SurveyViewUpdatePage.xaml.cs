@@ -121,6 +121,12 @@ namespace BradeRen.Pages
                 List<SurveyQListUpdate> surveyQListUpdates = new List<SurveyQListUpdate>();
                 MemberSurveyUpdatePara memberSurveyUpdatePara = new MemberSurveyUpdatePara();
 
+                if (surveyDetailsQList == null)
+                {
+                    DisplayAlert("Oops!", "Data Not Found", "Close");
+                    return;
+                }
+
                 foreach (var item in surveyDetailsQList)
                 {
                     item.IsShowError = false;
