@@ -119,7 +119,8 @@ namespace BradeRen.Pages
                                         LblMemberFeedback.Text = MainFeedBack.Substring(0, 220) + "...";
                                         await MessageConfirmationAsync("Just to Remind you Suggesstion / Comments are having I maximum of 250 characters. You have already entered " + MainFeedBack.Count().ToString() + " characters. Also, Not all the characters sent to Contoso due to some technical issues .", getPayloadObj.Message, Constants.ERROR);
                                     }
-                                    await MessageConfirmationAsync("Just to Remind you Suggesstion / Comments are having I maximum of 250 characters. You have already entered " + MainFeedBack.Count().ToString() + " characters.", getPayloadObj.Message, Constants.ERROR);
+                                    else
+                                        await MessageConfirmationAsync("Just to Remind you Suggesstion / Comments are having I maximum of 250 characters. You have already entered " + MainFeedBack.Count().ToString() + " characters.", getPayloadObj.Message, Constants.ERROR);
 
 
                                     string Rating = "";
