@@ -55,14 +55,17 @@ namespace BradeRen.Pages
                 catch (ArgumentNullException anEx)
                 {
                     // Number was null or white space
+                    Helpers.ValidationHelper.ShowErrorMsg("Call Failed");
                 }
                 catch (FeatureNotSupportedException ex)
                 {
                     // Phone Dialer is not supported on this device.
+                    Helpers.ValidationHelper.ShowErrorMsg("Call Failed");
                 }
                 catch (Exception ex)
                 {
                     // Other error has occurred.
+                    Helpers.ValidationHelper.ShowErrorMsg("Call Failed");
                 }
             }
         }
@@ -105,7 +108,7 @@ namespace BradeRen.Pages
                 }
 
                 List<Models.MemForgotPwdSendOTPReturnObject> objList = returnObject.ReturnObject;
-                if (objList == null)
+                if (objList == null || objList.Count == 0)
                 {
                     await DisplayAlert("Oops!", "No Records Found", "Close");
                     strTokenID = "";
@@ -162,7 +165,7 @@ namespace BradeRen.Pages
                 }
 
                 List<Models.MemForgotPwdValidateOTPReturnObject> objList = returnObject.ReturnObject;
-                if (objList == null)
+                if (objList == null || objList.Count == 0)
                 {
                     await DisplayAlert("Oops!", "Verification Failed, Try After sometime", "Close");
                     return;
@@ -242,7 +245,7 @@ namespace BradeRen.Pages
                 }
 
                 List<Models.MemForgotPwdUpdateReturnObject> objList = returnObject.ReturnObject;
-                if (objList == null)
+                if (objList == null || objList.Count == 0)
                 {
                     await DisplayAlert("Oops!", "Password Update Failed, Try After sometime", "Close");
                     strTokenID = "";

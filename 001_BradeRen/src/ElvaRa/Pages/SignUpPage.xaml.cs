@@ -44,8 +44,6 @@ namespace BradeRen.Pages
         {
             if (ValidateSignUpForm())
             {
-                StackSignup.IsVisible = false;
-                StackConfirmationCode.IsVisible = true;
                 SendOTP();
             }
             else
@@ -80,15 +78,17 @@ namespace BradeRen.Pages
                 }
                 catch (ArgumentNullException anEx)
                 {
-
+                    ValidationHelper.ShowErrorMsg("Call Failed");
                 }
                 catch (FeatureNotSupportedException ex)
                 {
                     // Phone Dialer is not supported on this device.
+                    ValidationHelper.ShowErrorMsg("Call Failed");
                 }
                 catch (Exception ex)
                 {
                     // Other error has occurred.
+                    ValidationHelper.ShowErrorMsg("Call Failed");
                 }
             }
         }
@@ -146,7 +146,7 @@ namespace BradeRen.Pages
                 }
 
                 List<MemberSendOTPReturnObject> result = data.ReturnObject;
-                if (result == null)
+                if (result == null || result.Count == 0)
                 {
                     await DisplayAlert("Oops!", "No Records Found", "Close");
                     strMobileNumberID = "";
@@ -154,6 +154,8 @@ namespace BradeRen.Pages
                 }
 
                 strMobileNumberID = result.First().MobileNumberID;                
+                StackSignup.IsVisible = false;
+                StackConfirmationCode.IsVisible = true;
 
             }
             catch (ArgumentNullException anEx)
@@ -211,7 +213,7 @@ namespace BradeRen.Pages
                 }
 
                 List<MemberOTPValidateReturnObject> result = data.ReturnObject;
-                if (result == null)
+                if (result == null || result.Count == 0)
                 {
                     await DisplayAlert("Oops!", "No Records Found", "Close");
                     strValidateMobileNumberID = "";
@@ -278,7 +280,7 @@ namespace BradeRen.Pages
                 }
 
                 List<SignUpReturnObject> result = data.ReturnObject;
-                if (result == null)
+                if (result == null || result.Count == 0)
                 {
                     await DisplayAlert("Oops!", "SignUp Failed, Try After Sometime", "Close");
                     strValidateMobileNumberID = "";

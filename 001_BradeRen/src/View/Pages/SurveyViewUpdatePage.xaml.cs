@@ -121,6 +121,12 @@ namespace BradeRen.Pages
                 List<SurveyQListUpdate> surveyQListUpdates = new List<SurveyQListUpdate>();
                 MemberSurveyUpdatePara memberSurveyUpdatePara = new MemberSurveyUpdatePara();
 
+                if (surveyDetailsQList == null)
+                {
+                    DisplayAlert("Oops!", "Data Not Found", "Close");
+                    return;
+                }
+
                 foreach (var item in surveyDetailsQList)
                 {
                     item.IsShowError = false;
@@ -233,14 +239,17 @@ namespace BradeRen.Pages
                 catch (ArgumentNullException)
                 {
                     // Number was null or white space
+                    ValidationHelper.ShowErrorMsg("Call Failed");
                 }
                 catch (FeatureNotSupportedException)
                 {
                     // Phone Dialer is not supported on this device.
+                    ValidationHelper.ShowErrorMsg("Call Failed");
                 }
                 catch (Exception)
                 {
                     // Other error has occurred.
+                    ValidationHelper.ShowErrorMsg("Call Failed");
                 }
             }
         }
