@@ -33,6 +33,7 @@ namespace BradeRen.Helpers
             catch (Exception ex)
             {
                 // Email is not supported on this device or other error
+                ShowErrorMsg("Email Failed");
             }
         }
 

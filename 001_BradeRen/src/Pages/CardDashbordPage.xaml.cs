@@ -306,14 +306,17 @@ namespace BradeRen.Pages
                 catch (ArgumentNullException)
                 {
                     // Number was null or white space
+                    ValidationHelper.ShowErrorMsg("Call Failed");
                 }
                 catch (FeatureNotSupportedException)
                 {
                     // Phone Dialer is not supported on this device.
+                    ValidationHelper.ShowErrorMsg("Call Failed");
                 }
                 catch (Exception)
                 {
                     // Other error has occurred.
+                    ValidationHelper.ShowErrorMsg("Call Failed");
                 }
             }
         }

@@ -124,12 +124,15 @@ namespace BradeRen.Pages
                 }
                 catch (ArgumentNullException)
                 {
+                    ValidationHelper.ShowErrorMsg("Call Failed");
                 }
                 catch (FeatureNotSupportedException)
                 {
+                    ValidationHelper.ShowErrorMsg("Call Failed");
                 }
                 catch (Exception)
                 {
+                    ValidationHelper.ShowErrorMsg("Call Failed");
                 }
             }
         }
