@@ -218,7 +218,7 @@ namespace BradeRen.Pages
             };
             Grid.SetRow(TheCarousel, 0);
             var carouselTemplate = new DataTemplate();
-            var carouselTemplateLoader = new cm
+            var carouselTemplateLoader = new CarouselItemTemplate
             {
                 parentValues = new object[] { carouselTemplate, TheCarousel, contentGrid, contentScroll, contentStack, pageGrid, PageAbsoluteLayout, this },
                 root = this
@@ -329,7 +329,7 @@ namespace BradeRen.Pages
             };
             LvReferralsList.ItemSelected += LvReferralsList_ItemSelected;
             var referralTemplate = new DataTemplate();
-            var referralTemplateLoader = new cn
+            var referralTemplateLoader = new ReferralItemTemplate
             {
                 parentValues = new object[] { referralTemplate, LvReferralsList, listStack, contentGrid, contentScroll, contentStack, pageGrid, PageAbsoluteLayout, this },
                 root = this
@@ -423,7 +423,7 @@ namespace BradeRen.Pages
             Content = PageAbsoluteLayout;
         }
 
-        private sealed class cm
+        private sealed class CarouselItemTemplate
         {
             internal object[] parentValues;
             internal ReferralsListPage root;
@@ -434,7 +434,7 @@ namespace BradeRen.Pages
             }
         }
 
-        private sealed class cn
+        private sealed class ReferralItemTemplate
         {
             internal object[] parentValues;
             internal ReferralsListPage root;

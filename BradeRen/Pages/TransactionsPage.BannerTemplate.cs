@@ -31,7 +31,7 @@ namespace BradeRen.Pages
             });
         }
 
-        private sealed class dk
+        private sealed class CarouselItemTemplate
         {
             internal object[] parentValues;
             internal TransactionsPage root;

@@ -200,7 +200,7 @@ namespace BradeRen.Pages
             TheCarousel.IndicatorView = indicatorView;
 
             var carouselTemplate = new DataTemplate();
-            var carouselTemplateLoader = new dk
+            var carouselTemplateLoader = new CarouselItemTemplate
             {
                 parentValues = new object[] { carouselTemplate, TheCarousel, cardGrid, scrollView, scrollLayout, contentGrid, GridLoginPage, this },
                 root = this
@@ -313,7 +313,7 @@ namespace BradeRen.Pages
             };
 
             var transactionTemplate = new DataTemplate();
-            var transactionTemplateLoader = new dl
+            var transactionTemplateLoader = new TransactionItemTemplate
             {
                 parentValues = new object[] { transactionTemplate, LvTransactionsList, listLayout, cardGrid, scrollView, scrollLayout, contentGrid, GridLoginPage, this },
                 root = this

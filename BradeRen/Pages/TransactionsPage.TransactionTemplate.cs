@@ -142,7 +142,7 @@ namespace BradeRen.Pages
             return Color.Default;
         }
 
-        private sealed class dl
+        private sealed class TransactionItemTemplate
         {
             internal object[] parentValues;
             internal TransactionsPage root;
