@@ -291,9 +291,9 @@ namespace BradeRen.Pages
         {
             GlobalVar.GlobalUserCardID = null;
 
-            MasterPage homePage = new MasterPage();
-            Application.Current.MainPage = homePage;
-            homePage.Detail = new NavigationPage(new HomePage());
+            MasterPage masterPage = new MasterPage();
+            Application.Current.MainPage = masterPage;
+            masterPage.Detail = new NavigationPage(new HomePage());
         }
     }
 
