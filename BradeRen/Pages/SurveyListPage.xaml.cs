@@ -142,17 +142,17 @@ namespace BradeRen.Pages
             {
                 return;
             }
-            var selectedOfferListData = e.SelectedItem as MemberSurveyListData;
+            var selectedSurvey = e.SelectedItem as MemberSurveyListData;
             LvClosedSurveyList.SelectedItem = null;
 
-            MemberSurveyDetailsPara offerDetailsPara = new MemberSurveyDetailsPara();
-            offerDetailsPara.VCharDeviceID = Preferences.Get("AppUniqueID", "");
-            offerDetailsPara.VCharTokenID = Preferences.Get("TokenID", "");
-            offerDetailsPara.VCharUserID = Preferences.Get("UserID", "");
-            offerDetailsPara.VCharUserCardID = GlobalVar.GlobalUserCardID;
-            offerDetailsPara.VCharMemberSurveyID = selectedOfferListData.MemberSurveyID;
+            MemberSurveyDetailsPara surveyDetailsPara = new MemberSurveyDetailsPara();
+            surveyDetailsPara.VCharDeviceID = Preferences.Get("AppUniqueID", "");
+            surveyDetailsPara.VCharTokenID = Preferences.Get("TokenID", "");
+            surveyDetailsPara.VCharUserID = Preferences.Get("UserID", "");
+            surveyDetailsPara.VCharUserCardID = GlobalVar.GlobalUserCardID;
+            surveyDetailsPara.VCharMemberSurveyID = selectedSurvey.MemberSurveyID;
 
-            Navigation.PushAsync(new SurveyViewPage(offerDetailsPara));
+            Navigation.PushAsync(new SurveyViewPage(surveyDetailsPara));
         }
 
         private void LvOpenSurveyList_ItemSelected(object sender, SelectedItemChangedEventArgs e)
@@ -161,17 +161,17 @@ namespace BradeRen.Pages
             {
                 return;
             }
-            var selectedOfferListData = e.SelectedItem as MemberSurveyListData;
+            var selectedSurvey = e.SelectedItem as MemberSurveyListData;
             LvOpenSurveyList.SelectedItem = null;
 
-            MemberSurveyDetailsPara offerDetailsPara = new MemberSurveyDetailsPara();
-            offerDetailsPara.VCharDeviceID = Preferences.Get("AppUniqueID", "");
-            offerDetailsPara.VCharTokenID = Preferences.Get("TokenID", "");
-            offerDetailsPara.VCharUserID = Preferences.Get("UserID", "");
-            offerDetailsPara.VCharUserCardID = GlobalVar.GlobalUserCardID;
-            offerDetailsPara.VCharMemberSurveyID = selectedOfferListData.MemberSurveyID;
+            MemberSurveyDetailsPara surveyDetailsPara = new MemberSurveyDetailsPara();
+            surveyDetailsPara.VCharDeviceID = Preferences.Get("AppUniqueID", "");
+            surveyDetailsPara.VCharTokenID = Preferences.Get("TokenID", "");
+            surveyDetailsPara.VCharUserID = Preferences.Get("UserID", "");
+            surveyDetailsPara.VCharUserCardID = GlobalVar.GlobalUserCardID;
+            surveyDetailsPara.VCharMemberSurveyID = selectedSurvey.MemberSurveyID;
 
-            Navigation.PushAsync(new SurveyViewUpdatePage(offerDetailsPara));
+            Navigation.PushAsync(new SurveyViewUpdatePage(surveyDetailsPara));
         }
 
         private void LblJoinNow_Tapped(object sender, EventArgs e)
