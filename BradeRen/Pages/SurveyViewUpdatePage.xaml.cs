@@ -163,8 +163,8 @@ namespace BradeRen.Pages
                 {
                     // to replace the " with ‡ - as we manually deserializing it, 
                     // if not , data will be gone when deserializing .
-                    var s = char.ConvertFromUtf32(34);
-                    var surveyDetailsXMLList = BLLServices.GetXMLFromObject(surveyQListUpdates).Replace(s, "‡");
+                    var doubleQuote = char.ConvertFromUtf32(34);
+                    var surveyDetailsXMLList = BLLServices.GetXMLFromObject(surveyQListUpdates).Replace(doubleQuote, "‡");
                     memberSurveyUpdatePara.VCharDeviceID = Preferences.Get("AppUniqueID", "");
                     memberSurveyUpdatePara.VCharTokenID = Preferences.Get("TokenID", "");
                     memberSurveyUpdatePara.VCharUserID = Preferences.Get("UserID", "");
