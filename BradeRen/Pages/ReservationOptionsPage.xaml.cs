@@ -67,7 +67,6 @@ namespace BradeRen.Pages {
 
                 if (memberCardsList != null && memberCardsList.Count > 0) {
                     membershipCard = memberCardsList.FirstOrDefault ();
-                    String prgRunByImgURL = memberCardsList.FirstOrDefault ().PrgRunByImgURL;
                     LblCardNo.Text = membershipCard.CardNo ?? "";
                     LblCardExpiry.Text = membershipCard.CardExpiry ?? "";
                     ImgFooterBanner.Source = (membershipCard.PrgRunByImgURL ?? "");
