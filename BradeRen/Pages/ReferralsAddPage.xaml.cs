@@ -23,7 +23,7 @@ namespace BradeRen.Pages
 		private void SetPageUI()
 		{
 			//--------------------------- Additional Views Setup ---------------------------
-			if (Device.Idiom == TargetIdiom.Tablet && GlobalVar.GlobalDevideScreenWidth > 0720f)
+			if (Device.Idiom == TargetIdiom.Tablet && GlobalVar.GlobalDevideScreenWidth > 720f)
 			{
 				StackLayoutNavigation.WidthRequest = 720f;
 				gridColumn0.Width = new GridLength(1f, GridUnitType.Star);
