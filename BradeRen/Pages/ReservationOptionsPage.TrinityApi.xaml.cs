@@ -72,7 +72,7 @@ namespace BradeRen.Pages
             {
                 foreach (var resv in Global.ResvData)
                 {
-                    int derivedEdgeType = string.IsNullOrEmpty(resv.AirportSpecificationType) == false ? resv.AirportSpecificationType == "A" ? 10 : 0 : 0;
+                    int airportType = string.IsNullOrEmpty(resv.AirportSpecificationType) == false ? resv.AirportSpecificationType == "A" ? 10 : 0 : 0;
 
                     list.Add(new ReservationInformation
                     {
@@ -85,9 +85,9 @@ namespace BradeRen.Pages
                         Description = "",
                         Processed = "",
                         CardNo = "",
-                        Login = derivedEdgeType == 10 ? "                                            " : "",
-                        Duration = derivedEdgeType == 10 ? "" : "QUERY",
-                        Longitude = derivedEdgeType == 10 ? string.Concat("RESERVATION ARRIVAL : ", resv.ResvAirportEta) : string.Concat("ARRIVAL : ", resv.ETA),
+                        Login = airportType == 10 ? "                                            " : "",
+                        Duration = airportType == 10 ? "" : "QUERY",
+                        Longitude = airportType == 10 ? string.Concat("RESERVATION ARRIVAL : ", resv.ResvAirportEta) : string.Concat("ARRIVAL : ", resv.ETA),
 
                         Property = resv.FacilityCode,
                         Persons = resv.Persons,
@@ -95,11 +95,11 @@ namespace BradeRen.Pages
                         Nights = resv.NumberOfNights,
                         Rooms = resv.Rooms,
 
-                        RoomType = derivedEdgeType == 10 ? "" : string.Concat(resv.FacilityDescription, " - ", resv.RoomType),
-                        RateType = derivedEdgeType == 10 ? "" : resv.RateType,
+                        RoomType = airportType == 10 ? "" : string.Concat(resv.FacilityDescription, " - ", resv.RoomType),
+                        RateType = airportType == 10 ? "" : resv.RateType,
 
-                        ArrivalDate = derivedEdgeType == 10 ? string.Concat("DEPARTURE : ", resv.ResvAirportEtd) : string.Concat("DEPARTURE : ", resv.ETD),
-                        DepartureDate = derivedEdgeType == 10 ? "" : "",
+                        ArrivalDate = airportType == 10 ? string.Concat("DEPARTURE : ", resv.ResvAirportEtd) : string.Concat("DEPARTURE : ", resv.ETD),
+                        DepartureDate = airportType == 10 ? "" : "",
 
                         DaysOfStay = resv.NumberOfNights + " Night(s)",
                     });
@@ -159,7 +159,7 @@ namespace BradeRen.Pages
                         {
                             foreach (var resv in Global.ResvData)
                             {
-                                int derivedEdgeType = string.IsNullOrEmpty(resv.AirportSpecificationType) == false ? resv.AirportSpecificationType == "A" ? 10 : 0 : 0;
+                                int airportType = string.IsNullOrEmpty(resv.AirportSpecificationType) == false ? resv.AirportSpecificationType == "A" ? 10 : 0 : 0;
 
                                 list.Add(new ReservationInformation
                                 {
@@ -172,10 +172,10 @@ namespace BradeRen.Pages
                                     Description = "",
                                     Processed = "",
                                     CardNo = "",
-                                    Login =  derivedEdgeType == 10 ? "                                      " : "",
+                                    Login =  airportType == 10 ? "                                      " : "",
                                     Latitude = "",
-                                    Duration = derivedEdgeType == 10 ? "" : "QUERY",
-                                    Longitude = derivedEdgeType == 10 ? string.Concat("ARR : ", resv.ResvAirportEta) : string.Concat("ARRIVAL : ", resv.ETA),
+                                    Duration = airportType == 10 ? "" : "QUERY",
+                                    Longitude = airportType == 10 ? string.Concat("ARR : ", resv.ResvAirportEta) : string.Concat("ARRIVAL : ", resv.ETA),
 
                                     Property = resv.FacilityCode,
                                     Persons = resv.Persons,
@@ -183,11 +183,11 @@ namespace BradeRen.Pages
                                     Nights = resv.NumberOfNights,
                                     Rooms = resv.Rooms,
 
-                                    RoomType = derivedEdgeType == 10 ? "" : string.Concat(resv.FacilityDescription, " - ", resv.RoomType),
-                                    RateType = derivedEdgeType == 10 ? "" : resv.RateType,
+                                    RoomType = airportType == 10 ? "" : string.Concat(resv.FacilityDescription, " - ", resv.RoomType),
+                                    RateType = airportType == 10 ? "" : resv.RateType,
 
-                                    ArrivalDate = derivedEdgeType == 10 ? string.Concat("DEP : ", resv.ResvAirportEtd) : string.Concat("DEPARTURE : ", resv.ETD),
-                                    DepartureDate = derivedEdgeType == 10 ? "" : "QUERY"                                    
+                                    ArrivalDate = airportType == 10 ? string.Concat("DEP : ", resv.ResvAirportEtd) : string.Concat("DEPARTURE : ", resv.ETD),
+                                    DepartureDate = airportType == 10 ? "" : "QUERY"                                    
                                 });
                             }
                         }
