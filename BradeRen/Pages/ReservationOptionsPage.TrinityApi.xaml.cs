@@ -118,12 +118,12 @@ namespace BradeRen.Pages
         void TapMenuNotifications_Tapped(object sender, EventArgs e)
         {
                 #region Get Notifications Count
-                int denominater = Convert.ToInt32((LvReservationsOptions.ItemsSource as List<ReservationInformation>)?.Count ?? 0);
+                int reservationCount = (LvReservationsOptions.ItemsSource as List<ReservationInformation>)?.Count ?? 0;
 
-                if (denominater > 0)
+                if (reservationCount > 0)
                 {
                     FrmMenuNotification.IsVisible = true;
-                    LblMenuNotifications.Text = denominater.ToString();
+                    LblMenuNotifications.Text = reservationCount.ToString();
                 }
 
 
