@@ -222,8 +222,7 @@ namespace BradeRen.Pages
         {
 			string Card = Functions.GetCurrntCardNo();
 			var obj = new APICalls();
-			List<Vouchers> list = await obj.GetVouchersList(Card);
-            return list;
+			return await obj.GetVouchersList(Card);
         }
         //---------------------------------------------------------------------------------------------
         async public void BtnRedeem_Clicked(object sender, EventArgs e)
