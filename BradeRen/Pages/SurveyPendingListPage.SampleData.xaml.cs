@@ -34,10 +34,10 @@ namespace BradeRen.Pages
         private async void OnRefreshing()
         {
                 LvOpenSurveyList.ItemsSource = null;
-                List<SurveyListData> sll = new List<SurveyListData>();
-                sll.Add(new SurveyListData { Question = "Do you feel the need for more training and support in this area? \r EXPECTATIONS OF BENEFITS AND RISKS OF OTHER ADAPTATION OPTIONS" });
+                List<SurveyListData> surveyList = new List<SurveyListData>();
+                surveyList.Add(new SurveyListData { Question = "Do you feel the need for more training and support in this area? \r EXPECTATIONS OF BENEFITS AND RISKS OF OTHER ADAPTATION OPTIONS" });
 
-                LvOpenSurveyList.ItemsSource = sll;
+                LvOpenSurveyList.ItemsSource = surveyList;
         }
 
         private async void LblJoinNow_Tapped(object sender, EventArgs e)
