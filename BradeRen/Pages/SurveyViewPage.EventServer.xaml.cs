@@ -126,9 +126,9 @@ namespace BradeRen.Pages
                                     string Rating = "";
 
                                     double Avg= Double.Parse(getPayloadObj.Survey.Member_Survey.memberavgrating);
-                                    int R1 = (int)Math.Round(Avg); //has to be int otherwise will fail
+                                    int roundedRating = (int)Math.Round(Avg); //has to be int otherwise will fail
 
-                                    switch (R1)
+                                    switch (roundedRating)
                                     {
                                         case 1:
                                             Rating = Constants.ICOFONT_RED_STAR + Constants.ICOFONT_BLANK_STAR + Constants.ICOFONT_BLANK_STAR + Constants.ICOFONT_BLANK_STAR + Constants.ICOFONT_BLANK_STAR;
