@@ -31,21 +31,21 @@ namespace BradeRen.Models
 
         public static List<City> GetCitiesList()
         {
-            List<City> myOrders = new List<City>
+            List<City> cities = new List<City>
             {
                 new City { Id = 1, Name = "Pune", State = "Maharashtra" },
                 new City { Id = 2, Name = "Mumbai", State = "Maharashtra" },
                 new City { Id = 3, Name = "Nasik", State = "Maharashtra" }
             };
-            myOrders.Add(new City { Id = 4, Name = "Kholapur", State = "Maharashtra" });
+            cities.Add(new City { Id = 4, Name = "Kholapur", State = "Maharashtra" });
 
-            myOrders.Add(new City { Id = 5, Name = "Belgaum", State = "Karnataka" });
-            myOrders.Add(new City { Id = 6, Name = "Bangalore", State = "Karnataka" });
-            myOrders.Add(new City { Id = 7, Name = "New Delhi", State = "Delhi" });
-            myOrders.Add(new City { Id = 8, Name = "Noida", State = "Uttar Pradesh" });
-            myOrders.Add(new City { Id = 9, Name = "Gurgaon", State = "Haryana" });
-            myOrders.Add(new City { Id = 10, Name = "Panaji", State = "Goa" });
-            return myOrders;
+            cities.Add(new City { Id = 5, Name = "Belgaum", State = "Karnataka" });
+            cities.Add(new City { Id = 6, Name = "Bangalore", State = "Karnataka" });
+            cities.Add(new City { Id = 7, Name = "New Delhi", State = "Delhi" });
+            cities.Add(new City { Id = 8, Name = "Noida", State = "Uttar Pradesh" });
+            cities.Add(new City { Id = 9, Name = "Gurgaon", State = "Haryana" });
+            cities.Add(new City { Id = 10, Name = "Panaji", State = "Goa" });
+            return cities;
         }
     }
 }
