@@ -79,15 +79,15 @@ namespace BradeRen.Pages
 
             try
             {
-                string p1 = Preferences.Get("AppUniqueID", "");
-                string p2 = Preferences.Get("TokenID", "");
-                string p3 = Preferences.Get("UserID", "");
-                string p4 = GlobalVar.GlobalUserGeolatitude;
-                string p5 = GlobalVar.GlobalUserGeolongitude;
-                string p6 = Preferences.Get("FirebaseToken", "DONT HAVE");
+                string deviceID = Preferences.Get("AppUniqueID", "");
+                string tokenID = Preferences.Get("TokenID", "");
+                string userID = Preferences.Get("UserID", "");
+                string geoLatitude = GlobalVar.GlobalUserGeolatitude;
+                string geoLongitude = GlobalVar.GlobalUserGeolongitude;
+                string firebaseTokenID = Preferences.Get("FirebaseToken", "DONT HAVE");
                 string strTotalOpenSurveys = "0";
 
-                MemberHomePageData memberHomePageData = await apiSerivce.GetMemberHomePageData(p1, p2, p3, p4, p5, p6);
+                MemberHomePageData memberHomePageData = await apiSerivce.GetMemberHomePageData(deviceID, tokenID, userID, geoLatitude, geoLongitude, firebaseTokenID);
 
                 //Checking if object exits or not
                 if (memberHomePageData == null)
