@@ -39,18 +39,18 @@ namespace BradeRen.Pages
         {
             try
             {
-                MemberOfferDetails logGem = await apiSerivce.GetMemberOfferDetails(PagePara);
-                if (logGem == null)
+                MemberOfferDetails offerDetails = await apiSerivce.GetMemberOfferDetails(PagePara);
+                if (offerDetails == null)
                 {
                     await DisplayAlert("Oops!", "Connection Failed", "Close");
                     return;
                 }
-                if (logGem.StatusCode != 200)
+                if (offerDetails.StatusCode != 200)
                 {
-                    await DisplayAlert("Oops!", logGem.ErrorMessage, "Close");
+                    await DisplayAlert("Oops!", offerDetails.ErrorMessage, "Close");
                     return;
                 }
-                MemberOfferDetailsReturnObject returnObject = logGem.ReturnObject;
+                MemberOfferDetailsReturnObject returnObject = offerDetails.ReturnObject;
                 if (returnObject == null)
                 {
                     await DisplayAlert("Oops!", "Data Not Found", "Close");
